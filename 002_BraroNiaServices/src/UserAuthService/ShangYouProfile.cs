@@ -1,0 +1,24 @@
+namespace BraroNia.Services.UserAuthService {
+    #pragma warning disable 108 // Disable warning that a derived class hides a member that was defined in the base class
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("NJsonSchema", "13.19.0.0 (NJsonSchema v10.9.0.0 (Newtonsoft.Json v13.0.0.0))")]
+    [UnityEngine.Scripting.PreserveAttribute]
+    public partial class ShangYouProfile 
+    {
+        [Newtonsoft.Json.JsonProperty("shangYouUid", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
+        [UnityEngine.Scripting.PreserveAttribute]
+        public string ShangYouUid { get; set; }
+    
+        [Newtonsoft.Json.JsonProperty("channelUid", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
+        [UnityEngine.Scripting.PreserveAttribute]
+        public string ChannelUid { get; set; }
+    
+        [Newtonsoft.Json.JsonProperty("boundUid", Required = Newtonsoft.Json.Required.DisallowNull , NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
+        [UnityEngine.Scripting.PreserveAttribute]
+        public long BoundUid { get; set; }
+    
+        [Newtonsoft.Json.JsonProperty("boundDistroId", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
+        [UnityEngine.Scripting.PreserveAttribute]
+        public string BoundDistroId { get; set; }
+    }
+}

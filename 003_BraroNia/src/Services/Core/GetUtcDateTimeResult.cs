@@ -1,0 +1,8 @@
+namespace BraroNia.Services.Core
+{
+    using System;
+
+    public class GetUtcDateTimeResult : Result<DateTimeOffset, Failure<GetUtcDateTimeErrorKind>>
+    { 
+    }
+}   
