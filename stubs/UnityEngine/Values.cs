@@ -55,3 +55,21 @@ namespace UnityEngine
         public static Color clear => new Color(0, 0, 0, 0);
     }
 }
+
+namespace UnityEngine
+{
+    public struct Vector4
+    {
+        public float x, y, z, w;
+    }
+
+    public struct Color32
+    {
+        public byte r, g, b, a;
+    }
+
+    public struct Bounds
+    {
+        public Vector3 center, extents;
+    }
+}

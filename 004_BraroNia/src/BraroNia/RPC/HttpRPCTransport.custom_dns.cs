@@ -77,7 +77,11 @@ namespace BraroNia.RPC {
                 switch (certPolicy) {
                     case RPCClient.CertificateValidationPolicy.TrustAll:
                         break;
+                    case RPCClient.CertificateValidationPolicy.CheckCertificateRevocation:
+                        httpClientHandler.CheckCertificateRevocationList = true;
+                        break;
                     case RPCClient.CertificateValidationPolicy.ValidateBraroNiaHosts:
+                    case RPCClient.CertificateValidationPolicy.Custom:
                         var cb = RPCClient.GetStrictBraroniaCertificateValidationCallback();
                         // The lambda adapts the shared callback to this handler's delegate type,
                         // whose first argument is the request message.
@@ -107,7 +111,11 @@ namespace BraroNia.RPC {
             switch (certPolicy) {
                 case RPCClient.CertificateValidationPolicy.TrustAll:
                     break;
+                case RPCClient.CertificateValidationPolicy.CheckCertificateRevocation:
+                    handler.SslOptions.CertificateRevocationCheckMode = X509RevocationMode.Online;
+                    break;
                 case RPCClient.CertificateValidationPolicy.ValidateBraroNiaHosts:
+                case RPCClient.CertificateValidationPolicy.Custom:
                     handler.SslOptions.RemoteCertificateValidationCallback =
                         RPCClient.GetStrictBraroniaCertificateValidationCallback();
                     break;

@@ -28,7 +28,15 @@ namespace BraroNia.RPC
             /// <summary>
             /// Specify trusted CA certificate hash, with stronger checks
             /// </summary>
-            ValidateBraroNiaHosts
+            ValidateBraroNiaHosts,
+            /// <summary>
+            /// The platform's validation, with the revocation status of each certificate checked online
+            /// </summary>
+            CheckCertificateRevocation,
+            /// <summary>
+            /// The SDK's own validation callback, the same strict checks as ValidateBraroNiaHosts
+            /// </summary>
+            Custom
         }
 
         public class Builder
