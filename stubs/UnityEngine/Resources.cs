@@ -48,7 +48,8 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Kept as JSON in persistentDataPath/PlayerPrefs.json; written on Save.</summary>
+    /// <summary>Kept as JSON in persistentDataPath/PlayerPrefs.json, written on each change (Unity writes
+    /// them at the latest when the player quits, which a host here never does).</summary>
     public static class PlayerPrefs
     {
         static Dictionary<string, string> values;
@@ -67,13 +68,23 @@ namespace UnityEngine
         }
 
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) ? v : defaultValue;
-        public static void SetString(string key, string value) => Values[key] = value;
+        static void Set(string key, string value)
+        {
+            Values[key] = value;
+            Save();
+        }
+
+        public static void SetString(string key, string value) => Set(key, value);
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) && int.TryParse(v, out var i) ? i : defaultValue;
-        public static void SetInt(string key, int value) => Values[key] = value.ToString();
+        public static void SetInt(string key, int value) => Set(key, value.ToString());
         public static float GetFloat(string key, float defaultValue = 0) => Values.TryGetValue(key, out var v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var f) ? f : defaultValue;
-        public static void SetFloat(string key, float value) => Values[key] = value.ToString(System.Globalization.CultureInfo.InvariantCulture);
+        public static void SetFloat(string key, float value) => Set(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture));
         public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) => Values.Remove(key);
+        public static void DeleteKey(string key)
+        {
+            Values.Remove(key);
+            Save();
+        }
 
         public static void DeleteAll()
         {

@@ -46,6 +46,7 @@ namespace BraroNia.Services.Core
                                       string.IsNullOrEmpty(config.Version)? Application.version : config.Version, config.Id, config.Distro.DeliveryPlatform);
             AgentAdaptor = new AgentAdaptor();
             GameConfig = config;
+            SdkConfigManager.gameConfig = config;
             Cache = new SdkCache(config.Id);
             LogHelper.Instance.Init(new ConcreteLog(), false);
             LogHelper.IsShowLog = true;

@@ -47,7 +47,7 @@ namespace BraroNia.Services.Core
                 return grant;
             }
 
-            public override void WriteJson(JsonWriter writer, Object value, JsonSerializer serializer)
+            public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
             {
                 serializer.Serialize(writer, value);
             }

@@ -1,0 +1,71 @@
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Threading;
+using System.Threading.Tasks;
+using BraroNia.Services.Core.Errors;
+using Newtonsoft.Json;
+
+namespace BraroNia.GiftCode.V1
+{
+    /// <summary>
+    /// Client of the backend's GiftCode service.
+    /// </summary>
+    [System.CodeDom.Compiler.GeneratedCode("NSwag", "13.19.0.0 (NJsonSchema v10.9.0.0 (Newtonsoft.Json v13.0.0.0))")]
+    public class GiftCodeClient
+    {
+        private HttpClient _httpClient;
+        private Lazy<JsonSerializerSettings> _settings;
+        private string _baseUrl = "";
+
+        public GiftCodeClient(string baseUrl, HttpClient httpClient)
+        {
+            BaseUrl = baseUrl;
+            _httpClient = httpClient;
+            _settings = new Lazy<JsonSerializerSettings>(() => new JsonSerializerSettings());
+        }
+
+        /// <summary>Stored as given; trailing slashes are trimmed per request.</summary>
+        public string BaseUrl
+        {
+            get { return _baseUrl; }
+            set { _baseUrl = value; }
+        }
+
+        /// <summary>POST /GiftCode/Exchange: redeems a gift code for the signed-in player.</summary>
+        /// <exception cref="ApiException{ErrorResponse}">The request failed or the server answered with an error.</exception>
+        public virtual Task<ExchangeResponse> ExchangeAsync(ExchangeRequest body)
+        {
+            return PostAsync<ExchangeResponse>("/GiftCode/Exchange", body, CancellationToken.None);
+        }
+
+        private Task<T> PostAsync<T>(string path, object body, CancellationToken cancellationToken)
+        {
+            return ApiRequest.PostAsync<T>(_httpClient, BaseUrl, path, body, _settings.Value, cancellationToken);
+        }
+    }
+
+    [System.CodeDom.Compiler.GeneratedCode("NJsonSchema", "13.19.0.0 (NJsonSchema v10.9.0.0 (Newtonsoft.Json v13.0.0.0))")]
+    [UnityEngine.Scripting.Preserve]
+    public partial class ExchangeRequest
+    {
+        [JsonProperty("code", Required = Required.Default, NullValueHandling = NullValueHandling.Ignore)]
+        [UnityEngine.Scripting.Preserve]
+        public string Code { get; set; }
+    }
+
+    [System.CodeDom.Compiler.GeneratedCode("NJsonSchema", "13.19.0.0 (NJsonSchema v10.9.0.0 (Newtonsoft.Json v13.0.0.0))")]
+    [UnityEngine.Scripting.Preserve]
+    public partial class ExchangeResponse
+    {
+        /// <summary>What the code grants, as the game defines it.</summary>
+        [JsonProperty("content", Required = Required.Default, NullValueHandling = NullValueHandling.Ignore)]
+        [UnityEngine.Scripting.Preserve]
+        public string Content { get; set; }
+
+        /// <summary>The gift's id.</summary>
+        [JsonProperty("id", Required = Required.DisallowNull, NullValueHandling = NullValueHandling.Ignore)]
+        [UnityEngine.Scripting.Preserve]
+        public Guid Id { get; set; }
+    }
+}

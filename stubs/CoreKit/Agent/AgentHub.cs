@@ -1,0 +1,98 @@
+// Stand-in for CoreKit.Agent.AgentHub, the behaviour through which CoreKit's native agents (channel sign-in,
+// pay, "special" calls) talk to the game. No native side stands behind it here: it is ready once awake,
+// answers from the game config, and keeps what it is told so that a run or a test can read it.
+using System;
+using System.Collections.Generic;
+using CoreKit.Config;
+using UnityEngine;
+
+namespace CoreKit.Agent
+{
+    public class AgentHub : MonoBehaviour
+    {
+        /// <summary>The GameObject that carries the hub (the native side sends its messages to it).</summary>
+        public const string GameObjectName = "AgentHub";
+
+        /// <summary>The appParams entry that holds this build's channel id.</summary>
+        public const string ChannelIdParam = "ChannelId";
+
+        static AgentHub instance;
+
+        readonly List<string> disAgreePrivacyCalls = new List<string>();
+
+        /// <summary>The hub, created on first use.</summary>
+        public static AgentHub Instance
+        {
+            get
+            {
+                if (instance == null)
+                {
+                    instance = new GameObject(GameObjectName).AddComponent<AgentHub>();
+                }
+
+                return instance;
+            }
+        }
+
+        /// <summary>True once the hub is awake: there is no native start-up to wait for.</summary>
+        public bool Inited { get; private set; }
+
+        public AgentCallback Callback { get; } = new AgentCallback();
+
+        public AgentSpecial Special { get; } = new AgentSpecial();
+
+        /// <summary>The extras of the recvDisAgreePrivacy calls, in order.</summary>
+        public IReadOnlyList<string> DisAgreePrivacyCalls => disAgreePrivacyCalls;
+
+        void Awake()
+        {
+            Inited = true;
+        }
+
+        /// <summary>The build's channel id: the config's appParams "ChannelId", else empty.</summary>
+        public string callGetChannelId()
+        {
+            var appParams = SdkConfigManager.gameConfig?.Distro?.BuildConfig?.appParams;
+            if (appParams != null && appParams.TryGetValue(ChannelIdParam, out var channelId) && channelId != null)
+            {
+                return channelId;
+            }
+
+            return string.Empty;
+        }
+
+        /// <summary>The message that the player declined the privacy agreement.</summary>
+        public void recvDisAgreePrivacy(string extra)
+        {
+            disAgreePrivacyCalls.Add(extra);
+        }
+    }
+
+    /// <summary>What the hub tells the game, and what the game tells the hub back.</summary>
+    public class AgentCallback
+    {
+        /// <summary>Raised with each WaterInfo handed to OnEnvironmentTagChanged (the watermark listens).</summary>
+        public event Action<WaterInfo> onEnvironmentTagChanged;
+
+        /// <summary>The last environment tag or player handed to the hub for its watermark.</summary>
+        public WaterInfo LastWaterInfo { get; private set; }
+
+        public void OnEnvironmentTagChanged(WaterInfo waterInfo)
+        {
+            LastWaterInfo = waterInfo;
+            onEnvironmentTagChanged?.Invoke(waterInfo);
+        }
+    }
+
+    /// <summary>The hub's "special" calls.</summary>
+    public class AgentSpecial
+    {
+        /// <summary>How many times the player's privacy agreement was passed on.</summary>
+        public int PrivacyAgreeCount { get; private set; }
+
+        public void callPrivacyAgree()
+        {
+            PrivacyAgreeCount++;
+        }
+    }
+}

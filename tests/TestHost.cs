@@ -1,0 +1,53 @@
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
+using BraroNia.Backend;
+using BraroNia.Services.Core;
+using UniRx;
+using UnityEngine;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// Plays Unity's part for the tests: a persistent data folder of their own, the backend
+    /// stand-in on a free port, the core built as BraroNiaService builds it, and frames pumped
+    /// until what a test waits for has happened.
+    /// </summary>
+    public static class TestHost
+    {
+        [ModuleInitializer]
+        internal static void Init()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "program-tests-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
+            Environment.SetEnvironmentVariable("UNITY_LOG_QUIET", "1");
+            UnityEngine.Debug.Quiet = true;
+        }
+
+        /// <summary>The config that the last NewCore handed to the core.</summary>
+        public static CoreKit.Config.GameConfig Config { get; private set; }
+
+        public static BraroNiaServiceCore NewCore(BackendServer server, string language = "English")
+        {
+            var config = Config = ConfigManager.From("GameConfig");
+            var core = new BraroNiaServiceCore(server.BaseUrl, language, config);
+            core.Context.PrepareHttpClient(core.Client.Client.AsHttpClient());
+            return core;
+        }
+
+        public static T Await<T>(Task<T> task)
+        {
+            Assert.True(Engine.RunUntil(() => task.IsCompleted, 20), "timed out");
+            return task.GetAwaiter().GetResult();
+        }
+
+        public static void Await(Task task)
+        {
+            Assert.True(Engine.RunUntil(() => task.IsCompleted, 20), "timed out");
+            task.GetAwaiter().GetResult();
+        }
+
+        public static T Await<T>(IObservable<T> source) => Await(source.ToTask());
+    }
+}
