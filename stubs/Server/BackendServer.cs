@@ -43,10 +43,15 @@ namespace BraroNia.Backend
             var builder = WebApplication.CreateSlimBuilder(new WebApplicationOptions { ContentRootPath = AppContext.BaseDirectory });
             builder.Logging.SetMinimumLevel(logLevel);
             builder.WebHost.ConfigureKestrel(options => options.Listen(IPAddress.Loopback, port));
+            // Api.Player finds the sessions through it.
+            builder.Services.AddSingleton(state);
             var app = builder.Build();
 
             // One Map call per service; later services add their own files under Endpoints/.
             CoreEndpoints.Map(app, state);
+            UserAuthEndpoints.Map(app, state);
+            UserProfileEndpoints.Map(app, state);
+            MailEndpoints.Map(app, state);
 
             await app.StartAsync().ConfigureAwait(false);
             return new BackendServer(app, state);

@@ -31,7 +31,13 @@ namespace BraroNia.Backend
         /// <summary>The url a client asks with → the questionnaire it names.</summary>
         public ConcurrentDictionary<string, QuestionnaireEntry> Questionnaires { get; } = new ConcurrentDictionary<string, QuestionnaireEntry>();
 
-        // Player key (the bearer token until accounts exist; "" without one) → urls answered.
+        /// <summary>Accounts, sessions, and the codes sent by SMS or e-mail (Accounts.SentCodes, Accounts.LastCode).</summary>
+        public AccountStore Accounts { get; } = new AccountStore();
+
+        /// <summary>The mailboxes, by account id.</summary>
+        public MailStore Mail { get; } = new MailStore();
+
+        // Player key (Api.Player: the account id of a live session, else the bearer token; "" without one) → urls answered.
         private readonly ConcurrentDictionary<string, ConcurrentDictionary<string, bool>> answered =
             new ConcurrentDictionary<string, ConcurrentDictionary<string, bool>>();
 
@@ -57,8 +63,12 @@ namespace BraroNia.Backend
         ///   "configurations": { ...any JSON... }            (or a string holding JSON),
         ///   "giftCodes": { "CODE": { "content": "...", "id": "optional guid" } },
         ///   "questionnaires": { "url": { "url": "https://page" } },
-        ///   "answered": { "bearer token": [ "url", ... ] } }
+        ///   "answered": { "player key or bearer token": [ "url", ... ] },
+        ///   "accounts": [ { "phone": "+86 13800138000", "email": "a@b.example", "password": "...",
+        ///                   "mails": [ { "title": "...", "attachments": [ { "id": "gem", "count": 5 } ], ... } ] } ],
+        ///   "oneKeyNumbers": { "one-key token": "+86 13800138000" } }
         /// </code>
+        /// Accounts get ids from 100001 in order; a seeded e-mail counts as validated.
         /// </summary>
         public void LoadSeed(string path) => ApplySeed(File.ReadAllText(path));
 
@@ -87,7 +97,21 @@ namespace BraroNia.Backend
                 foreach (var player in answeredSeed.EnumerateObject())
                     foreach (var url in player.Value.EnumerateArray())
                         RecordAnswer(player.Name, url.GetString());
+            if (root.TryGetProperty("accounts", out var accounts))
+                foreach (var seed in accounts.EnumerateArray())
+                {
+                    var account = Accounts.Add(Text(seed, "phone"), Text(seed, "email"), Text(seed, "password"));
+                    if (seed.TryGetProperty("mails", out var mails))
+                        foreach (var mail in mails.Deserialize<List<MailEntry>>(options))
+                            Mail.Add(account.Id, mail);
+                }
+            if (root.TryGetProperty("oneKeyNumbers", out var oneKeyNumbers))
+                foreach (var number in oneKeyNumbers.EnumerateObject())
+                    Accounts.OneKeyNumbers[number.Name] = number.Value.GetString();
         }
+
+        static string Text(JsonElement element, string name) =>
+            element.TryGetProperty(name, out var value) && value.ValueKind == JsonValueKind.String ? value.GetString() : null;
     }
 
     // The types below are both the state and the JSON that the server sends (names as the clients read them).

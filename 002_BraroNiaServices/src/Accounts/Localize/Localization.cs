@@ -3,6 +3,7 @@ using System.Globalization;
 using BraroNia.Services.Accounts.I18n;
 using BraroNia.Services.Accounts.Sdk;
 using BraroNia.Services.Core.Libs;
+using Libs.Localization;
 using UnityEngine;
 using UnityEngine.Scripting;
 

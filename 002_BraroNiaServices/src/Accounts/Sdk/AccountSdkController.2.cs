@@ -1,4 +1,4 @@
-using BraroNia.Rpc;
+using BraroNia.RPC;
 using BraroNia.Services.Core;
 using BraroNia.Services.Core.Libs;
 using BraroNia.Services.Accounts.PipelineTask.Layers;

@@ -1,0 +1,9 @@
+namespace BraroNia.Services.Accounts.Utils
+{
+    /// <summary>
+    /// A string cipher (DESCrypt, RSACrypt, XORCrypt).
+    /// </summary>
+    public interface ICrypt
+    {
+    }
+}

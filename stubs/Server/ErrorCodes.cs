@@ -1,0 +1,102 @@
+// Stand-in for the game backend's error numbers: the "error" of the ErrorResponse bodies that the
+// accounts and mail endpoints answer with, and the mail batch "errCode"s. Each table is read the
+// way 002's client code reads that endpoint's errors, so the numbers must equal the client's.
+using System;
+using System.Collections.Generic;
+
+namespace BraroNia.Backend
+{
+    /// <summary>
+    /// /UserAuth/Login, /UserAuth/PNVSLogin and the session check of every authorised endpoint.
+    /// 002's UserAuthExtensions.ToLoginFailure turns these into AccountSdk.LoginErrorCode.
+    /// </summary>
+    public static class LoginErrors
+    {
+        /// <summary>→ UserNotExists: "not registered, register first" (the login view offers registration).</summary>
+        public const int UserNotExists = 2;
+        /// <summary>→ InvalidArgument: a malformed request or a login type the stand-in does not take.</summary>
+        public const int InvalidArgument = 10000;
+        /// <summary>
+        /// → Unauthenticated ("账号或密码错误"): a wrong password, and a missing, unknown, revoked or
+        /// expired bearer token. A password login failing with it clears the cached credentials.
+        /// </summary>
+        public const int Unauthenticated = 10001;
+        /// <summary>→ AccountDeactivating: errordetails carry "cancelDeactivationToken".</summary>
+        public const int AccountDeactivating = 10018;
+    }
+
+    /// <summary>/UserAuth/RegisterByPhone and /UserAuth/RegisterByEmail: 002's RegisterErrorCode (cast by number).</summary>
+    public static class RegisterErrors
+    {
+        public const int UserAlreadyExists = 0;
+        public const int UnExpectError = 1;
+        /// <summary>A missing field or a wrong verification code ("验证码错误" on the phone path).</summary>
+        public const int InvalidArgument = 2;
+    }
+
+    /// <summary>/UserAuth/ResetPasswordByPhone and /UserAuth/ResetPasswordByEmail: 002's ResetPasswordErrCode (cast by number).</summary>
+    public static class ResetPasswordErrors
+    {
+        public const int UserNotExists = 0;
+        public const int InvalidArgument = 1;
+        /// <summary>A wrong verification code ("重置密码失败：验证码错误").</summary>
+        public const int Unauthenticated = 2;
+    }
+
+    /// <summary>/UserProfile/UpdatePasswordAuthInfo: 002's UpdatePasswordAuthInfoErrorKind (cast by number).</summary>
+    public static class UpdatePasswordAuthInfoErrors
+    {
+        /// <summary>The new phone or e-mail belongs to another account.</summary>
+        public const int ValidateFailedAccountAlreadyTaken = 0;
+        public const int VerificationCodeNotValid = 1;
+        public const int MissingPassword = 2;
+        public const int MissingVerificationCode = 3;
+        /// <summary>Nothing to update: no phone, e-mail or password in updateInput.</summary>
+        public const int InvalidAccountType = 4;
+        public const int ValidateFailedPasswordNotCorrect = 5;
+        /// <summary>The account already has exactly that phone or e-mail.</summary>
+        public const int ValidateFailedAlreadySet = 7;
+    }
+
+    /// <summary>/UserProfile/BindingWith*: 002's AccountSdk.BindErrorKind (cast by number).</summary>
+    public static class BindErrors
+    {
+        /// <summary>The identity is bound to another account.</summary>
+        public const int AlreadyExists = 0;
+        public const int Unauthenticated = 2;
+        /// <summary>The credential names no identity.</summary>
+        public const int InvalidArgument = 3;
+    }
+
+    /// <summary>
+    /// The mail batch answers' "errCode" and the per-mail "errorCode" (002's MailErrCode, a number
+    /// on the wire): 0 when every mail of the batch succeeded, else the first failure's number.
+    /// </summary>
+    public static class MailErrors
+    {
+        public const int Ok = 0;
+        /// <summary>No such mail in the caller's box.</summary>
+        public const int NotFound = 1;
+        /// <summary>The mail's attachments were accepted before.</summary>
+        public const int AlreadyAccepted = 2;
+        /// <summary>The mail carries no attachments.</summary>
+        public const int NoAttachments = 3;
+        /// <summary>The mail's expiredAt has passed.</summary>
+        public const int Expired = 4;
+    }
+
+    /// <summary>A domain error: answered as Status with the ErrorResponse {"error": Error, "msg": Message, "errordetails": Details}.</summary>
+    public sealed class BackendError : Exception
+    {
+        public BackendError(int error, string message, int status = 400, Dictionary<string, string> details = null) : base(message)
+        {
+            Error = error;
+            Status = status;
+            Details = details;
+        }
+
+        public int Error { get; }
+        public int Status { get; }
+        public Dictionary<string, string> Details { get; }
+    }
+}
