@@ -1,6 +1,5 @@
 using System;
 using System.Net.Http;
-using System.Threading;
 using System.Threading.Tasks;
 using BraroNia.Services.Core;
 using BraroNia.Services.Core.Errors;
@@ -17,21 +16,14 @@ namespace BraroNia.Services.UserAuthService
     /// ServiceAccounts-Client.cs.
     /// </summary>
     [System.CodeDom.Compiler.GeneratedCode("NSwag", "13.19.0.0 (NJsonSchema v10.9.0.0 (Newtonsoft.Json v13.0.0.0))")]
-    public class UserProfileClient
+    public class UserProfileClient : ApiClient
     {
-        private HttpClient _httpClient;
-        private Lazy<JsonSerializerSettings> _settings;
-        private string _baseUrl = "";
-
-        public UserProfileClient(string baseUrl, HttpClient httpClient)
+        public UserProfileClient(string baseUrl, HttpClient httpClient) : base(baseUrl, httpClient)
         {
-            BaseUrl = baseUrl;
-            _httpClient = httpClient;
-            _settings = new Lazy<JsonSerializerSettings>(CreateSerializerSettings);
         }
 
         /// <summary>The same converters as UserAuthClient's.</summary>
-        private JsonSerializerSettings CreateSerializerSettings()
+        protected override JsonSerializerSettings CreateSerializerSettings()
         {
             var settings = new JsonSerializerSettings();
             settings.Converters.Add(new LongToStringConverter());
@@ -39,46 +31,39 @@ namespace BraroNia.Services.UserAuthService
             return settings;
         }
 
-        /// <summary>Stored as given; trailing slashes are trimmed per request.</summary>
-        public string BaseUrl
-        {
-            get { return _baseUrl; }
-            set { _baseUrl = value; }
-        }
-
         /// <summary>POST /UserProfile/GetUserProfile: the signed-in user, player and session.</summary>
         /// <exception cref="ApiException{ErrorResponse}">The request failed or the server answered with an error.</exception>
         public virtual Task<LoginReply> GetUserProfileAsync(GetUserProfileWhereInput body)
         {
-            return PostAsync<LoginReply>("/UserProfile/GetUserProfile", body, CancellationToken.None);
+            return PostAsync<LoginReply>("/UserProfile/GetUserProfile", body);
         }
 
         /// <summary>POST /UserProfile/BindingWithGooglePlay: binds a Google Play identity to the signed-in user.</summary>
         /// <exception cref="ApiException{ErrorResponse}">The request failed or the server answered with an error.</exception>
         public virtual Task<GooglePlayProfile> BindingWithGooglePlayAsync(GooglePlayLoginArgs body)
         {
-            return PostAsync<GooglePlayProfile>("/UserProfile/BindingWithGooglePlay", body, CancellationToken.None);
+            return PostAsync<GooglePlayProfile>("/UserProfile/BindingWithGooglePlay", body);
         }
 
         /// <summary>POST /UserProfile/BindingWithAppleId: binds an Apple identity to the signed-in user.</summary>
         /// <exception cref="ApiException{ErrorResponse}">The request failed or the server answered with an error.</exception>
         public virtual Task<AppleProfile> BindingWithAppleIdAsync(AppleLogin body)
         {
-            return PostAsync<AppleProfile>("/UserProfile/BindingWithAppleId", body, CancellationToken.None);
+            return PostAsync<AppleProfile>("/UserProfile/BindingWithAppleId", body);
         }
 
         /// <summary>POST /UserProfile/InspectWithGooglePlay: checks a Google Play identity without binding it.</summary>
         /// <exception cref="ApiException{ErrorResponse}">The request failed or the server answered with an error.</exception>
         public virtual Task<InspectResult> InspectWithGooglePlayAsync(GooglePlayLoginArgs body)
         {
-            return PostAsync<InspectResult>("/UserProfile/InspectWithGooglePlay", body, CancellationToken.None);
+            return PostAsync<InspectResult>("/UserProfile/InspectWithGooglePlay", body);
         }
 
         /// <summary>POST /UserProfile/InspectWithAppleId: checks an Apple identity without binding it.</summary>
         /// <exception cref="ApiException{ErrorResponse}">The request failed or the server answered with an error.</exception>
         public virtual Task<InspectResult> InspectWithAppleIdAsync(AppleLogin body)
         {
-            return PostAsync<InspectResult>("/UserProfile/InspectWithAppleId", body, CancellationToken.None);
+            return PostAsync<InspectResult>("/UserProfile/InspectWithAppleId", body);
         }
 
         /// <summary>
@@ -89,14 +74,14 @@ namespace BraroNia.Services.UserAuthService
         /// <exception cref="ApiException{ErrorResponse}">The request failed or the server answered with an error.</exception>
         public virtual Task<LoginReply> UpdatePasswordAuthInfoAsync(EditUserProfileArgs body)
         {
-            return PostAsync<LoginReply>("/UserProfile/UpdatePasswordAuthInfo", body, CancellationToken.None);
+            return PostAsync<LoginReply>("/UserProfile/UpdatePasswordAuthInfo", body);
         }
 
         /// <summary>POST /UserProfile/Logout: revokes the session whose token the request carries.</summary>
         /// <exception cref="ApiException{ErrorResponse}">The request failed or the server answered with an error.</exception>
         public virtual Task<LogoutReply> LogoutAsync()
         {
-            return PostAsync<LogoutReply>("/UserProfile/Logout", null, CancellationToken.None);
+            return PostAsync<LogoutReply>("/UserProfile/Logout", null);
         }
 
         /// <summary>
@@ -104,7 +89,7 @@ namespace BraroNia.Services.UserAuthService
         /// ("Network unavailable"), which the renew path retries. Failures come back as a faulted
         /// task, never as a throw from the call itself.
         /// </summary>
-        private async Task<T> PostAsync<T>(string path, object body, CancellationToken cancellationToken)
+        protected override async Task<T> PostAsync<T>(string path, object body)
         {
             if (Application.internetReachability == NetworkReachability.NotReachable)
             {
@@ -112,7 +97,7 @@ namespace BraroNia.Services.UserAuthService
                     new ErrorResponse { Error = 10005, Msg = "Network unavailable" }, null);
             }
 
-            return await ApiRequest.PostAsync<T>(_httpClient, BaseUrl, path, body, _settings.Value, cancellationToken).ConfigureAwait(false);
+            return await base.PostAsync<T>(path, body).ConfigureAwait(false);
         }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
-using System.Threading;
 using System.Threading.Tasks;
 using BraroNia.Services.Core.Errors;
 using Newtonsoft.Json;
@@ -12,36 +11,17 @@ namespace BraroNia.Announcement.V1
     /// Client of the backend's Announcement service.
     /// </summary>
     [System.CodeDom.Compiler.GeneratedCode("NSwag", "13.19.0.0 (NJsonSchema v10.9.0.0 (Newtonsoft.Json v13.0.0.0))")]
-    public class AnnouncementClient
+    public class AnnouncementClient : ApiClient
     {
-        private HttpClient _httpClient;
-        private Lazy<JsonSerializerSettings> _settings;
-        private string _baseUrl = "";
-
-        public AnnouncementClient(string baseUrl, HttpClient httpClient)
+        public AnnouncementClient(string baseUrl, HttpClient httpClient) : base(baseUrl, httpClient)
         {
-            BaseUrl = baseUrl;
-            _httpClient = httpClient;
-            _settings = new Lazy<JsonSerializerSettings>(() => new JsonSerializerSettings());
-        }
-
-        /// <summary>Stored as given; trailing slashes are trimmed per request.</summary>
-        public string BaseUrl
-        {
-            get { return _baseUrl; }
-            set { _baseUrl = value; }
         }
 
         /// <summary>POST /Announcement/Announcements with {}: every announcement of the game; the caller filters them by time.</summary>
         /// <exception cref="ApiException{ErrorResponse}">The request failed or the server answered with an error.</exception>
         public virtual Task<ICollection<AnnouncementOpenAPIModel>> AnnouncementsAsync()
         {
-            return PostAsync<ICollection<AnnouncementOpenAPIModel>>("/Announcement/Announcements", null, CancellationToken.None);
-        }
-
-        private Task<T> PostAsync<T>(string path, object body, CancellationToken cancellationToken)
-        {
-            return ApiRequest.PostAsync<T>(_httpClient, BaseUrl, path, body, _settings.Value, cancellationToken);
+            return PostAsync<ICollection<AnnouncementOpenAPIModel>>("/Announcement/Announcements", null);
         }
     }
 

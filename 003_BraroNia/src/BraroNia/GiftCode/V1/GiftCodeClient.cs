@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
-using System.Threading;
 using System.Threading.Tasks;
 using BraroNia.Services.Core.Errors;
 using Newtonsoft.Json;
@@ -12,36 +11,17 @@ namespace BraroNia.GiftCode.V1
     /// Client of the backend's GiftCode service.
     /// </summary>
     [System.CodeDom.Compiler.GeneratedCode("NSwag", "13.19.0.0 (NJsonSchema v10.9.0.0 (Newtonsoft.Json v13.0.0.0))")]
-    public class GiftCodeClient
+    public class GiftCodeClient : ApiClient
     {
-        private HttpClient _httpClient;
-        private Lazy<JsonSerializerSettings> _settings;
-        private string _baseUrl = "";
-
-        public GiftCodeClient(string baseUrl, HttpClient httpClient)
+        public GiftCodeClient(string baseUrl, HttpClient httpClient) : base(baseUrl, httpClient)
         {
-            BaseUrl = baseUrl;
-            _httpClient = httpClient;
-            _settings = new Lazy<JsonSerializerSettings>(() => new JsonSerializerSettings());
-        }
-
-        /// <summary>Stored as given; trailing slashes are trimmed per request.</summary>
-        public string BaseUrl
-        {
-            get { return _baseUrl; }
-            set { _baseUrl = value; }
         }
 
         /// <summary>POST /GiftCode/Exchange: redeems a gift code for the signed-in player.</summary>
         /// <exception cref="ApiException{ErrorResponse}">The request failed or the server answered with an error.</exception>
         public virtual Task<ExchangeResponse> ExchangeAsync(ExchangeRequest body)
         {
-            return PostAsync<ExchangeResponse>("/GiftCode/Exchange", body, CancellationToken.None);
-        }
-
-        private Task<T> PostAsync<T>(string path, object body, CancellationToken cancellationToken)
-        {
-            return ApiRequest.PostAsync<T>(_httpClient, BaseUrl, path, body, _settings.Value, cancellationToken);
+            return PostAsync<ExchangeResponse>("/GiftCode/Exchange", body);
         }
     }
 

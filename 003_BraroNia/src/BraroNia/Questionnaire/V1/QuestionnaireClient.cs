@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
-using System.Threading;
 using System.Threading.Tasks;
 using BraroNia.Services.Core.Errors;
 using Newtonsoft.Json;
@@ -12,43 +11,24 @@ namespace BraroNia.Questionnaire.V1
     /// Client of the backend's Questionnaire service.
     /// </summary>
     [System.CodeDom.Compiler.GeneratedCode("NSwag", "13.19.0.0 (NJsonSchema v10.9.0.0 (Newtonsoft.Json v13.0.0.0))")]
-    public class QuestionnaireClient
+    public class QuestionnaireClient : ApiClient
     {
-        private HttpClient _httpClient;
-        private Lazy<JsonSerializerSettings> _settings;
-        private string _baseUrl = "";
-
-        public QuestionnaireClient(string baseUrl, HttpClient httpClient)
+        public QuestionnaireClient(string baseUrl, HttpClient httpClient) : base(baseUrl, httpClient)
         {
-            BaseUrl = baseUrl;
-            _httpClient = httpClient;
-            _settings = new Lazy<JsonSerializerSettings>(() => new JsonSerializerSettings());
-        }
-
-        /// <summary>Stored as given; trailing slashes are trimmed per request.</summary>
-        public string BaseUrl
-        {
-            get { return _baseUrl; }
-            set { _baseUrl = value; }
         }
 
         /// <summary>POST /Questionnaire/GetByUrl: the questionnaire that the given url names.</summary>
         /// <exception cref="ApiException{ErrorResponse}">The request failed or the server answered with an error.</exception>
         public virtual Task<QuestionnaireInfo> GetByUrlAsync(QuestionnaireRequest body)
         {
-            return PostAsync<QuestionnaireInfo>("/Questionnaire/GetByUrl", body, CancellationToken.None);
+            return PostAsync<QuestionnaireInfo>("/Questionnaire/GetByUrl", body);
         }
 
         /// <summary>POST /Questionnaire/AnswerStatus: whether the signed-in player has answered the questionnaire.</summary>
         /// <exception cref="ApiException{ErrorResponse}">The request failed or the server answered with an error.</exception>
         public virtual Task<AnswerStatusResponse> AnswerStatusAsync(QuestionnaireRequest body)
         {
-            return PostAsync<AnswerStatusResponse>("/Questionnaire/AnswerStatus", body, CancellationToken.None);
-        }
-
-        private Task<T> PostAsync<T>(string path, object body, CancellationToken cancellationToken)
-        {
-            return ApiRequest.PostAsync<T>(_httpClient, BaseUrl, path, body, _settings.Value, cancellationToken);
+            return PostAsync<AnswerStatusResponse>("/Questionnaire/AnswerStatus", body);
         }
     }
 

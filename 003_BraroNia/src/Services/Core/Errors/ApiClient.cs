@@ -11,30 +11,50 @@ using Newtonsoft.Json.Linq;
 namespace BraroNia.Services.Core.Errors
 {
     /// <summary>
-    /// The send routine that the generated backend clients share.
+    /// What the generated backend clients share: the base URL, the HTTP client and serializer
+    /// settings, and the send routine.
     /// </summary>
-    public static class ApiRequest
+    public abstract class ApiClient
     {
+        private readonly HttpClient _httpClient;
+        private readonly Lazy<JsonSerializerSettings> _settings;
+
+        protected ApiClient(string baseUrl, HttpClient httpClient)
+        {
+            BaseUrl = baseUrl;
+            _httpClient = httpClient;
+            _settings = new Lazy<JsonSerializerSettings>(CreateSerializerSettings);
+        }
+
+        /// <summary>Stored as given; trailing slashes are trimmed per request.</summary>
+        public string BaseUrl { get; set; }
+
+        /// <summary>Built once per client, on first use.</summary>
+        protected virtual JsonSerializerSettings CreateSerializerSettings()
+        {
+            return new JsonSerializerSettings();
+        }
+
         /// <summary>
-        /// Posts body as JSON to {baseUrl}{path} and returns the parsed reply on status 200. Every
+        /// Posts body as JSON to {BaseUrl}{path} and returns the parsed reply on status 200. Every
         /// other outcome throws ApiException&lt;ErrorResponse&gt;: -1 for a transport failure or
         /// cancellation, otherwise the HTTP status, with the error body as Result when it is an
         /// ErrorResponse.
         /// </summary>
-        public static async Task<T> PostAsync<T>(HttpClient httpClient, string baseUrl, string path, object body, JsonSerializerSettings settings, CancellationToken cancellationToken)
+        protected virtual async Task<T> PostAsync<T>(string path, object body)
         {
             // An empty BaseUrl leaves a relative URI, resolved against the HttpClient's BaseAddress.
-            var url_ = (baseUrl != null ? baseUrl.TrimEnd('/') : "") + path;
+            var url_ = (BaseUrl != null ? BaseUrl.TrimEnd('/') : "") + path;
             using (var request_ = new HttpRequestMessage(HttpMethod.Post, new Uri(url_, UriKind.RelativeOrAbsolute)))
             {
-                request_.Content = new StringContent(JsonConvert.SerializeObject(body ?? new object(), settings));
+                request_.Content = new StringContent(JsonConvert.SerializeObject(body ?? new object(), _settings.Value));
                 request_.Content.Headers.ContentType = MediaTypeHeaderValue.Parse("application/json");
                 request_.Headers.Accept.Add(MediaTypeWithQualityHeaderValue.Parse("application/json"));
 
                 HttpResponseMessage response_;
                 try
                 {
-                    response_ = await httpClient.SendAsync(request_, HttpCompletionOption.ResponseContentRead, cancellationToken).ConfigureAwait(false);
+                    response_ = await _httpClient.SendAsync(request_, HttpCompletionOption.ResponseContentRead, CancellationToken.None).ConfigureAwait(false);
                 }
                 catch (Exception ex_) when (ex_ is HttpRequestException || ex_ is WebException || ex_ is TaskCanceledException)
                 {
@@ -54,7 +74,7 @@ namespace BraroNia.Services.Core.Errors
                         T result_;
                         try
                         {
-                            result_ = JsonConvert.DeserializeObject<T>(text_, settings);
+                            result_ = JsonConvert.DeserializeObject<T>(text_, _settings.Value);
                         }
                         catch (JsonException exception)
                         {
@@ -71,20 +91,20 @@ namespace BraroNia.Services.Core.Errors
                         : status_ == 401 ? "Unauthorized"
                         : status_ == 500 ? "Server Error"
                         : "The HTTP status code of the response was not expected (" + status_ + ").";
-                    throw new ApiException<ErrorResponse>(message_, status_, text_, headers_, ReadError(text_, settings), null);
+                    throw new ApiException<ErrorResponse>(message_, status_, text_, headers_, ReadError(text_), null);
                 }
             }
         }
 
         /// <summary>The body as an ErrorResponse when it is a JSON object with "error" or "msg", else null.</summary>
-        private static ErrorResponse ReadError(string text, JsonSerializerSettings settings)
+        private ErrorResponse ReadError(string text)
         {
             try
             {
                 var token_ = string.IsNullOrEmpty(text) ? null : JToken.Parse(text) as JObject;
                 if (token_ == null || (token_["error"] == null && token_["msg"] == null))
                     return null;
-                return token_.ToObject<ErrorResponse>(JsonSerializer.Create(settings));
+                return token_.ToObject<ErrorResponse>(JsonSerializer.Create(_settings.Value));
             }
             catch (JsonException)
             {
