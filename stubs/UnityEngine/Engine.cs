@@ -78,13 +78,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Pumps frames for the given time.</summary>
-        public static void RunFor(double seconds)
-        {
-            var end = DateTime.UtcNow.AddSeconds(seconds);
-            RunUntil(() => DateTime.UtcNow > end, seconds + 1);
-        }
-
         internal static IEnumerable<GameObject> AllObjects()
         {
             var stack = new Stack<Transform>(Roots.Select(r => r.transform));
