@@ -100,6 +100,12 @@ namespace BraroNia.Backend
             "UsernamePassword", "Email", "AccountEmail", "BraroNiaMail", "Phone", "PhoneNumber", "BraroNiaPhone", "BraroNia",
         };
 
+        /// <summary>The channel sign-in login types (/UserAuth/Login with a credential) → whether the identity is an Apple one (else Google).</summary>
+        public static readonly Dictionary<string, bool> ChannelLoginTypes = new Dictionary<string, bool>(StringComparer.OrdinalIgnoreCase)
+        {
+            ["Google"] = false, ["GoogleSignIn"] = false, ["Apple"] = true,
+        };
+
         readonly object sync = new object();
         readonly List<AccountEntry> accounts = new List<AccountEntry>();
         readonly Dictionary<string, SessionEntry> sessions = new Dictionary<string, SessionEntry>();
@@ -331,6 +337,28 @@ namespace BraroNia.Backend
                 CheckActiveLocked(found);
                 if (found.Password == null || found.Password != password)
                     throw new BackendError(LoginErrors.Unauthenticated, "Wrong account or password");
+                return OpenSessionLocked(found, loginType);
+            }
+        }
+
+        /// <summary>
+        /// /UserAuth/Login by a channel sign-in (ChannelLoginTypes): the account the Google or Apple
+        /// identity is bound to, else a new account bound to it. No identity → Unauthenticated.
+        /// </summary>
+        public SignIn ChannelLogin(string loginType, string identity)
+        {
+            if (string.IsNullOrEmpty(identity)) throw new BackendError(LoginErrors.Unauthenticated, "The credential names no " + loginType + " identity");
+            var apple = ChannelLoginTypes[loginType];
+            lock (sync)
+            {
+                var found = accounts.FirstOrDefault(a => (apple ? a.AppleSub : a.GooglePlayOpenId) == identity);
+                if (found == null)
+                {
+                    found = NewAccountLocked(null, null, null, emailValidated: false);
+                    if (apple) found.AppleSub = identity;
+                    else found.GooglePlayOpenId = identity;
+                }
+                CheckActiveLocked(found);
                 return OpenSessionLocked(found, loginType);
             }
         }

@@ -44,3 +44,13 @@ namespace UnityEngine
     // UniRx lists WWW among the yield instructions it knows; nothing here downloads through it.
     public sealed class WWW { }
 }
+
+namespace AOT
+{
+    /// <summary>Marks a static method that native code calls back (IL2CPP keeps a reverse P/Invoke stub for it).</summary>
+    [AttributeUsage(AttributeTargets.Method)]
+    public sealed class MonoPInvokeCallbackAttribute : Attribute
+    {
+        public MonoPInvokeCallbackAttribute(Type type) { }
+    }
+}

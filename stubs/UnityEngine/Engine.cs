@@ -34,6 +34,9 @@ namespace UnityEngine
 
         public static bool IsMainThread => Thread.CurrentThread.ManagedThreadId == mainThreadId;
 
+        /// <summary>Raised each frame after the behaviours' Update, whatever is active: plug-ins with their own loop (MEC) hook here.</summary>
+        public static event Action Updated;
+
         /// <summary>Makes the calling thread the main thread, as Unity's player thread is.</summary>
         public static void Attach()
         {
@@ -57,6 +60,7 @@ namespace UnityEngine
             }
             foreach (var b in behaviours.ToArray())
                 if (b.started && b.isActiveAndEnabled) Send(b, "Update");
+            Updated?.Invoke();
             StepCoroutines(false);
             RunTimed();
             context.Drain();

@@ -22,6 +22,7 @@ using Newtonsoft.Json.Linq;
 using TMPro;
 using UniRx;
 using UnityEngine;
+using Cache = BraroNia.Services.Accounts.Utils.Cache;
 
 namespace BraroNia.Services.Accounts
 {

@@ -1,5 +1,5 @@
 using System;
-using AccountSdk;
+using static BraroNia.Services.Accounts.AccountSdk;
 using BraroNia.Services.Accounts.Localize;
 using BraroNia.Services.Accounts.Sdk;
 using BraroNia.Services.Core.Libs;

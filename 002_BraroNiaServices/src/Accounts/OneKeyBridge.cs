@@ -352,7 +352,7 @@ namespace BraroNia.Services.Accounts
         /// <param name="timeout">超时时间</param>
         /// <param name="timeoutSeconds">超时时间（秒），-1表示不超时</param>
         /// <returns>Task包装的结果</returns>
-        public static Task<TXAuthResult> AccelerateLoginPage(double timeout, int timeoutSeconds = DefaultTimeoutSeconds)
+        public static Task<TXAuthResult> AccelerateLoginPage(double timeout = 3, int timeoutSeconds = DefaultTimeoutSeconds)
         {
             Debug.Log($"{Tag} AccelerateLoginPage Start, 当前待处理请求数: {_pendingRequests.Count}");
 

@@ -65,12 +65,45 @@ namespace CoreKit.Agent
         public void recvDisAgreePrivacy(string extra)
         {
             disAgreePrivacyCalls.Add(extra);
+            Engine.MainThreadContext.Post(_ => Callback.onDisAgreePrivacy?.Invoke(extra), null);
+        }
+
+        readonly Dictionary<UniversalSdkType, BaseAccountAgent> accountAgents = new Dictionary<UniversalSdkType, BaseAccountAgent>();
+        BaseAccountAgent plainAccount;
+
+        /// <summary>What the game tells the hub about its signed-in player.</summary>
+        public UserInfo userInfo { get; } = new UserInfo();
+
+        /// <summary>The agent of the config's default grant type, else one without a channel (its sign-in fails).</summary>
+        public BaseAccountAgent Account =>
+            GetAccountAgent(SdkConfigManager.gameConfig?.GetDefaultGrantTypeKey() ?? UniversalSdkType.Unknown) ??
+            (plainAccount ??= new BaseAccountAgent(UniversalSdkType.Unknown, Callback));
+
+        /// <summary>The channel sign-in agent of a type (Google, GoogleSignIn, Apple), made on first use; null for other types.</summary>
+        public BaseAccountAgent GetAccountAgent(UniversalSdkType type)
+        {
+            if (type != UniversalSdkType.Google && type != UniversalSdkType.GoogleSignIn && type != UniversalSdkType.Apple) return null;
+            if (!accountAgents.TryGetValue(type, out var agent))
+            {
+                accountAgents[type] = agent = new BaseAccountAgent(type, Callback);
+            }
+
+            return agent;
         }
     }
 
     /// <summary>What the hub tells the game, and what the game tells the hub back.</summary>
     public class AgentCallback
     {
+        /// <summary>A channel sign-in's credential (JSON) and its agent.</summary>
+        public Action<string, SdkAgent> onLogin;
+        public Action<SdkError, SdkAgent> onLoginFail;
+        public Action<SdkAgent> onLogout;
+        /// <summary>The player switched account in the channel's UI: the new credential.</summary>
+        public Action<string, SdkAgent> onSwitchUser;
+        /// <summary>The player declined the privacy agreement (recvDisAgreePrivacy), with its extra.</summary>
+        public Action<string> onDisAgreePrivacy;
+
         /// <summary>Raised with each WaterInfo handed to OnEnvironmentTagChanged (the watermark listens).</summary>
         public event Action<WaterInfo> onEnvironmentTagChanged;
 

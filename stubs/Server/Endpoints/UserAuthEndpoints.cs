@@ -1,7 +1,8 @@
 // Stand-in for the game backend's UserAuth service, as 002's UserAuthClient calls it: password,
-// guest and one-key login, registration by phone (with an SMS code) and by e-mail (confirmed by a
-// mailed code), verification codes, password reset, and cancelling a deactivation. Codes that it
-// "sends" are kept in BackendState.Accounts.SentCodes and logged (Information) for a run.
+// guest, channel sign-in (Google, Apple credentials) and one-key login, registration by phone (with
+// an SMS code) and by e-mail (confirmed by a mailed code), verification codes, password reset, and
+// cancelling a deactivation. Codes that it "sends" are kept in BackendState.Accounts.SentCodes and
+// logged (Information) for a run.
 using System.Collections.Generic;
 using System.Text.Json;
 using System.Text.Json.Serialization;
@@ -79,8 +80,10 @@ namespace BraroNia.Backend.Endpoints
             app.MapPost("/UserAuth/Login", async (HttpRequest request) =>
             {
                 var (body, error) = await Api.ReadBody<LoginBody>(request);
-                return error ?? Api.Run(() =>
-                    AccountReplies.Login(state.Accounts.Login(body.LoginType, body.Account?.Trim(), body.Password, body.Credential)));
+                return error ?? Api.Run(() => AccountReplies.Login(
+                    AccountStore.ChannelLoginTypes.TryGetValue(body.LoginType ?? "", out var apple)
+                        ? state.Accounts.ChannelLogin(body.LoginType, UserProfileEndpoints.CredentialIdentity(apple, body.Credential))
+                        : state.Accounts.Login(body.LoginType, body.Account?.Trim(), body.Password, body.Credential)));
             });
 
             app.MapPost("/UserAuth/PNVSLogin", async (HttpRequest request) =>
@@ -178,7 +181,9 @@ namespace BraroNia.Backend.Endpoints
         public static object Reply(AccountEntry account, SessionEntry session, bool isNewUser) => new
         {
             user = Profile(account),
-            nativeUser = session?.LoginType == "Guest" && account.GuestId != null ? new { type = "Guest", id = account.GuestId } : null,
+            nativeUser = session?.LoginType == "Guest" && account.GuestId != null ? new { type = "Guest", id = account.GuestId }
+                : session != null && AccountStore.ChannelLoginTypes.TryGetValue(session.LoginType, out var apple)
+                    ? new { type = session.LoginType, id = apple ? account.AppleSub : account.GooglePlayOpenId } : null,
             player = Player(account),
             session = session == null ? null : new { uid = account.Id, token = session.Token, expire = session.ExpiresAt.ToUnixTimeSeconds() },
             isNewUser,

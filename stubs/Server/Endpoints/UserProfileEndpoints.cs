@@ -83,6 +83,21 @@ namespace BraroNia.Backend.Endpoints
 
         static readonly object Empty = new Dictionary<string, object>();
 
+        /// <summary>The identity a channel sign-in's credential names (Apple: {"identityToken"}, Google: {"token","uid","email"}), or null.</summary>
+        internal static string CredentialIdentity(bool apple, string credential)
+        {
+            try
+            {
+                return string.IsNullOrEmpty(credential) ? null
+                    : apple ? JsonSerializer.Deserialize<AppleBody>(credential)?.Identity
+                    : JsonSerializer.Deserialize<GooglePlayBody>(credential)?.Identity;
+            }
+            catch (JsonException)
+            {
+                return null;
+            }
+        }
+
         public static void Map(IEndpointRouteBuilder app, BackendState state)
         {
             // The renew path: the session's profile, player and session (token and expiry unchanged).

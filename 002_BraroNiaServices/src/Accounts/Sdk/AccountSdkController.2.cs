@@ -1,12 +1,8 @@
 using BraroNia.RPC;
 using BraroNia.Services.Core;
 using BraroNia.Services.Core.Libs;
-using BraroNia.Services.Accounts.PipelineTask.Layers;
-using BraroNia.Services.Core.BootStraps.Pipelines.Interfaces;
-using BraroNia.Services.Core.BootStraps.Pipelines.Contracts;
 using Newtonsoft.Json;
 using UnityEngine;
-using UnityEngine.iOS;
 
 namespace BraroNia.Services.Accounts.Sdk
 {

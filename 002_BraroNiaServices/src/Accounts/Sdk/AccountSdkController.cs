@@ -3,10 +3,9 @@ using UnityEngine;
 using System.Threading.Tasks;
 using System.Collections.Generic;
 using BraroNia.Services.Accounts.Utils;
-using BraroNia.Services.Accounts.Config;
+using BraroNia.Services.UserAuthService;
 using BraroNia.Services.Accounts.Localize;
 using BraroNia.Services.Core.Libs;
-using CoreKit.Utils.Encryption;
 using CoreKit.Agent;
 using CoreKit.Config;
 using UniRx;
@@ -794,9 +793,9 @@ namespace BraroNia.Services.Accounts.Sdk
                 expResult = (false, expFunc(a));
             }
 
-            // changeAccount and needSetName are both true here and both false in AccountBindPhone.
+            // autoLogout and showDialog are both true here and both false in AccountBindPhone.
             // Otherwise the two methods make the same call.
-            result = await _agent.EmailAccountBindPhone(phone, password, code, changeAccount: true, needSetName: true, TempExp);
+            result = await _agent.EmailAccountBindPhone(phone, password, code, autoLogout: true, showDialog: true, TempExp);
             (bool, string) finalResult = !expResult.Item1 && expResult.Item2 == null ? result : expResult;
             CommonUiUtil.ShowMsg(ShowLoadingTransformParent, finalResult.Item2, 4);
             return finalResult;
@@ -826,7 +825,7 @@ namespace BraroNia.Services.Accounts.Sdk
             {
                 expResult = (false, expFunc(a));
             }
-            result = await _agent.EmailAccountBindPhone(phone, password, code, changeAccount: false, needSetName:false, TempExp);
+            result = await _agent.EmailAccountBindPhone(phone, password, code, autoLogout: false, showDialog:false, TempExp);
             
             (bool, string) finalResult = !expResult.Item1 && expResult.Item2 == null ? result : expResult;
             CommonUiUtil.ShowMsg(ShowLoadingTransformParent, finalResult.Item2, 4);

@@ -4,7 +4,6 @@ using BraroNia.MailService.V1;
 using BraroNia.Services.Core;
 using BraroNia.Services.Core.Libs;
 
-using static CoreKit.Events.Traits.AccountEvents;
 
 namespace BraroNia.Services.Accounts.Sdk
 {

@@ -5,7 +5,6 @@ using BraroNia.Services.Accounts.Sdk.UI;
 using BraroNia.Services.Accounts.Utils;
 using BraroNia.Services.Core;
 using BraroNia.Services.Core.Errors;
-using BraroNia.Services.OneKeyLoginService;
 using CoreKit.Config;
 using UniRx;
 using UnityEngine;
@@ -66,19 +65,19 @@ namespace BraroNia.Services.Accounts.Sdk
             Client = new APIsClient(core);
 
             // Without a password grant the view keeps its defaults. Email-only login maps to the
-            // OneKey plane and any other setting to Normal. Phone-only sign-up maps to Normal and
-            // anything else to Empty.
+            // EmailOnly plane and any other setting to PhoneOrEmail. Phone-only sign-up maps to
+            // Phone and anything else to Email.
             var passwordType = Config.Distro.GrantTypes.GetPasswordAuth();
             if (passwordType != null)
             {
                 State.View.LoginPlaneType = passwordType.AllowLogin == PasswordAuthAccountType.Email
-                    ? LoginPlaneType.OneKey
-                    : LoginPlaneType.Normal;
+                    ? LoginPlaneType.EmailOnly
+                    : LoginPlaneType.PhoneOrEmail;
 
                 State.View.RegisterPlaneType = passwordType.AllowRegister.AccountType ==
                                                PasswordAuthAccountType.Phone
-                    ? RegisterPlaneType.Normal
-                    : RegisterPlaneType.Empty;
+                    ? RegisterPlaneType.Phone
+                    : RegisterPlaneType.Email;
 
                 if (passwordType.ForceLogin)
                 {

@@ -172,7 +172,7 @@ namespace BraroNia.Services.Accounts.Utils
         /// <summary>
         /// Does nothing when no handler is subscribed.
         /// </summary>
-        public static void AddLocalize(TMP_Text text, string term)
+        public static void AddLocalize(this TMP_Text text, string term)
         {
             AddLocalizeAction?.Invoke(text, term);
         }

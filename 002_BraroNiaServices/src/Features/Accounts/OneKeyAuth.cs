@@ -1,14 +1,13 @@
 using System;
 using BraroNia.Privacy;
 using BraroNia.Services.Accounts;
-using BraroNia.Services.Accounts.AccountSdk;
+using static BraroNia.Services.Accounts.AccountSdk;
 using BraroNia.Services.Accounts.Localize;
 using BraroNia.Services.Accounts.Sdk;
 using BraroNia.Services.Accounts.Utils;
 using BraroNia.Services.Core;
 using BraroNia.Services.Core.Errors;
 using CoreKit.Config;
-using CoreKit.Extensions.Editor.Android;
 using UniRx;
 using UnityEngine;
 using UnityEngine.Scripting;

@@ -42,9 +42,9 @@ namespace BraroNia.Services.Core.Libs
             }
         }
 
-        public void LogError(string message)
+        public void LogError(object message)
         {
-            logAgent?.LogError(message);
+            logAgent?.LogError(message?.ToString());
         }
     }
 
