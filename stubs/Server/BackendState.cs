@@ -37,6 +37,9 @@ namespace BraroNia.Backend
         /// <summary>The mailboxes, by account id.</summary>
         public MailStore Mail { get; } = new MailStore();
 
+        /// <summary>What GET /Agreement/Agreements answers; null: the service is down.</summary>
+        public AgreementSet Agreement { get; set; } = new AgreementSet();
+
         // Player key (Api.Player: the account id of a live session, else the bearer token; "" without one) → urls answered.
         private readonly ConcurrentDictionary<string, ConcurrentDictionary<string, bool>> answered =
             new ConcurrentDictionary<string, ConcurrentDictionary<string, bool>>();
@@ -66,7 +69,9 @@ namespace BraroNia.Backend
         ///   "answered": { "player key or bearer token": [ "url", ... ] },
         ///   "accounts": [ { "phone": "+86 13800138000", "email": "a@b.example", "password": "...",
         ///                   "mails": [ { "title": "...", "attachments": [ { "id": "gem", "count": 5 } ], ... } ] } ],
-        ///   "oneKeyNumbers": { "one-key token": "+86 13800138000" } }
+        ///   "oneKeyNumbers": { "one-key token": "+86 13800138000" },
+        ///   "agreement": { "id": "2", "modalConfig": { "title": "...", "text": "...", "modalVisible": true, ... },
+        ///                  "agreements": [ { "name": "《...》", "page": "key", "isAuthorized": true } ] } }
         /// </code>
         /// Accounts get ids from 100001 in order; a seeded e-mail counts as validated.
         /// </summary>
@@ -105,6 +110,8 @@ namespace BraroNia.Backend
                         foreach (var mail in mails.Deserialize<List<MailEntry>>(options))
                             Mail.Add(account.Id, mail);
                 }
+            if (root.TryGetProperty("agreement", out var agreement))
+                Agreement = agreement.Deserialize<AgreementSet>(options);
             if (root.TryGetProperty("oneKeyNumbers", out var oneKeyNumbers))
                 foreach (var number in oneKeyNumbers.EnumerateObject())
                     Accounts.OneKeyNumbers[number.Name] = number.Value.GetString();

@@ -51,6 +51,8 @@ namespace UnityEngine
             }
         }
 
+        internal void SetEnabledQuietly(bool value) => isEnabled = value;
+
         public bool isActiveAndEnabled => !destroyed && isEnabled && gameObject != null && gameObject.activeInHierarchy;
     }
 

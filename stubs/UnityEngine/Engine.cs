@@ -113,18 +113,25 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>While above zero (a tree being built), components get no lifecycle messages.</summary>
+        internal static int Suspended;
+
         internal static void Added(Component c)
         {
             if (!(c is Behaviour b)) return;
             behaviours.Add(b);
-            if (!c.gameObject.activeInHierarchy) return;
+            if (Suspended > 0 || !c.gameObject.activeInHierarchy) return;
             b.awoken = true;
             Send(b, "Awake");
             if (b.enabled && !b.destroyed) Send(b, "OnEnable");
         }
 
+        /// <summary>Awake and OnEnable for a tree built while suspended.</summary>
+        internal static void Awaken(GameObject root) => ActivationChanged(root, true);
+
         internal static void ActivationChanged(GameObject go, bool active)
         {
+            if (Suspended > 0) return;
             foreach (var c in Subtree(go).SelectMany(g => g.components.ToArray()).ToArray())
             {
                 if (!(c is Behaviour b) || b.destroyed) continue;

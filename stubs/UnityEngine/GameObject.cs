@@ -9,13 +9,17 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         bool active = true;
+        /// <summary>The root of a loaded prefab: not in the scene, so nothing under it is active or gets messages.</summary>
+        internal bool isAsset;
 
         public GameObject() : this("New Game Object") { }
 
-        public GameObject(string name)
+        public GameObject(string name) : this(name, new Transform()) { }
+
+        /// <summary>With the given transform (a RectTransform for a UI node).</summary>
+        internal GameObject(string name, Transform t)
         {
             this.name = name;
-            var t = new Transform();
             t.Attach(this);
             components.Add(t);
             Engine.Roots.Add(this);
@@ -36,7 +40,7 @@ namespace UnityEngine
         {
             get
             {
-                if (destroyed || !active) return false;
+                if (destroyed || !active || isAsset) return false;
                 var p = transform.parent;
                 return p == null || p.gameObject.activeInHierarchy;
             }
@@ -50,6 +54,9 @@ namespace UnityEngine
             bool after = activeInHierarchy;
             if (before != after) Engine.ActivationChanged(this, after);
         }
+
+        /// <summary>Sets the flag alone, while a tree is being built (no lifecycle messages).</summary>
+        internal void SetActiveQuietly(bool value) => active = value;
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 

@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public class Object
+    public partial class Object
     {
         internal bool destroyed;
 

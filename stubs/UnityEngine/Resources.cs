@@ -1,5 +1,7 @@
 // Stand-in for UnityEngine.Resources, TextAsset and PlayerPrefs.
 // Resources read the build output's Resources/ folder, where the build merges every part's Resources/.
+// Assets are data there: a prefab is a JSON tree (Prefab.cs), a ScriptableObject is its fields as JSON, a sprite is a
+// blank placeholder named after its file, and a sprite sheet is a JSON list of its sprites' names.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -31,20 +33,36 @@ namespace UnityEngine
                 .FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == stem || Path.GetFileName(f) == stem);
         }
 
+        static readonly Dictionary<(string, Type), Object> loaded = new Dictionary<(string, Type), Object>();
+
         public static Object Load(string path) => Load(path, typeof(Object));
 
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 
+        /// <summary>As in Unity, loading the same asset again gives the same object.</summary>
         public static Object Load(string path, Type type)
         {
+            if (loaded.TryGetValue((path, type), out var cached) && cached) return cached;
             var file = Find(path);
             if (file == null) return null;
-            var text = File.ReadAllText(file);
+            var name = Path.GetFileNameWithoutExtension(file);
             Object asset;
-            if (type == typeof(TextAsset) || type == typeof(Object)) asset = new TextAsset(text);
+            if (type == typeof(Sprite)) asset = new Sprite();
+            else if (typeof(ScriptableObject).IsAssignableFrom(type))
+                asset = (Object)JsonConvert.DeserializeObject(File.ReadAllText(file), type);
+            else if (type == typeof(GameObject) || type == typeof(Object) && Prefab.IsPrefab(file)) asset = Prefab.Build(file);
+            else if (type == typeof(TextAsset) || type == typeof(Object)) asset = new TextAsset(File.ReadAllText(file));
             else return null;
-            asset.name = Path.GetFileNameWithoutExtension(file);
-            return asset;
+            if (asset == null) return null;
+            asset.name = name;
+            return loaded[(path, type)] = asset;
+        }
+
+        public static T[] LoadAll<T>(string path) where T : Object
+        {
+            var file = Find(path);
+            if (typeof(T) != typeof(Sprite) || file == null) return Load<T>(path) is T one ? new[] { one } : new T[0];
+            return JsonConvert.DeserializeObject<string[]>(File.ReadAllText(file)).Select(n => (T)(Object)new Sprite { name = n }).ToArray();
         }
     }
 

@@ -3,7 +3,6 @@ using BraroNia.Utils.TMPExtension;
 using BraroNia.Webview;
 using CoreKit.Agent;
 using CoreKit.Config;
-using CoreKit.Services;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Linq;

@@ -8,9 +8,7 @@ using System.Reflection;
 using System.Threading;
 using CoreKit;
 using CoreKit.Agent;
-using CoreKit.Common;
 using CoreKit.Config;
-using CoreKit.Session;
 using UnityEngine;
 using UnityEngine.Networking;
 using BraroNia.Common.UI;
@@ -24,7 +22,6 @@ using Newtonsoft.Json.Linq;
 using System.Net;
 using System.Net.Security;
 using Debug = UnityEngine.Debug;
-using BraroNia.Ygg.V1;
 using UniRx;
 using System.Threading.Tasks;
 

@@ -41,14 +41,28 @@ namespace BraroNia.Services.Core.Errors
         /// cancellation, otherwise the HTTP status, with the error body as Result when it is an
         /// ErrorResponse.
         /// </summary>
-        protected virtual async Task<T> PostAsync<T>(string path, object body)
+        protected virtual Task<T> PostAsync<T>(string path, object body)
+        {
+            return SendAsync<T>(HttpMethod.Post, path, body ?? new object());
+        }
+
+        /// <summary>As PostAsync, with a GET and no body.</summary>
+        protected Task<T> GetAsync<T>(string path)
+        {
+            return SendAsync<T>(HttpMethod.Get, path, null);
+        }
+
+        private async Task<T> SendAsync<T>(HttpMethod method, string path, object body)
         {
             // An empty BaseUrl leaves a relative URI, resolved against the HttpClient's BaseAddress.
             var url_ = (BaseUrl != null ? BaseUrl.TrimEnd('/') : "") + path;
-            using (var request_ = new HttpRequestMessage(HttpMethod.Post, new Uri(url_, UriKind.RelativeOrAbsolute)))
+            using (var request_ = new HttpRequestMessage(method, new Uri(url_, UriKind.RelativeOrAbsolute)))
             {
-                request_.Content = new StringContent(JsonConvert.SerializeObject(body ?? new object(), _settings.Value));
-                request_.Content.Headers.ContentType = MediaTypeHeaderValue.Parse("application/json");
+                if (body != null)
+                {
+                    request_.Content = new StringContent(JsonConvert.SerializeObject(body, _settings.Value));
+                    request_.Content.Headers.ContentType = MediaTypeHeaderValue.Parse("application/json");
+                }
                 request_.Headers.Accept.Add(MediaTypeWithQualityHeaderValue.Parse("application/json"));
 
                 HttpResponseMessage response_;
