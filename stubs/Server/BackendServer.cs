@@ -52,6 +52,8 @@ namespace BraroNia.Backend
             UserAuthEndpoints.Map(app, state);
             UserProfileEndpoints.Map(app, state);
             MailEndpoints.Map(app, state);
+            ArenaEndpoints.Map(app, state);
+            GameEndpoints.Map(app, state);
 
             await app.StartAsync().ConfigureAwait(false);
             return new BackendServer(app, state);

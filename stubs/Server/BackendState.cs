@@ -37,6 +37,12 @@ namespace BraroNia.Backend
         /// <summary>The mailboxes, by account id.</summary>
         public MailStore Mail { get; } = new MailStore();
 
+        /// <summary>The arena's rooms.</summary>
+        public ArenaStore Arena { get; } = new ArenaStore();
+
+        /// <summary>The game's own services: save summaries, feature toggles, lamp activity, daily challenges.</summary>
+        public GameStore Game { get; } = new GameStore();
+
         // Player key (Api.Player: the account id of a live session, else the bearer token; "" without one) → urls answered.
         private readonly ConcurrentDictionary<string, ConcurrentDictionary<string, bool>> answered =
             new ConcurrentDictionary<string, ConcurrentDictionary<string, bool>>();
