@@ -53,6 +53,8 @@ namespace BraroNia.Backend
             UserProfileEndpoints.Map(app, state);
             MailEndpoints.Map(app, state);
             AgreementEndpoints.Map(app, state);
+            ArenaEndpoints.Map(app, state);
+            GameEndpoints.Map(app, state);
 
             await app.StartAsync().ConfigureAwait(false);
             return new BackendServer(app, state);
