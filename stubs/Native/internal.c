@@ -6,8 +6,8 @@
  * assemblies, where .NET looks for "__Internal" on Linux.
  *
  * The device here has no SIM card and no carrier: environment checks, page preloads and token
- * requests fail with the one-key SDK's "no SIM card" result. The locale is the LANG environment
- * variable in iOS form ("en_US.UTF-8" gives "en_US"; unset, "C" or "POSIX" give "en_US").
+ * requests fail with the one-key SDK's "no SIM card" result. The locale is this machine's: LC_ALL,
+ * else LANG, in iOS form ("en_US.UTF-8" gives "en_US"; unset, "C" or "POSIX" give "en_US").
  * Strings returned to .NET are malloc'd, since the marshaller frees them; strings handed to a
  * callback stay owned by this side.
  */
@@ -78,11 +78,13 @@ void OneKeyCancelLoginVCAnimatedWithComplete(int requestId, int animated, OneKey
     answer(requestId, callback, RESULT_SUCCESS, "");
 }
 
-/* LANG in iOS form ("language_REGION"): the part before any '.' or '@'. */
+/* LC_ALL (else LANG) in iOS form ("language_REGION"): the part before any '.' or '@'. */
 static void locale_identifier(char *out, size_t size)
 {
-    const char *lang = getenv("LANG");
+    const char *lang = getenv("LC_ALL");
     size_t n;
+    if (lang == NULL || lang[0] == '\0')
+        lang = getenv("LANG");
     if (lang == NULL || lang[0] == '\0' || strcmp(lang, "C") == 0 || strcmp(lang, "POSIX") == 0
         || strncmp(lang, "C.", 2) == 0)
         lang = "en_US";

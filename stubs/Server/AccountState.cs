@@ -79,6 +79,8 @@ namespace BraroNia.Backend
         public string LoginType { get; internal set; }
         public DateTimeOffset ExpiresAt { get; internal set; }
         public bool Revoked { get; internal set; }
+        /// <summary>The cloud-save gateway the login reply names (legacyGateway.host, with this token).</summary>
+        public string LegacyGatewayHost { get; internal set; }
     }
 
     /// <summary>What a login hands back.</summary>
@@ -111,6 +113,9 @@ namespace BraroNia.Backend
 
         /// <summary>How long a sent code can be used. 10 minutes unless set.</summary>
         public TimeSpan CodeLifetime { get; set; } = TimeSpan.FromMinutes(10);
+
+        /// <summary>Where login replies send the client for cloud save (POST /client_rpc); BackendServer sets its own address.</summary>
+        public string LegacyGatewayHost { get; set; }
 
         /// <summary>
         /// The carrier's side of one-key login (/UserAuth/PNVSLogin): the token the device got → the
@@ -513,6 +518,7 @@ namespace BraroNia.Backend
                 Account = account,
                 LoginType = loginType,
                 ExpiresAt = DateTimeOffset.UtcNow + SessionLifetime,
+                LegacyGatewayHost = LegacyGatewayHost,
             };
             sessions[session.Token] = session;
             var isNew = !account.HasSignedIn;

@@ -31,6 +31,7 @@ namespace BraroNia.Backend
             var address = app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
             Port = new Uri(address).Port;
             BaseUrl = "http://127.0.0.1:" + Port;
+            state.Accounts.LegacyGatewayHost ??= BaseUrl;
         }
 
         /// <summary>Starts on 127.0.0.1:port (0: a free port) with the given state, or an empty one.</summary>
@@ -52,6 +53,7 @@ namespace BraroNia.Backend
             UserAuthEndpoints.Map(app, state);
             UserProfileEndpoints.Map(app, state);
             MailEndpoints.Map(app, state);
+            CloudSaveEndpoints.Map(app, state);
 
             await app.StartAsync().ConfigureAwait(false);
             return new BackendServer(app, state);

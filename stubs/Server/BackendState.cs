@@ -37,6 +37,9 @@ namespace BraroNia.Backend
         /// <summary>The mailboxes, by account id.</summary>
         public MailStore Mail { get; } = new MailStore();
 
+        /// <summary>The cloud saves by account id, with their device binding, and the forbid rule.</summary>
+        public CloudSaveStore CloudSave { get; } = new CloudSaveStore();
+
         // Player key (Api.Player: the account id of a live session, else the bearer token; "" without one) → urls answered.
         private readonly ConcurrentDictionary<string, ConcurrentDictionary<string, bool>> answered =
             new ConcurrentDictionary<string, ConcurrentDictionary<string, bool>>();

@@ -182,6 +182,7 @@ namespace BraroNia.Backend.Endpoints
             player = Player(account),
             session = session == null ? null : new { uid = account.Id, token = session.Token, expire = session.ExpiresAt.ToUnixTimeSeconds() },
             isNewUser,
+            legacyGateway = session?.LegacyGatewayHost == null ? null : new { host = session.LegacyGatewayHost, token = session.Token },
         };
 
         /// <summary>UserProfile: times in Unix seconds.</summary>

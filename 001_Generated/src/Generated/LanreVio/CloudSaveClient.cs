@@ -6,6 +6,7 @@ using System.Net.Http.Headers;
 using System.Net.Sockets;
 using System.Text;
 using BraroNia.RPC;
+using ByteBuffer;
 using BraroNia.Services.Core;
 using CoreKit.Utils;
 using Newtonsoft.Json;
@@ -66,7 +67,7 @@ namespace Generated.LanreVio
             Uri uri = new Uri(CloudSaveUrl);
             bool useHttps = uri.Scheme == "https";
             var builder = new RPCClient.Builder()
-                .WithServerOverride(uri.Host);
+                .WithServerOverride(uri.Authority);
                 
             if (useHttps)
             {

@@ -88,6 +88,15 @@ namespace BraroNia.Services.Accounts.Localize
             return _localization.GetErrorCodeLocalization(err, defaultStr);
         }
 
+        /// <summary>
+        /// A cloud-save code: its "Err/" term, else defaultStr, else the code's name.
+        /// </summary>
+        public string GetErrorCodeLocalization(Generated.LanreVio.Err err, string defaultStr = "")
+        {
+            var text = GetNetLocalization("Err/" + err, defaultStr);
+            return string.IsNullOrEmpty(text) ? err.ToString() : text;
+        }
+
         public void InjectEvent()
         {
             _localization.InjectEvent();
