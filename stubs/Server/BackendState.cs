@@ -39,11 +39,15 @@ namespace BraroNia.Backend
 
         /// <summary>What GET /Agreement/Agreements answers; null: the service is down.</summary>
         public AgreementSet Agreement { get; set; } = new AgreementSet();
+
         /// <summary>The arena's rooms.</summary>
         public ArenaStore Arena { get; } = new ArenaStore();
 
         /// <summary>The game's own services: save summaries, feature toggles, lamp activity, daily challenges.</summary>
         public GameStore Game { get; } = new GameStore();
+
+        /// <summary>The cloud saves by account id, with their device binding, and the forbid rule.</summary>
+        public CloudSaveStore CloudSave { get; } = new CloudSaveStore();
 
         // Player key (Api.Player: the account id of a live session, else the bearer token; "" without one) → urls answered.
         private readonly ConcurrentDictionary<string, ConcurrentDictionary<string, bool>> answered =
