@@ -52,6 +52,7 @@ namespace BraroNia.Backend
             UserAuthEndpoints.Map(app, state);
             UserProfileEndpoints.Map(app, state);
             MailEndpoints.Map(app, state);
+            PayEndpoints.Map(app, state);
 
             await app.StartAsync().ConfigureAwait(false);
             return new BackendServer(app, state);

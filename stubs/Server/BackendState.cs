@@ -37,6 +37,9 @@ namespace BraroNia.Backend
         /// <summary>The mailboxes, by account id.</summary>
         public MailStore Mail { get; } = new MailStore();
 
+        /// <summary>The SKUs on sale and the players' orders.</summary>
+        public PayStore Pay { get; } = new PayStore();
+
         // Player key (Api.Player: the account id of a live session, else the bearer token; "" without one) → urls answered.
         private readonly ConcurrentDictionary<string, ConcurrentDictionary<string, bool>> answered =
             new ConcurrentDictionary<string, ConcurrentDictionary<string, bool>>();
@@ -66,7 +69,9 @@ namespace BraroNia.Backend
         ///   "answered": { "player key or bearer token": [ "url", ... ] },
         ///   "accounts": [ { "phone": "+86 13800138000", "email": "a@b.example", "password": "...",
         ///                   "mails": [ { "title": "...", "attachments": [ { "id": "gem", "count": 5 } ], ... } ] } ],
-        ///   "oneKeyNumbers": { "one-key token": "+86 13800138000" } }
+        ///   "oneKeyNumbers": { "one-key token": "+86 13800138000" },
+        ///   "skus": [ { "name": "...", "type": "Consumable", "pay_type": "GooglePlay", "item_config": "{\"productId\":\"gems_100\"}",
+        ///               "price": 4.99, "currency": "USD", "id": "optional guid", "loc_price": "optional" } ] }
         /// </code>
         /// Accounts get ids from 100001 in order; a seeded e-mail counts as validated.
         /// </summary>
@@ -108,6 +113,9 @@ namespace BraroNia.Backend
             if (root.TryGetProperty("oneKeyNumbers", out var oneKeyNumbers))
                 foreach (var number in oneKeyNumbers.EnumerateObject())
                     Accounts.OneKeyNumbers[number.Name] = number.Value.GetString();
+            if (root.TryGetProperty("skus", out var skus))
+                foreach (var sku in skus.Deserialize<List<SkuEntry>>(options))
+                    Pay.AddSku(sku);
         }
 
         static string Text(JsonElement element, string name) =>

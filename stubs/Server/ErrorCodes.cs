@@ -1,5 +1,5 @@
 // Stand-in for the game backend's error numbers: the "error" of the ErrorResponse bodies that the
-// accounts and mail endpoints answer with, and the mail batch "errCode"s. Each table is read the
+// accounts, mail and pay endpoints answer with, and the mail batch "errCode"s. Each table is read the
 // way 002's client code reads that endpoint's errors, so the numbers must equal the client's.
 using System;
 using System.Collections.Generic;
@@ -83,6 +83,27 @@ namespace BraroNia.Backend
         public const int NoAttachments = 3;
         /// <summary>The mail's expiredAt has passed.</summary>
         public const int Expired = 4;
+    }
+
+    /// <summary>
+    /// The Pay endpoints' and the paid notice's "error", as 002's Payment maps them: /Pay/Purchase
+    /// 1 → InvalidArguments, 2 → SkuNotFound; /Pay/Claim 1 → InvalidArguments, 2 → OrderNotFound,
+    /// 3 and 20003 → OrderAlreadyClaimed, 20001 → OrderClosed, 20002 → OrderNotClaimable.
+    /// </summary>
+    public static class PayErrors
+    {
+        /// <summary>A malformed request: qty below 1, or a paid notice for another product.</summary>
+        public const int InvalidArguments = 1;
+        /// <summary>No such SKU, or no such order of the caller.</summary>
+        public const int NotFound = 2;
+        /// <summary>The order was claimed before and the store never named its payment.</summary>
+        public const int AlreadyClaimed = 3;
+        /// <summary>The order has expired (or, for a paid notice, is no longer Placed).</summary>
+        public const int OrderClosed = 20001;
+        /// <summary>The order is not paid yet.</summary>
+        public const int NotClaimable = 20002;
+        /// <summary>The order was claimed before; errordetails carry its "third_party_order_id".</summary>
+        public const int AlreadyClaimedPaid = 20003;
     }
 
     /// <summary>A domain error: answered as Status with the ErrorResponse {"error": Error, "msg": Message, "errordetails": Details}.</summary>

@@ -1,8 +1,11 @@
 // Stand-in for CoreKit.Agent.AgentHub, the behaviour through which CoreKit's native agents (channel sign-in,
 // pay, "special" calls) talk to the game. No native side stands behind it here: it is ready once awake,
-// answers from the game config, and keeps what it is told so that a run or a test can read it.
+// answers from the game config, keeps what it is told so that a run or a test can read it, and its pay
+// agents hand payments to one BillingStore (the billing stand-in).
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
 using CoreKit.Config;
 using UnityEngine;
 
@@ -19,6 +22,8 @@ namespace CoreKit.Agent
         static AgentHub instance;
 
         readonly List<string> disAgreePrivacyCalls = new List<string>();
+        readonly Dictionary<UniversalSdkType, BasePayAgent> payAgents = new Dictionary<UniversalSdkType, BasePayAgent>();
+        BillingStore store;
 
         /// <summary>The hub, created on first use.</summary>
         public static AgentHub Instance
@@ -41,6 +46,13 @@ namespace CoreKit.Agent
 
         public AgentSpecial Special { get; } = new AgentSpecial();
 
+        /// <summary>The billing store behind every pay agent of the hub.</summary>
+        public BillingStore Store => store ??= new BillingStore(Callback);
+
+        /// <summary>The pay agent of the game config's default pay type.</summary>
+        public BasePayAgent Pay =>
+            GetPayAgent(SdkConfigManager.gameConfig?.GetDefaultPayTypeKey() ?? UniversalSdkType.Unknown);
+
         /// <summary>The extras of the recvDisAgreePrivacy calls, in order.</summary>
         public IReadOnlyList<string> DisAgreePrivacyCalls => disAgreePrivacyCalls;
 
@@ -61,6 +73,24 @@ namespace CoreKit.Agent
             return string.Empty;
         }
 
+        /// <summary>The pay agent for the pay type, made on first use (a plain store agent); none for Unknown.</summary>
+        public BasePayAgent GetPayAgent(UniversalSdkType type)
+        {
+            if (type == UniversalSdkType.Unknown) return null;
+            if (!payAgents.TryGetValue(type, out var agent))
+            {
+                payAgents[type] = agent = new BasePayAgent(type, Store);
+            }
+
+            return agent;
+        }
+
+        /// <summary>Installs an agent (e.g. a GlobalAggregationAgent) for its pay type.</summary>
+        public void SetPayAgent(BasePayAgent agent)
+        {
+            payAgents[agent.agentConfig.universalType] = agent;
+        }
+
         /// <summary>The message that the player declined the privacy agreement.</summary>
         public void recvDisAgreePrivacy(string extra)
         {
@@ -77,10 +107,33 @@ namespace CoreKit.Agent
         /// <summary>The last environment tag or player handed to the hub for its watermark.</summary>
         public WaterInfo LastWaterInfo { get; private set; }
 
+        /// <summary>Raised with each store payment's outcome and the agent that took it.</summary>
+        public event Action<ParamPay, PayState, SdkAgent> onPay;
+
+        /// <summary>Asked by the store whether the game's server has the order as paid.</summary>
+        public event Func<long, Task<bool>> onQueryOrder;
+
         public void OnEnvironmentTagChanged(WaterInfo waterInfo)
         {
             LastWaterInfo = waterInfo;
             onEnvironmentTagChanged?.Invoke(waterInfo);
+        }
+
+        internal void OnPay(ParamPay param, PayState state, SdkAgent agent)
+        {
+            onPay?.Invoke(param, state, agent);
+        }
+
+        /// <summary>True when every listener answers true, and when none listens.</summary>
+        internal async Task<bool> QueryOrder(long orderId)
+        {
+            var listeners = onQueryOrder?.GetInvocationList().Cast<Func<long, Task<bool>>>() ?? Enumerable.Empty<Func<long, Task<bool>>>();
+            foreach (var listener in listeners)
+            {
+                if (!await listener(orderId)) return false;
+            }
+
+            return true;
         }
     }
 

@@ -5,9 +5,7 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Threading.Tasks;
 using BraroNia.Payment.V1;
-using BraroNia.Services.Accounts.API;
 using BraroNia.Services.Accounts.Sdk;
-using BraroNia.Services.Accounts.UIs;
 using BraroNia.Services.Accounts.Utils;
 using BraroNia.Services.Core;
 using BraroNia.Services.Core.Errors;
@@ -19,7 +17,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UniRx;
 using UnityEngine;
-using UnityEngine.Assertions;
 using static CoreKit.Agent.BasePayAgent;
 using CacheOrderInfo = CoreKit.Agent.BasePayAgent.CacheOrderInfo;
 
