@@ -57,6 +57,7 @@ namespace BraroNia.Backend
             ArenaEndpoints.Map(app, state);
             GameEndpoints.Map(app, state);
             CloudSaveEndpoints.Map(app, state);
+            PayEndpoints.Map(app, state);
 
             await app.StartAsync().ConfigureAwait(false);
             return new BackendServer(app, state);

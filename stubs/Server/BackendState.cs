@@ -49,6 +49,9 @@ namespace BraroNia.Backend
         /// <summary>The cloud saves by account id, with their device binding, and the forbid rule.</summary>
         public CloudSaveStore CloudSave { get; } = new CloudSaveStore();
 
+        /// <summary>The SKUs on sale and the players' orders.</summary>
+        public PayStore Pay { get; } = new PayStore();
+
         // Player key (Api.Player: the account id of a live session, else the bearer token; "" without one) → urls answered.
         private readonly ConcurrentDictionary<string, ConcurrentDictionary<string, bool>> answered =
             new ConcurrentDictionary<string, ConcurrentDictionary<string, bool>>();
@@ -80,7 +83,9 @@ namespace BraroNia.Backend
         ///                   "mails": [ { "title": "...", "attachments": [ { "id": "gem", "count": 5 } ], ... } ] } ],
         ///   "oneKeyNumbers": { "one-key token": "+86 13800138000" },
         ///   "agreement": { "id": "2", "modalConfig": { "title": "...", "text": "...", "modalVisible": true, ... },
-        ///                  "agreements": [ { "name": "《...》", "page": "key", "isAuthorized": true } ] } }
+        ///                  "agreements": [ { "name": "《...》", "page": "key", "isAuthorized": true } ] },
+        ///   "skus": [ { "name": "...", "type": "Consumable", "pay_type": "GooglePlay", "item_config": "{\"productId\":\"gems_100\"}",
+        ///               "price": 4.99, "currency": "USD", "id": "optional guid", "loc_price": "optional" } ] }
         /// </code>
         /// Accounts get ids from 100001 in order; a seeded e-mail counts as validated.
         /// </summary>
@@ -124,6 +129,9 @@ namespace BraroNia.Backend
             if (root.TryGetProperty("oneKeyNumbers", out var oneKeyNumbers))
                 foreach (var number in oneKeyNumbers.EnumerateObject())
                     Accounts.OneKeyNumbers[number.Name] = number.Value.GetString();
+            if (root.TryGetProperty("skus", out var skus))
+                foreach (var sku in skus.Deserialize<List<SkuEntry>>(options))
+                    Pay.AddSku(sku);
         }
 
         static string Text(JsonElement element, string name) =>
