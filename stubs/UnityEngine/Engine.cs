@@ -228,6 +228,15 @@ namespace UnityEngine
             }
         }
 
+        internal static void Stop(MonoBehaviour owner, string method)
+        {
+            foreach (var c in coroutines.Where(c => c.owner == owner && c.method == method).ToArray())
+            {
+                c.done = true;
+                coroutines.Remove(c);
+            }
+        }
+
         static void StopAll(Behaviour b)
         {
             if (b is MonoBehaviour mb) Stop(mb, null, null);

@@ -16,11 +16,15 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName)
         {
             var m = GetType().GetMethod(methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
-            return StartCoroutine((IEnumerator)m.Invoke(this, null));
+            var co = StartCoroutine((IEnumerator)m.Invoke(this, null));
+            co.method = methodName;
+            return co;
         }
 
         public void StopCoroutine(Coroutine routine) => Engine.Stop(this, routine, null);
         public void StopCoroutine(IEnumerator routine) => Engine.Stop(this, null, routine);
+        /// <summary>As in Unity, stops only the coroutines started by that method's name.</summary>
+        public void StopCoroutine(string methodName) => Engine.Stop(this, methodName);
         public void StopAllCoroutines() => Engine.Stop(this, null, null);
 
         public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time, -1f);
@@ -42,6 +46,7 @@ namespace UnityEngine
         internal readonly IEnumerator routine;
         internal bool done;
         internal object waitingOn;
+        internal string method;
         internal readonly int startFrame = Time.frameCount;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)

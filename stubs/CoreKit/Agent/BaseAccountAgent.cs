@@ -28,6 +28,9 @@ namespace CoreKit.Agent
 
         public void SetUserId(string userId) => UserId = userId;
 
+        /// <summary>The channel's own id of the signed-in player.</summary>
+        public string GetThirdPartyUserId() => UserId;
+
         public void SetUserName(string userName) => UserName = userName;
     }
 
@@ -117,5 +120,15 @@ namespace CoreKit.Agent
 
         static string Base64Url(string text) =>
             Convert.ToBase64String(Encoding.UTF8.GetBytes(text)).TrimEnd('=').Replace('+', '-').Replace('/', '_');
+    }
+}
+
+namespace CoreKit.Agent
+{
+    /// <summary>The account agent of one Chinese channel's sign-in; no such channel runs on this machine, so the hub
+    /// never hands one out.</summary>
+    public class ShangYouAccountAgent : BaseAccountAgent
+    {
+        public ShangYouAccountAgent(UniversalSdkType type, AgentCallback callback) : base(type, callback) { }
     }
 }

@@ -114,6 +114,8 @@ namespace CoreKit.Config
     {
         public EditableKind Editable { get; set; }
         public bool Required { get; set; }
+        /// <summary>Whether a channel (third-party) sign-in lets the player change this field.</summary>
+        public bool ChannelAllowed { get; set; }
     }
 
     public enum EditableKind

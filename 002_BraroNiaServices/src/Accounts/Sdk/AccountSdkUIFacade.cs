@@ -2,7 +2,6 @@ namespace BraroNia.Services.Accounts.Sdk
 {
     using BraroNia.Services.Accounts.Localize;
     using BraroNia.Services.Accounts.Sdk.UI;
-    using BraroNia.Services.Accounts.UI;
     using BraroNia.Services.Accounts.Utils;
     using BraroNia.Services.Accounts.Utils.UI;
     using BraroNia.Services.Core;

@@ -3,6 +3,7 @@ using BraroNia.Services.Accounts.MEC;
 using BraroNia.Services.Accounts.Sdk.UI;
 using BraroNia.Services.Accounts.Utils;
 using BraroNia.Services.Accounts.Utils.UI;
+using BraroNia.Services.UserAuthService;
 using CoreKit.Config;
 using TMPro;
 using UnityEngine;
@@ -168,7 +169,7 @@ namespace BraroNia.Services.Accounts.Sdk.UI
             HideView();
             // A player who is not logged in, or is part-way through registering, goes back to the
             // login view. Otherwise control passes to ClickDataBtn.
-            if (AccountStateManager.Instance.State.Status == LoginStatus.NotLogin ||
+            if (AccountStateManager.Instance.State.Status == LoginStatus.UnLogin ||
                 AccountStateManager.Instance.State.Status == LoginStatus.Registing)
             {
                 EventSystem.Broadcast(NewUIEventEnum.OpenLoginView, "");
@@ -186,7 +187,7 @@ namespace BraroNia.Services.Accounts.Sdk.UI
             if (result)
             {
                 HideView();
-                if (AccountStateManager.Instance.State.Status == LoginStatus.NotLogin ||
+                if (AccountStateManager.Instance.State.Status == LoginStatus.UnLogin ||
                     AccountStateManager.Instance.State.Status == LoginStatus.Registing)
                 {
                     EventSystem.Broadcast(NewUIEventEnum.OpenLoginView, AccountInputField.text);
@@ -292,7 +293,7 @@ namespace BraroNia.Services.Accounts.Sdk.UI
         {
             if (RegexUtil.IsNationalPhoneNumber(value))
             {
-                AccountType = LoginType.PhoneNumber;
+                AccountType = LoginType.Phone;
                 SendSmsContentGa.SetActive(true);
             }
             else if (RegexUtil.IsEmail(value))
@@ -302,7 +303,7 @@ namespace BraroNia.Services.Accounts.Sdk.UI
             }
             else
             {
-                AccountType = LoginType.GuestAccount;
+                AccountType = LoginType.Tourist;
                 SendSmsContentGa.SetActive(false);
             }
         }

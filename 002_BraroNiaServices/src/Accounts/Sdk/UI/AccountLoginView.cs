@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 using CoreKit.Config;
-using CoreKit.Core;
 
 namespace BraroNia.Services.Accounts.Sdk.UI
 {

@@ -2,6 +2,7 @@ using BraroNia.Services.Accounts.Localize;
 using BraroNia.Services.Accounts.Utils;
 using BraroNia.Services.Accounts.Utils.UI;
 using BraroNia.Services.Core.Libs;
+using Libs.Localization;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -178,7 +178,7 @@ namespace BraroNia.Services.Accounts.Utils.UI
             Action onCancel, CommonUiUtil.DialogOption hideConfirmOrCancel = CommonUiUtil.DialogOption.Both)
         {
             var dialogWindow = UnityEngine.Object.Instantiate(
-                BraroNia.Services.Core.Libs.Singleton<Accounts.Utils.UI.ResourcesHelper>.Instance.Load<UnityEngine.GameObject>("AccountSdkPrefabs/window_dialog"),
+                BraroNia.Services.Core.Libs.Singleton<Accounts.Utils.ResourcesHelper>.Instance.Load<UnityEngine.GameObject>("AccountSdkPrefabs/window_dialog"),
                 parent);
             // Only this variant moves the dialog to the last sibling, drawing it above earlier
             // siblings.
