@@ -18,6 +18,7 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
+            if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             if (original is ScriptableObject) return (T)Cloner.CopyAsset(original);
             var source = original is Component c ? c.gameObject : (GameObject)(Object)original;
             var map = new Dictionary<Object, Object>();

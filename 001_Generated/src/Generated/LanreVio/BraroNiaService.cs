@@ -150,9 +150,12 @@ public class BraroNiaService
         if (Sdk != null)
             return Sdk;
 
-        Sdk = new BraroNiaService(isTestUid
+        // A build's "Endpoint" setting points the SDK at another game host.
+        string endpoint = null;
+        config?.Distro?.BuildConfig?.appParams?.TryGetValue("Endpoint", out endpoint);
+        Sdk = new BraroNiaService(endpoint ?? (isTestUid
                 ? "https://api.game-test.example"
-                : "https://api.game.example", config, language);
+                : "https://api.game.example"), config, language);
         await Sdk.Core.EnsureInitialized();
         return Sdk;
     }
@@ -332,6 +335,12 @@ public class BraroNiaService
         if (Core.Client.Client.AsHttpClient().BaseAddress.Host.EndsWith(".tech"))
         {
             _realNameGateWay = "https://realname-test.example";
+        }
+
+        // A build's "RealNameGateway" setting points the client at another gateway.
+        if (Config?.Distro?.BuildConfig?.appParams?.TryGetValue("RealNameGateway", out var gateway) == true)
+        {
+            _realNameGateWay = gateway;
         }
 
         Debug.Log("[MT] Detected the current game gateway as: " + Core.Client.Client.AsHttpClient().BaseAddress.Host +
