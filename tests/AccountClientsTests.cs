@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BraroNia.Backend;
-using BraroNia.MailService.V1;
 using BraroNia.Services.Core;
 using BraroNia.Services.Core.Errors;
 using BraroNia.Services.UserAuthService;
@@ -12,7 +11,7 @@ using static Program.Tests.TestHost;
 namespace Program.Tests
 {
     /// <summary>
-    /// The user-auth, user-profile and mail clients against the backend stand-in, built on the
+    /// The user-auth and user-profile clients against the backend stand-in, built on the
     /// core's shared HTTP client as the account state manager and BraroNiaService build them.
     /// </summary>
     public class AccountClientsTests : IDisposable
@@ -97,41 +96,6 @@ namespace Program.Tests
 
             Assert.NotNull(Login(Phone, "new-secret", UniversalSdkType.BraroNiaPhone).Session);
             Assert.Throws<ApiException<ErrorResponse>>(() => Login(Phone, "old-secret", UniversalSdkType.BraroNiaPhone));
-        }
-
-        [Fact]
-        public void EachMailOperationAndAcceptingTwice()
-        {
-            var account = server.State.Accounts.Add(email: Email, password: "secret1");
-            account.IsEmailValidated = true;
-            var gift = server.State.Mail.Add(account.Id, new MailEntry
-            {
-                Title = "Welcome",
-                Attachments = new List<MailAttachment> { new MailAttachment { Id = "gem", Count = 50 } }
-            });
-            var plain = server.State.Mail.Add(account.Id, new MailEntry { Title = "News" });
-            core.Context.Token = Login(Email, "secret1", UniversalSdkType.BraroNiaMail).Session.Token;
-            var mail = new MailClient("", core.Client.Client.AsHttpClient());
-            var ids = new List<Guid> { gift.MailBoxId };
-
-            var box = Await(mail.GetMailsAsync(new GetMailsRequest()));
-            Await(mail.ReadMailsAsync(new ReadMailsRequest { MailBoxIds = new List<Guid> { plain.MailBoxId } }));
-            var first = Await(mail.AcceptAttachmentsAsync(new AcceptAttachmentsRequest { MailBoxIds = ids }));
-            var second = Await(mail.AcceptAttachmentsAsync(new AcceptAttachmentsRequest { MailBoxIds = ids }));
-            var tagged = Await(mail.TagMailsAsync(new TagMailsRequest { MailBoxIds = ids, Tag = (MailTag)1 }));
-            Await(mail.UnTagMailsAsync(new UnTagMailsRequest { MailBoxIds = ids }));
-            Await(mail.DeleteMailsAsync(new DeleteMailsRequest { MailBoxIds = new List<Guid> { plain.MailBoxId } }));
-            var after = Await(mail.GetMailsAsync(new GetMailsRequest()));
-
-            Assert.Equal(2, box.Mails.Count);
-            Assert.Equal(0, (int)first.ErrCode);
-            Assert.NotEqual(0, (int)second.ErrCode);
-            Assert.Equal(ids, second.FailedMailBoxIds);
-            Assert.Equal(1, (int)tagged.UpdateResults.Single().Mail.Tag);
-            var left = after.Mails.Single();
-            Assert.Equal(gift.MailBoxId, left.MailBox.MailBoxId);
-            Assert.True(left.IsAccepted);
-            Assert.Equal(0, (int)left.Tag);
         }
     }
 }

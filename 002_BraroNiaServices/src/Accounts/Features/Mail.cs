@@ -25,7 +25,7 @@ namespace BraroNia.Services.Accounts.Features
         /// <summary>Also keeps the listed mails, to know what their attachments hold.</summary>
         public override async Task<GetMailsResponse> GetMailsAsync(GetMailsRequest body, CancellationToken cancellationToken)
         {
-            var response = await base.GetMailsAsync(body, cancellationToken).ConfigureAwait(false);
+            var response = await base.GetMailsAsync(body, cancellationToken);
             foreach (var mail in response.Mails ?? new List<ApiMailResponse>())
             {
                 if (mail.MailBox != null)
@@ -40,11 +40,11 @@ namespace BraroNia.Services.Accounts.Features
         /// </summary>
         public override async Task<AcceptAttachmentsResponse> AcceptAttachmentsAsync(AcceptAttachmentsRequest body, CancellationToken cancellationToken)
         {
-            var response = await base.AcceptAttachmentsAsync(body, cancellationToken).ConfigureAwait(false);
+            var response = await base.AcceptAttachmentsAsync(body, cancellationToken);
             var failed = response.FailedMailBoxIds ?? new List<Guid>();
             var accepted = (body.MailBoxIds ?? new List<Guid>()).Except(failed).ToList();
             if (accepted.Any(id => !_mailBoxes.ContainsKey(id)))
-                await GetMailsAsync(new GetMailsRequest(), cancellationToken).ConfigureAwait(false);
+                await GetMailsAsync(new GetMailsRequest(), cancellationToken);
 
             var claimed = accepted.Where(id => _mailBoxes.ContainsKey(id)).Select(id => new ClaimedPlatformGameItems
             {
