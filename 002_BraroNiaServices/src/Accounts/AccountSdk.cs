@@ -1050,7 +1050,7 @@ namespace BraroNia.Services.Accounts
 
             var tokenLoginTypes = new List<UniversalSdkType>()
             {
-                UniversalSdkType.BraroNia, UniversalSdkType.BraroNiaMail
+                UniversalSdkType.BraroNia, UniversalSdkType.BraroNiaMail, UniversalSdkType.UsernamePassword, UniversalSdkType.Phone
             };
             // A session can be reused under the same type, or across BraroNia and BraroNiaMail,
             // which this list treats as interchangeable. Example: a session made by BraroNiaMail

@@ -113,7 +113,7 @@ namespace CoreKit.Config
     public class ProfileField
     {
         public EditableKind Editable { get; set; }
-        public bool Required { get; set; }
+        public bool Required => Editable == EditableKind.Required;
         /// <summary>Whether a channel (third-party) sign-in lets the player change this field.</summary>
         public bool ChannelAllowed { get; set; }
     }

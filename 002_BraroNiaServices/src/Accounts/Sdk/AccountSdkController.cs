@@ -362,7 +362,7 @@ namespace BraroNia.Services.Accounts.Sdk
             {
                 Failure<AccountFailResult> failure = new Failure<AccountFailResult>()
                 {
-                    Error = new AccountFailResult(UniversalSdkType.Email, errMsg),
+                    Error = new AccountFailResult(UniversalSdkType.UsernamePassword, errMsg),
                     Details = new Dictionary<string, string> { { "account", email } },
                 };
                 AccountStateManager.Instance.Events.OnSignUpResultAction(Result<AccountSuccessResult, Failure<AccountFailResult>>.Err(failure));
@@ -616,7 +616,7 @@ namespace BraroNia.Services.Accounts.Sdk
                         result = await _agent.ResetPasswordByPhone(account, newpassword, smsCode, exp);
                     }
                     break;
-                case UniversalSdkType.Email:
+                case UniversalSdkType.UsernamePassword:
                     {
                         result = await _agent.ResetPasswordByEmail(account, newpassword, exp);
                     }
@@ -640,7 +640,7 @@ namespace BraroNia.Services.Accounts.Sdk
             
             // Format and AcceptLoginType must both pass. An address that matches IsEmail while
             // Email is not accepted falls through to the phone test and ends with account_invalid.
-            if (RegexUtil.IsEmail(account) && AccountStateManager.Instance.AcceptLoginType(UniversalSdkType.Email))
+            if (RegexUtil.IsEmail(account) && AccountStateManager.Instance.AcceptLoginType(UniversalSdkType.UsernamePassword))
             {
                 result = await EmailChangePassword(account, newpassword, confirmPassword);
             }

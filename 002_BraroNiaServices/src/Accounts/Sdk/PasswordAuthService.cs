@@ -54,12 +54,14 @@ namespace BraroNia.Services.Accounts.Sdk
             .AndThen(r =>
             {
                 AccountStateManager.Instance.State.View.LastLoginAccount = account;
+                AccountStateManager.Instance.Core.Cache.LastLoginSuccessAccount = account;
+                AccountStateManager.Instance.Core.Cache.LastLoginSuccessPassword = password;
                 // Result events are raised only when activeCall is true. Otherwise the caller
                 // learns the outcome only from the returned tuple.
                 if (activeCall)
                 {
                     //  邮箱账号登录成功后，绑定手机信息完善必填手机号流程
-                    if (AccountStateManager.Instance.State.Session.LoginBy == UniversalSdkType.Email
+                    if (AccountStateManager.Instance.State.Session.LoginBy == UniversalSdkType.UsernamePassword
                     && AccountStateManager.Instance.Config.Distro.Profiles.Phone.Required
                     && string.IsNullOrEmpty(AccountStateManager.Instance.State.User.Phone))
                     {
@@ -154,7 +156,7 @@ namespace BraroNia.Services.Accounts.Sdk
                     BraroNia.Services.Accounts.Utils.Cache.SaveNewUser(AccountStateManager.Instance.Core.Cache, email);
                     PlayerPrefs.Save();
                     AccountStateManager.Instance.Events.OnSignUpResultAction(Result<AccountSuccessResult, Failure<AccountFailResult>>.Ok(
-                            new AccountSuccessResult(UniversalSdkType.Email)));
+                            new AccountSuccessResult(UniversalSdkType.UsernamePassword)));
                     // Email registration ends in UnLogin, not RegisteSuccess. The dialog below
                     // tells the user to finish registration through the emailed link.
                     AccountStateManager.Instance.State.Status = LoginStatus.UnLogin;
@@ -189,7 +191,7 @@ namespace BraroNia.Services.Accounts.Sdk
                     AccountStateManager.Instance.Events.OnSignUpResultAction(Result<AccountSuccessResult, Failure<AccountFailResult>>.Err(
                         new Failure<AccountFailResult>
                         {
-                            Error = new AccountFailResult(UniversalSdkType.Email, false, ex.Result.Error, ex.Result.Msg),
+                            Error = new AccountFailResult(UniversalSdkType.UsernamePassword, false, ex.Result.Error, ex.Result.Msg),
                             Exception = ex
                         }
                         ));
@@ -201,7 +203,7 @@ namespace BraroNia.Services.Accounts.Sdk
                     AccountStateManager.Instance.Events.OnSignUpResultAction(Result<AccountSuccessResult, Failure<AccountFailResult>>.Err(
                         new Failure<AccountFailResult>
                         {
-                            Error = new AccountFailResult(UniversalSdkType.Email, false, 0, string.Empty),
+                            Error = new AccountFailResult(UniversalSdkType.UsernamePassword, false, 0, string.Empty),
                             Exception = ex
                         }
                         ));
@@ -296,7 +298,7 @@ namespace BraroNia.Services.Accounts.Sdk
             {
                 case UniversalSdkType.Phone:
                     return await RegisterByPhone(account, code, password, exp);
-                case UniversalSdkType.Email:
+                case UniversalSdkType.UsernamePassword:
                     return await RegisterByEmail(account, password, exp);
             }
             // Any type other than Phone or Email ends here with an empty message and no sign-up
@@ -564,7 +566,7 @@ namespace BraroNia.Services.Accounts.Sdk
                 case UniversalSdkType.Phone:
                     args.UpdateInput.Phone = newAccount;
                     break;
-                case UniversalSdkType.Email:
+                case UniversalSdkType.UsernamePassword:
                     args.UpdateInput.Email = newAccount;
                     break;
             }
@@ -595,7 +597,7 @@ namespace BraroNia.Services.Accounts.Sdk
                         switch (accountType)
                         {
                             case UniversalSdkType.Phone: msg = Localization.Instance.GetNetLocalization("cloudsave/phone_already_in_use", "该手机号被占用，请更换手机号"); break;
-                            case UniversalSdkType.Email: msg = Localization.Instance.GetNetLocalization("cloudsave/email_already_in_use", "该邮箱被占用，请更换邮箱"); break;
+                            case UniversalSdkType.UsernamePassword: msg = Localization.Instance.GetNetLocalization("cloudsave/email_already_in_use", "该邮箱被占用，请更换邮箱"); break;
                         }
                         break;
 

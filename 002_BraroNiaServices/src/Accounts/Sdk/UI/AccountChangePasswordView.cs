@@ -225,7 +225,7 @@ namespace BraroNia.Services.Accounts.Sdk.UI
                 // from the previous show does not filter the incoming account.
                 AccountInputField.contentType = TMP_InputField.ContentType.Standard;
                 AccountInputField.text = options.Account;
-                if (options.AccountType == UniversalSdkType.PhoneNumber)
+                if (options.AccountType == UniversalSdkType.Phone)
                 {
                     SendSmsContentGa.SetActive(true);
                     phoneCodeSelector.gameObject.SetActive(true);

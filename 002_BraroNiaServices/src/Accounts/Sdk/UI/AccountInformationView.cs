@@ -426,7 +426,7 @@ namespace BraroNia.Services.Accounts.Sdk.UI
                     {
                         var forgetPassword = new AccountChangePasswordOptions();
                         forgetPassword.Account = PhoneNumberInputField.text;
-                        forgetPassword.AccountType = UniversalSdkType.SignInByCellnumber;
+                        forgetPassword.AccountType = UniversalSdkType.Phone;
                         HideView();
                         EventSystem.Broadcast(NewUIEventEnum.OpenChangeAccountPasswordView, forgetPassword);
                     }),
@@ -435,7 +435,7 @@ namespace BraroNia.Services.Accounts.Sdk.UI
                     {
                         var forgetPassword = new AccountChangePasswordOptions();
                         forgetPassword.Account = EmailInputField.text;
-                        forgetPassword.AccountType = UniversalSdkType.SignInByEmail;
+                        forgetPassword.AccountType = UniversalSdkType.UsernamePassword;
                         HideView();
                         EventSystem.Broadcast(NewUIEventEnum.OpenChangeAccountPasswordView, forgetPassword);
                     }));

@@ -509,7 +509,7 @@ namespace BraroNia.Services.Accounts.Sdk.UI
                 {
                     var changePasswordOptions = new AccountChangePasswordOptions();
                     changePasswordOptions.Account = EmailInputField.text;
-                    changePasswordOptions.AccountType = UniversalSdkType.Email;
+                    changePasswordOptions.AccountType = UniversalSdkType.UsernamePassword;
                     HideView();
                     EventSystem.Broadcast(NewUIEventEnum.OpenChangeAccountPasswordView, changePasswordOptions, false);
                 }
@@ -518,7 +518,7 @@ namespace BraroNia.Services.Accounts.Sdk.UI
             {
                 var changePasswordOptions = new AccountChangePasswordOptions();
                 changePasswordOptions.Account = EmailInputField.text;
-                changePasswordOptions.AccountType = UniversalSdkType.Email;
+                changePasswordOptions.AccountType = UniversalSdkType.UsernamePassword;
                 HideView();
                 EventSystem.Broadcast(NewUIEventEnum.OpenChangeAccountPasswordView, changePasswordOptions, false);
             }

@@ -464,7 +464,7 @@ namespace BraroNia.Services.Accounts.Sdk.UI
             HideView();
             AccountChangePasswordOptions options = new AccountChangePasswordOptions();
             options.Account = LoginEmailInputField.text;
-            options.AccountType = UniversalSdkType.Official;
+            options.AccountType = UniversalSdkType.UsernamePassword;
             EventSystem.Broadcast(NewUIEventEnum.OpenChangeAccountPasswordView, options, false);
         }
 
