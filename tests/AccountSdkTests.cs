@@ -32,21 +32,6 @@ namespace Program.Tests
             Assert.NotNull(server.State.Accounts.FindByPhone(Phone));
         }
 
-        [Fact(Skip = "the static click throttle (FrequentCheckUtil) refuses logins of tests run back to back")]
-        public void LogInByPhoneAndByEmailThenLogOut()
-        {
-            server.State.Accounts.Add(phone: Phone, password: Password);
-            server.State.Accounts.Add(email: Email, password: Password);
-            var state = Boot();
-            Assert.True(Await(AccountSdkController.EmailOrPhoneLogin(Phone, Password)).Item1);
-            Assert.True(state.HasLoggedIn);
-            Assert.True(AccountSdkController.LogoutAll().Item1);
-            Assert.False(state.HasLoggedIn);
-            Assert.True(Await(AccountSdkController.EmailOrPhoneLogin(Email, Password)).Item1);
-            Assert.True(state.HasLoggedIn);
-            Assert.Equal(CoreKit.Config.UniversalSdkType.UsernamePassword, state.State.Session.LoginBy);
-        }
-
         [Fact]
         public void WrongPasswordIsRefused()
         {
@@ -56,17 +41,6 @@ namespace Program.Tests
             Assert.False(ok);
             Assert.False(string.IsNullOrEmpty(message));
             Assert.False(state.HasLoggedIn);
-        }
-
-        [Fact(Skip = "the static click throttle (FrequentCheckUtil) refuses logins of tests run back to back")]
-        public void ResetPasswordByPhone()
-        {
-            server.State.Accounts.Add(phone: Phone, password: Password);
-            Boot();
-            Assert.True(Await(new PasswordAuthService().SendSmsCode(Phone, null)).Item1);
-            var code = server.State.Accounts.LastCode(Phone);
-            Assert.True(Await(AccountSdkController.PhoneChangePassword(Phone, "newpass123", "newpass123", code)).Item1);
-            Assert.True(Await(AccountSdkController.EmailOrPhoneLogin(Phone, "newpass123")).Item1);
         }
 
         [Fact]
