@@ -19,6 +19,9 @@ namespace Program.Tests
         {
             Engine.Attach();
             AccountSdk.Bootstrap(new AccountSdkConfig { Core = NewCore(server), Config = Config });
+            // The click throttle keeps its history across tests, as it does across a player's sessions.
+            foreach (var tag in new[] { AccountSdkController.LOGINTAG, AccountSdkController.REGISTETAG, AccountSdkController.CLICKFORGETPASSWORDTAG })
+                BraroNia.Services.Accounts.Utils.FrequentCheckUtil.GetDateCache(tag).Clear();
             return AccountStateManager.Instance;
         }
 
@@ -33,6 +36,21 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void LogInByPhoneAndByEmailThenLogOut()
+        {
+            server.State.Accounts.Add(phone: Phone, password: Password);
+            server.State.Accounts.Add(email: Email, password: Password);
+            var state = Boot();
+            Assert.True(Await(AccountSdkController.EmailOrPhoneLogin(Phone, Password)).Item1);
+            Assert.True(state.HasLoggedIn);
+            Assert.True(AccountSdkController.LogoutAll().Item1);
+            Assert.False(state.HasLoggedIn);
+            Assert.True(Await(AccountSdkController.EmailOrPhoneLogin(Email, Password)).Item1);
+            Assert.True(state.HasLoggedIn);
+            Assert.Equal(CoreKit.Config.UniversalSdkType.UsernamePassword, state.State.Session.LoginBy);
+        }
+
+        [Fact]
         public void WrongPasswordIsRefused()
         {
             server.State.Accounts.Add(phone: Phone, password: Password);
@@ -41,6 +59,17 @@ namespace Program.Tests
             Assert.False(ok);
             Assert.False(string.IsNullOrEmpty(message));
             Assert.False(state.HasLoggedIn);
+        }
+
+        [Fact]
+        public void ResetPasswordByPhone()
+        {
+            server.State.Accounts.Add(phone: Phone, password: Password);
+            Boot();
+            Assert.True(Await(new PasswordAuthService().SendSmsCode(Phone, null)).Item1);
+            var code = server.State.Accounts.LastCode(Phone);
+            Assert.True(Await(AccountSdkController.PhoneChangePassword(Phone, "newpass123", "newpass123", code)).Item1);
+            Assert.True(Await(AccountSdkController.EmailOrPhoneLogin(Phone, "newpass123")).Item1);
         }
 
         [Fact]
