@@ -12,15 +12,16 @@ namespace Program.Tests
     {
         const string Phone = "+86 13800138000", Email = "player@mail.example.com", Password = "abcd1234";
         readonly BackendServer server = BackendServer.Start();
+        AccountSdk sdk;
 
         public void Dispose() => server.Dispose();
 
         AccountStateManager Boot()
         {
             Engine.Attach();
-            AccountSdk.Bootstrap(new AccountSdkConfig { Core = NewCore(server), Config = Config });
+            sdk = AccountSdk.Bootstrap(new AccountSdkConfig { Core = NewCore(server), Config = Config });
             // The click throttle keeps its history across tests, as it does across a player's sessions.
-            foreach (var tag in new[] { AccountSdkController.LOGINTAG, AccountSdkController.REGISTETAG, AccountSdkController.CLICKFORGETPASSWORDTAG })
+            foreach (var tag in new[] { AccountSdkController.LOGINTAG, AccountSdkController.REGISTETAG, AccountSdkController.CLICKFORGETPASSWORDTAG, AccountSdkController.SENDSMSCODETAG })
                 BraroNia.Services.Accounts.Utils.FrequentCheckUtil.GetDateCache(tag).Clear();
             return AccountStateManager.Instance;
         }
@@ -77,11 +78,73 @@ namespace Program.Tests
         {
             server.State.Accounts.Add(email: Email, password: Password);
             var state = Boot();
+            state.Core.Cache.LastLoginSuccessAccount = ""; // as on a first start
             Assert.False(Await(AccountSdkController.DefaultLogin()).Item1);
             Assert.True(Await(AccountSdkController.EmailOrPhoneLogin(Email, Password)).Item1);
             AccountSdkController.LogoutAll();
             Assert.True(Await(AccountSdkController.DefaultLogin()).Item1);
             Assert.True(state.HasLoggedIn);
+        }
+
+        [Fact]
+        public void RegisterByEmailThenResetItsPasswordByEmail()
+        {
+            Boot();
+            // Both are confirmed through the link of the mail that the server sends.
+            Assert.True(Await(AccountSdkController.EmailRegiste(Email, "", Password, Password)).Item1);
+            Assert.Null(server.State.Accounts.FindByEmail(Email));
+            server.State.Accounts.ConfirmEmail(Email, server.State.Accounts.LastCode(Email, CodePurposes.ConfirmRegistration));
+            Assert.True(Await(AccountSdkController.EmailOrPhoneLogin(Email, Password)).Item1);
+            AccountSdkController.LogoutAll();
+            Assert.True(Await(AccountSdkController.EmailChangePassword(Email, "newpass123", "newpass123")).Item1);
+            server.State.Accounts.ConfirmEmail(Email, server.State.Accounts.LastCode(Email, CodePurposes.ConfirmPasswordReset));
+            Assert.True(Await(AccountSdkController.EmailOrPhoneLogin(Email, "newpass123")).Item1);
+        }
+
+        [Fact]
+        public void BindAPhoneAndChangeTheEmailWhileSignedIn()
+        {
+            const string NewEmail = "other@mail.example.com";
+            var account = server.State.Accounts.Add(email: Email, password: Password);
+            var state = Boot();
+            Assert.True(Await(AccountSdkController.EmailOrPhoneLogin(Email, Password)).Item1);
+            Assert.True(Await(new PasswordAuthService().SendSmsCode(Phone, null)).Item1);
+            Assert.True(Await(AccountSdkController.AccountBindPhone(Phone, Password, server.State.Accounts.LastCode(Phone))).Item1);
+            Assert.Equal(Phone, account.Phone);
+            Assert.Equal(Phone, state.State.User.Phone);
+            Assert.True(Await(AccountSdkController.SendEmailCode(NewEmail)).Item1);
+            Assert.False(Await(AccountSdkController.EmailChangeAccount(NewEmail, "wrong1234", server.State.Accounts.LastCode(NewEmail))).Item1);
+            Assert.True(Await(AccountSdkController.EmailChangeAccount(NewEmail, Password, server.State.Accounts.LastCode(NewEmail))).Item1);
+            Assert.Equal(NewEmail, account.Email);
+        }
+
+        [Theory]
+        [InlineData(CoreKit.Config.UniversalSdkType.Google)]
+        [InlineData(CoreKit.Config.UniversalSdkType.Apple)]
+        public void LogInThroughTheChannelSignIn(CoreKit.Config.UniversalSdkType type)
+        {
+            var state = Boot();
+            Config.Distro.GrantTypes.Add(new CoreKit.Config.NativeAuthGrantType { Type = type.ToString() });
+            Assert.True(Await(sdk.Login(type)).IsOk());
+            Assert.True(state.HasLoggedIn);
+            var player = CoreKit.Agent.AgentHub.Instance.GetAccountAgent(type).PlayerId;
+            var account = server.State.Accounts.FindById(state.State.User.Id);
+            Assert.Equal(player, type == CoreKit.Config.UniversalSdkType.Apple ? account.AppleSub : account.GooglePlayOpenId);
+        }
+
+        [Fact]
+        public void RenewTheSavedSessionOnTheNextStart()
+        {
+            server.State.Accounts.Add(email: Email, password: Password);
+            Boot();
+            Assert.True(Await(AccountSdkController.EmailOrPhoneLogin(Email, Password)).Item1);
+            var state = Boot();
+            Assert.False(state.HasLoggedIn);
+            Assert.True(Await(sdk.Renew()).IsOk());
+            Assert.True(state.HasLoggedIn);
+            Assert.Equal(Email, state.State.User.Email);
+            AccountSdkController.LogoutAll();
+            Assert.Equal(AccountSdk.LoginErrorCode.Unauthenticated, Await(sdk.Renew()).Error.Error);
         }
     }
 }
