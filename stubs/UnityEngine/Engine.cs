@@ -93,22 +93,30 @@ namespace UnityEngine
             }
         }
 
-        static MethodInfo Message(Type type, string name)
+        static MethodInfo Message(Type type, string name, object[] args)
         {
             if (messages.TryGetValue((type, name), out var m)) return m;
+            var types = args.Select(a => a.GetType()).ToArray();
             for (var t = type; t != null && m == null; t = t.BaseType)
-                m = t.GetMethod(name, BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+                m = t.GetMethod(name, BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, types, null);
             return messages[(type, name)] = m;
         }
 
-        /// <summary>Calls a message on a component; as in Unity, an exception is logged and the frame goes on.</summary>
-        internal static object Send(Component c, string name)
+        /// <summary>The player gains or loses focus: OnApplicationFocus(bool) to the active behaviours, as Unity sends it.</summary>
+        public static void ApplicationFocus(bool hasFocus)
         {
-            var m = Message(c.GetType(), name);
+            foreach (var b in behaviours.ToArray())
+                if (b.isActiveAndEnabled) Send(b, "OnApplicationFocus", hasFocus);
+        }
+
+        /// <summary>Calls a message on a component; as in Unity, an exception is logged and the frame goes on.</summary>
+        internal static object Send(Component c, string name, params object[] args)
+        {
+            var m = Message(c.GetType(), name, args);
             if (m == null) return null;
             try
             {
-                return m.Invoke(c, null);
+                return m.Invoke(c, args.Length == 0 ? null : args);
             }
             catch (TargetInvocationException e)
             {
