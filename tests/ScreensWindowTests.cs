@@ -94,14 +94,15 @@ namespace Program.Tests
         public void TheLoadingIndicatorAnimatesOncePerParentAndGoesAfterItsTimeout()
         {
             Open();
-            CommonUiUtil.ShowLoadingWindow(Canvas, 1f);
-            CommonUiUtil.ShowLoadingWindow(Canvas, 1f);
+            CommonUiUtil.ShowLoadingWindow(Canvas, 10f);
+            CommonUiUtil.ShowLoadingWindow(Canvas, 10f);
             Assert.Single(Enumerable.Range(0, Canvas.childCount).Where(i => Canvas.GetChild(i).name == "ui_loading"));
             var image = Canvas.Find("ui_loading/Image").GetComponent<Image>();
             var frames = new HashSet<string>();
             Until(() => frames.Add(image.sprite?.name ?? "none") && frames.Count >= 4, "the frames turn");
             Assert.DoesNotContain("none", frames);
-            Until(() => Canvas.Find("ui_loading") == null, "removed after its timeout");
+            CommonUiUtil.ShowLoadingWindow(Canvas, 0.3f);
+            Until(() => Canvas.Find("ui_loading") == null, "removed after its new timeout");
 
             CommonUiUtil.ShowLoadingWindow(Canvas, 10f);
             CommonUiUtil.HideLoadingWindow(Canvas);
