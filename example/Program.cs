@@ -1,6 +1,6 @@
 // The start: plays Unity's part and no more. It attaches the engine's main thread, loads the game config from the
 // output's Resources, bootstraps BraroNiaService, runs the privacy gate, adds every integration, shows the account
-// window, and pumps frames until the application asks to quit or the input ends, with the engine's log on the console.
+// window with the login panel, and pumps frames until the application asks to quit or the input ends, with the engine's log on the console.
 // The backend stand-in runs as its own process (README). As a player's pointer and keyboard, each input line is
 //   click <node path>            e.g. click PrivacyPopWindow(Clone)/content/agreeButton
 //   type <node path> <text>      sets the text of the input field there
@@ -11,6 +11,7 @@ using System.Threading.Tasks;
 using BraroNia.Privacy;
 using Generated.LanreVio;
 using TMPro;
+using UniRx;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -53,6 +54,8 @@ namespace BraroNia.Example
                 .AddCloudSaveIntegration()
                 .ArenaIntegration()
                 .AddAccountsIntegration();
+            // As a game does at its start: the saved session, else the account window's login panel.
+            sdk.Accounts.Login().Subscribe(result => Debug.Log("Login: " + (result.IsOk() ? "signed in" : "not signed in")));
         }
 
         static void Handle(string line)
