@@ -3,8 +3,10 @@ using UniRx;
 using BraroNia.Backend;
 using BraroNia.Services.Accounts;
 using BraroNia.Services.Accounts.Sdk;
+using BraroNia.Services.Accounts.Utils.UI;
 using TMPro;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using UnityEngine.EventSystems;
 
 using static Program.Tests.TestHost;
@@ -22,12 +24,17 @@ namespace Program.Tests
 
         AccountEntry account;
 
+        // A send's cooldown outlives the window (the next window's send buttons start counting down); each test starts without one.
+        public ScreensAccountTests() =>
+            ((System.Collections.IDictionary)typeof(BraroNia.Services.Accounts.Utils.FrequentCheckUtil)
+                .GetField("UnFreezeTimeDic", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
+
         /// <summary>Opens the window, logs in through the SDK (these jobs start signed in), then opens the information view.</summary>
         void LogIn(bool withPhone)
         {
             account = server.State.Accounts.Add(phone: withPhone ? "+86 " + Phone : null, email: Email, password: Password);
             Boot().Login().Subscribe();
-            Until(() => Shown("AccountLoginView"), "login panel");
+            Until(() => GameObject.Find("AccountsCanvas")?.transform.Find("LoginWindow(Clone)") != null && Shown("AccountLoginView"), "login panel");
             Assert.True(Await(AccountSdkController.EmailOrPhoneLogin(Email, Password)).Item1);
             Click("AccountInformationBtn");
             Until(() => Shown("AccountInformationView"), "info view");
@@ -35,9 +42,12 @@ namespace Program.Tests
 
         static string Field(string path) => Node(path).GetComponent<TMP_InputField>().text;
 
+        static bool Toasted(string text) => Object.FindObjectsOfType<UITempMsg>().Any(m => m.text.text == text);
+
         static void Confirm(string button = "AgreeBtn")
         {
-            var dialog = Canvas.GetComponentsInChildren<BraroNia.Services.Accounts.Utils.UI.UIWindowDialog>().Last();
+            Until(() => Object.FindObjectsOfType<UIWindowDialog>().Any(), "a dialog");
+            var dialog = Object.FindObjectsOfType<UIWindowDialog>().Last();
             Assert.True(EventSystem.Click(dialog.transform.Find("DialogContent/Btns/" + button).gameObject));
             Engine.Frame();
         }
@@ -47,12 +57,131 @@ namespace Program.Tests
         {
             LogIn(withPhone: true);
             Assert.Equal(Email, Field(Info + "EmailContent/EmailInputField"));
-            Assert.True(Shown(Info + "EmailContent"));
-            System.Console.WriteLine("DBG phone " + Field(Info + "PhoneNumberContent/PhoneNumberInputField") + " player " + Field(Info + "PlayerIdContent/PlayerIdInputField") + Shown(Info + "PlayerIdContent") + " dev " + Field(Info + "DeviceIdContent/DeviceIdInputField"));
+            Assert.Equal("+86 " + Phone, Field(Info + "PhoneNumberContent/PhoneNumberInputField"));
             Assert.Equal(account.Id.ToString(), Field(Info + "ChannelName_ChannelUidContent/ChannelName_ChannelUidInputField"));
-            Assert.True(Shown(Info + "DeviceIdContent"));
-            foreach (var b in new[] { "ChangeEmailBtn", "ChangePasswordBtn", "ChangePhoneBtn", "BindPhoneBtn", "LogOutBtn" })
-                System.Console.WriteLine("DBG " + b + " " + Shown(Buttons + b));
+            Assert.True(Shown(Info + "DeviceIdContent") && Field(Info + "DeviceIdContent/DeviceIdInputField") != "");
+            Assert.False(Shown(Info + "ExplainContent/Explain"));
+            Assert.True(Shown(Buttons + "ChangePhoneBtn") && Shown(Buttons + "LogOutBtn"));
+            Assert.False(Shown(Buttons + "BindPhoneBtn"));
+        }
+
+        [Fact]
+        public void HoldingAnInfoButtonExplainsItsRow()
+        {
+            LogIn(withPhone: true);
+            var info = Node(Info + "EmailContent/EmailInputField/InfoBtn");
+            Assert.True(EventSystem.PointerDown(info));
+            Engine.Frame();
+            Engine.Frame();
+            Assert.True(Shown(Info + "ExplainContent/Explain"));
+            Assert.Equal("用于登录蓝橙游戏账号以及接收验证邮件", Text(Info + "ExplainContent/Explain"));
+            Assert.False(info.transform.Find("Image/Image").gameObject.activeSelf);
+            Assert.True(EventSystem.PointerUp());
+            Assert.False(Shown(Info + "ExplainContent/Explain"));
+            Assert.True(info.transform.Find("Image/Image").gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void LogOutAfterConfirming()
+        {
+            LogIn(withPhone: true);
+            Click(Buttons + "LogOutBtn");
+            Confirm("DisAgreeBtn");
+            Assert.True(AccountStateManager.Instance.HasLoggedIn);
+            Click(Buttons + "LogOutBtn");
+            Confirm();
+            Until(() => !AccountStateManager.Instance.HasLoggedIn, "logged out");
+            Assert.False(Shown("AccountInformationView"));
+        }
+
+        [Fact]
+        public void ChangeTheEmailWithTheMailedCode()
+        {
+            const string NewEmail = "other@mail.example.com";
+            LogIn(withPhone: true);
+            Click(Buttons + "ChangeEmailBtn");
+            Until(() => Shown("ChangeEmailView"), "change e-mail view");
+            Type(ChangeEmail + "NewEmailInputField", Email);
+            Click(ChangeEmail + "VerificationCodeContent/SendVerificationCodeBtn");
+            Assert.True(Toasted("请修改不同的邮箱"));
+            Type(ChangeEmail + "NewEmailInputField", NewEmail);
+            Click(ChangeEmail + "VerificationCodeContent/SendVerificationCodeBtn");
+            Until(() => server.State.Accounts.LastCode(NewEmail) != null, "code mailed");
+            Type(ChangeEmail + "VerificationCodeContent/VerificationCodeInputField", server.State.Accounts.LastCode(NewEmail));
+            Type(ChangeEmail + "PasswordInputField", Password);
+            Click(ChangeEmail + "ChangeEmailBtn");
+            Until(() => account.Email == NewEmail && !Shown("ChangeEmailView"), "e-mail changed");
+        }
+
+        /// <summary>Types a number into the phone verify view, sends the SMS (confirming the dialog), then the code and password.</summary>
+        void VerifyPhone(string number)
+        {
+            Until(() => Shown("CommonPhoneVerifyView"), "phone verify view");
+            Type(Verify + "PhoneNumberInputField", number);
+            Click(Verify + "SmsContent/SendSmsBtn");
+            Confirm();
+            Until(() => server.State.Accounts.LastCode("+86 " + number) != null, "code sent");
+            Type(Verify + "SmsContent/SmsInputField", server.State.Accounts.LastCode("+86 " + number));
+            Type(Verify + "PasswordInputField", Password);
+            Click(Verify + "VerifySmsCodeBtn");
+            Until(() => account.Phone?.Replace(" ", "") == "+86" + number && !Shown("CommonPhoneVerifyView"), "phone set");
+        }
+
+        [Fact]
+        public void ChangeThePhoneNumber()
+        {
+            LogIn(withPhone: true);
+            Click(Buttons + "ChangePhoneBtn");
+            VerifyPhone("13900139000");
+        }
+
+        [Fact]
+        public void BindAPhoneNumber()
+        {
+            LogIn(withPhone: false);
+            Assert.False(Shown(Info + "PhoneNumberContent"));
+            Click(Buttons + "BindPhoneBtn");
+            VerifyPhone(Phone);
+        }
+
+        [Fact]
+        public void ChangeThePasswordFromTheInformationView()
+        {
+            LogIn(withPhone: true);
+            Click(Buttons + "ChangePasswordBtn");
+            Confirm();
+            Until(() => Shown("AccountChangePasswordView"), "change password view");
+            Assert.True(Node(Reset + "AccountInputField").GetComponent<TMP_InputField>().readOnly);
+            Click(Reset + "SendSmsContent/SendSmsBtn");
+            Confirm();
+            Until(() => server.State.Accounts.LastCode("+86 " + Phone) != null, "code sent");
+            Type(Reset + "SendSmsContent/SmsInputField", server.State.Accounts.LastCode("+86 " + Phone));
+            Type(Reset + "PasswordContent/PasswordInputField", "newpass123");
+            Type(Reset + "ConfirmPasswordInputField", "newpass999");
+            Click(Reset + "ConfirmChangePasswordBtn");
+            Until(() => Shown(Reset + "ConfirmPasswordInputField/DiffImage"), "mismatch marked");
+            Type(Reset + "ConfirmPasswordInputField", "newpass123");
+            Click(Reset + "ConfirmChangePasswordBtn");
+            Until(() => account.Password == "newpass123" && Shown("AccountInformationView"), "password changed");
+        }
+
+        [Fact]
+        public void ResetAForgottenPasswordFromTheLoginPanel()
+        {
+            account = server.State.Accounts.Add(phone: "+86 " + Phone, password: Password);
+            Boot().Login().Subscribe();
+            Until(() => GameObject.Find("AccountsCanvas")?.transform.Find("LoginWindow(Clone)") != null && Shown("AccountLoginView"), "login panel");
+            Click("AccountLoginView/SundryContent/GotoChangePasswordViewBtn");
+            Until(() => Shown("AccountChangePasswordView"), "change password view");
+            Type(Reset + "AccountInputField", Phone);
+            Click(Reset + "SendSmsContent/SendSmsBtn");
+            Confirm();
+            Until(() => server.State.Accounts.LastCode("+86 " + Phone) != null, "code sent");
+            Type(Reset + "SendSmsContent/SmsInputField", server.State.Accounts.LastCode("+86 " + Phone));
+            Type(Reset + "PasswordContent/PasswordInputField", "newpass123");
+            Type(Reset + "ConfirmPasswordInputField", "newpass123");
+            Click(Reset + "ConfirmChangePasswordBtn");
+            Until(() => account.Password == "newpass123" && Shown("AccountLoginView"), "password reset");
         }
     }
 }
