@@ -119,9 +119,9 @@ namespace BraroNia.Services.Accounts.Utils
             bool hasOriginIntervalText = showIntervalText != null;
             if (showIntervalText == null)
             {
-                // Searches the button and its active children. If no TMP_Text exists, the next
-                // line throws.
-                showIntervalText = SendSMSCodeBtn.GetComponentInChildren<TMP_Text>();
+                // Searches the button and its children, inactive ones too, so a hidden screen's
+                // button counts down as well. If no TMP_Text exists, the next line throws.
+                showIntervalText = SendSMSCodeBtn.GetComponentInChildren<TMP_Text>(true);
             }
 
             showIntervalText.gameObject.SetActive(true);
