@@ -55,6 +55,9 @@ namespace Program.Tests
             finally { Time.timeScale = 1; }
         }
 
+        /// <summary>Whether a toast on the canvas reads so (earlier toasts may still be up).</summary>
+        static bool Toasted(string text) => Canvas.GetComponentsInChildren<UITempMsg>().Any(m => m.text.text == text);
+
         static void Tick(string toggle)
         {
             Click(toggle);
@@ -101,6 +104,11 @@ namespace Program.Tests
         public void EmailRegisterRefusesBadInputWithItsOwnMessages()
         {
             OpenEmailOnlyWindow();
+            Config.Distro.GrantTypes.GetPasswordAuth().AllowRegister.Disabled = true;
+            Click(LoginView + "RegisteViewBtn");
+            Until(() => Toasted("注册功能暂时关闭"), "registration switched off");
+            Assert.False(Shown(Reg + "RegisteBtn"));
+            Config.Distro.GrantTypes.GetPasswordAuth().AllowRegister.Disabled = false;
             Click(LoginView + "RegisteViewBtn");
             Type(Reg + "RegisteEmailContent/RegisteEmailInputField", "not-an-email");
             Type(Reg + "RegistePasswordContent/RegistePasswordInputField", Password);
@@ -109,12 +117,12 @@ namespace Program.Tests
             Until(() => Shown(Reg + "PrivacyTog/Background_Red"), "no consent: the red frame blinks");
             Tick(Reg + "PrivacyTog");
             Click(Reg + "RegisteBtn");
-            Until(() => LastToast() == "邮箱格式不正确，请输入正确的邮箱格式", "bad e-mail");
+            Until(() => Toasted("邮箱格式不正确，请输入正确的邮箱格式"), "bad e-mail");
 
             Type(Reg + "RegisteEmailContent/RegisteEmailInputField", Email);
             Type(Reg + "RegisteConfirmPasswordInputField", "abcd12345");
             Click(Reg + "RegisteBtn");
-            Until(() => LastToast() == "两次输入密码不一致，请检查密码", "passwords differ");
+            Until(() => Toasted("两次输入密码不一致，请检查密码"), "passwords differ");
             Assert.True(Shown(Reg + "RegistePasswordContent/RegistePasswordInputField/DiffImage"));
             Assert.True(Shown(Reg + "RegisteConfirmPasswordInputField/DiffImage"));
             Assert.Empty(server.State.Accounts.SentCodes);
@@ -157,6 +165,10 @@ namespace Program.Tests
             Click(Step1 + "ConfirmSmsBtn");
             Until(() => Shown(Step2 + "PasswordInputField"), "step 2");
             Type(Step2 + "PasswordInputField", Password);
+            Type(Step2 + "ConfirmPasswordInputField", "abcd12345");
+            Click(Step2 + "SetPasswordBtn");
+            Until(() => Toasted("两次输入密码不一致，请检查密码"), "passwords differ");
+            Assert.True(Shown(Step2 + "PasswordInputField/DiffImage") && Shown(Step2 + "ConfirmPasswordInputField/DiffImage"));
             Type(Step2 + "ConfirmPasswordInputField", Password);
             Click(Step2 + "SetPasswordBtn");
             Until(() => !Shown("PhoneRegisteView") && Shown("AccountLoginView"), "back to login");
@@ -167,12 +179,16 @@ namespace Program.Tests
         public void PhoneRegisterRefusesABadNumber()
         {
             OpenPhoneRegister();
+            Config.Distro.GrantTypes.GetPasswordAuth().AllowRegister.Disabled = true;
+            Click(Step1 + "SendSmsBtn");
+            Until(() => Toasted("注册功能暂时关闭"), "registration switched off");
+            Config.Distro.GrantTypes.GetPasswordAuth().AllowRegister.Disabled = false;
             Click(Step1 + "SendSmsBtn");
             Until(() => Shown(Step1 + "PrivacyTog/Background_Red"), "no consent: the red frame blinks");
             Type(Step1 + "PhoneNumberInputField", "12345");
             Tick(Step1 + "PrivacyTog");
             Click(Step1 + "SendSmsBtn");
-            Until(() => LastToast() == "手机号格式不正确，请输入正确的手机号格式", "bad number");
+            Until(() => Toasted("手机号格式不正确，请输入正确的手机号格式"), "bad number");
             Assert.Empty(server.State.Accounts.SentCodes);
         }
 
