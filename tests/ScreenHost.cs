@@ -22,11 +22,15 @@ namespace Program.Tests
         protected readonly BackendServer server = BackendServer.Start();
         protected AccountSdk Sdk;
 
+        /// <summary>A first start on a new device: nothing saved, and no click throttle or send cooldown left in memory
+        /// by an earlier test.</summary>
         protected AccountSdk Boot()
         {
             Engine.Attach();
+            PlayerPrefs.DeleteAll();
+            ((System.Collections.IDictionary)typeof(FrequentCheckUtil)
+                .GetField("UnFreezeTimeDic", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
             Sdk = AccountSdk.Bootstrap(new AccountSdkConfig { Core = NewCore(server), Config = Config });
-            // The click throttle keeps its history across tests, as it does across a player's sessions.
             foreach (var tag in new[] { AccountSdkController.LOGINTAG, AccountSdkController.REGISTETAG, AccountSdkController.CLICKFORGETPASSWORDTAG, AccountSdkController.SENDSMSCODETAG })
                 FrequentCheckUtil.GetDateCache(tag).Clear();
             return Sdk;

@@ -24,11 +24,6 @@ namespace Program.Tests
 
         AccountEntry account;
 
-        // A send's cooldown outlives the window (the next window's send buttons start counting down); each test starts without one.
-        public ScreensAccountTests() =>
-            ((System.Collections.IDictionary)typeof(BraroNia.Services.Accounts.Utils.FrequentCheckUtil)
-                .GetField("UnFreezeTimeDic", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
-
         /// <summary>Opens the window, logs in through the SDK (these jobs start signed in), then opens the information view.</summary>
         void LogIn(bool withPhone)
         {
