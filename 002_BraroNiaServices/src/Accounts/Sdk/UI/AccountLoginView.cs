@@ -177,7 +177,7 @@ namespace BraroNia.Services.Accounts.Sdk.UI
             GotoChangePasswordViewBtn.transform.Find("Text").GetComponent<TMP_Text>().AddLocalize("cloudsave/forget_password");
             phoneCodeSelector.transform.Find("SecondLevelView/Header/SearchBar/InputField/Placeholder").GetComponent<TMP_Text>().AddLocalize("common/enter_text");
 
-            if (AccountStateManager.Instance.AcceptLoginType(UniversalSdkType.Phone) && AccountStateManager.Instance.AcceptLoginType(UniversalSdkType.Email))
+            if (AccountStateManager.Instance.AcceptLoginType(UniversalSdkType.Phone) && AccountStateManager.Instance.AcceptLoginType(UniversalSdkType.UsernamePassword))
             {
                 HandleMoreThanOneLoginType();
             }
@@ -232,7 +232,7 @@ namespace BraroNia.Services.Accounts.Sdk.UI
             emailAccountDropdown.gameObject.SetActive(true);
             emailAccountDropdown.RefreshOptions();
 
-            GotoRegisteViewBtn.gameObject.SetActive(AccountStateManager.Instance.AcceptRegisterType(UniversalSdkType.Email));
+            GotoRegisteViewBtn.gameObject.SetActive(AccountStateManager.Instance.AcceptRegisterType(UniversalSdkType.UsernamePassword));
         }
 
         /// <summary>
@@ -292,11 +292,11 @@ namespace BraroNia.Services.Accounts.Sdk.UI
                 OnSelectPhone();
                 phoneCodeSelector.SetTipsLanguage(AccountStateManager.Instance.Core.Context.GameLang);
             }
-            if (AccountStateManager.Instance.AcceptLoginType(UniversalSdkType.Email))
+            if (AccountStateManager.Instance.AcceptLoginType(UniversalSdkType.UsernamePassword))
             {
                 SelectEmail.gameObject.SetActive(true);
             }
-            if (!AccountStateManager.Instance.AcceptLoginType(UniversalSdkType.Phone) && AccountStateManager.Instance.AcceptLoginType(UniversalSdkType.Email))
+            if (!AccountStateManager.Instance.AcceptLoginType(UniversalSdkType.Phone) && AccountStateManager.Instance.AcceptLoginType(UniversalSdkType.UsernamePassword))
             {
                 OnSelectEmail();
             }
@@ -308,7 +308,7 @@ namespace BraroNia.Services.Accounts.Sdk.UI
             GotoChangePasswordViewBtn.gameObject.SetActive(distro == null ? false : distro.Profiles?.Password.Editable == EditableKind.Editable);
             Debug.Log($"set GotoChangePasswordViewBtn status: {(distro == null ? false : distro.Profiles?.Password.Editable == EditableKind.Editable)}");
 
-            PrivacyPolicyToggle.gameObject.SetActive(false);
+            PrivacyPolicyToggle.gameObject.SetActive(AccountStateManager.Instance.Config.Distro.ShowPrivacyPolicy != PrivacyPolicyKind.None);
 
             // base.HideView hides the view, but this method keeps running, so the prefill and the
             // cached-credential auto-login below still happen.
@@ -437,7 +437,7 @@ namespace BraroNia.Services.Accounts.Sdk.UI
         private async void ClickLoginBtn()
         {
             // 此处进行隐私协议特殊处理
-            if (AccountStateManager.Instance.Config.Distro.ShowPrivacyPolicy != PrivacyPolicyKind.Default && !PrivacyPolicyToggle.isOn)
+            if (AccountStateManager.Instance.Config.Distro.ShowPrivacyPolicy != PrivacyPolicyKind.None && !PrivacyPolicyToggle.isOn)
             {
                 StartCoroutine(TwinkleRedStroke());
                 return;
@@ -494,7 +494,7 @@ namespace BraroNia.Services.Accounts.Sdk.UI
         private void ClickGotoChangePasswordViewBtn()
         {
             // 需区分当前账号类型
-            if (AccountStateManager.Instance.AcceptLoginType(UniversalSdkType.Email) && AccountStateManager.Instance.AcceptLoginType(UniversalSdkType.Phone))
+            if (AccountStateManager.Instance.AcceptLoginType(UniversalSdkType.UsernamePassword) && AccountStateManager.Instance.AcceptLoginType(UniversalSdkType.Phone))
             {
                 if (IsPhoneSelect)
                 {
@@ -514,7 +514,7 @@ namespace BraroNia.Services.Accounts.Sdk.UI
                     EventSystem.Broadcast(NewUIEventEnum.OpenChangeAccountPasswordView, changePasswordOptions, false);
                 }
             }
-            else if (AccountStateManager.Instance.AcceptLoginType(UniversalSdkType.Email))
+            else if (AccountStateManager.Instance.AcceptLoginType(UniversalSdkType.UsernamePassword))
             {
                 var changePasswordOptions = new AccountChangePasswordOptions();
                 changePasswordOptions.Account = EmailInputField.text;

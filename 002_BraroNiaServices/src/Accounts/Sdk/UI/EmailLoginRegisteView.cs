@@ -70,11 +70,11 @@ namespace BraroNia.Services.Accounts.Sdk.UI
         private bool bShake;
 
         /// <summary>
-        /// Any kind other than Hide shows both consent toggles and requires the matching one to be
+        /// Any kind other than None shows both consent toggles and requires the matching one to be
         /// on before login or register goes ahead.
         /// </summary>
         public bool ShowPrivacyPolicy
-            => AccountStateManager.Instance.Config.Distro.ShowPrivacyPolicy != PrivacyPolicyKind.Hide;
+            => AccountStateManager.Instance.Config.Distro.ShowPrivacyPolicy != PrivacyPolicyKind.None;
 
         public bool DisabledRegister => AccountStateManager.Instance.Config.Distro.GrantTypes.GetPasswordAuth().AllowRegister.Disabled;
 
