@@ -50,12 +50,14 @@ namespace Program.Tests
         static void SignedIn(string what) => Until(() => LoggedIn && LastToast() == Msg("cloudsave/login_success", "登录成功"), what);
         static string Msg(string key, string fallback) => Localization.Instance.GetNetLocalization(key, fallback);
 
-        void LogIn(string panel, string account, string password, string login = "LoginBtn")
+        /// <summary>Types the account (into the shown tab's field on AccountLoginView) and password, consents if asked, taps Login.</summary>
+        static void LogIn(string panel, string account, string password)
         {
-            Type(panel.StartsWith("Email") ? panel + "LoginEmailInputField" : account.Contains('@') ? Tab + "EmailContent/AccountInputField" : Tab + "AccountContent/AccountInputField", account);
-            Type(panel.StartsWith("Email") ? panel + "LoginPasswordInputField" : Tab + "PasswordContent/PasswordInputField", password);
+            var mail = panel == Mail;
+            Type(mail ? Mail + "LoginEmailInputField" : Tab + (Shown(Tab + "EmailContent") ? "EmailContent" : "AccountContent") + "/AccountInputField", account);
+            Type(mail ? Mail + "LoginPasswordInputField" : Tab + "PasswordContent/PasswordInputField", password);
             if (Shown(panel + "PrivacyTog") && !Node(panel + "PrivacyTog").GetComponent<Toggle>().isOn) Click(panel + "PrivacyTog");
-            Click(panel + login);
+            Click(panel + "LoginBtn");
         }
 
         [Fact]
@@ -88,6 +90,8 @@ namespace Program.Tests
             server.State.Accounts.Add(email: Email, password: Password);
             Open(c => c.Distro.GrantTypes.GetPasswordAuth().AllowLogin = PasswordAuthAccountType.Email);
             Assert.True(Shown("EmailLoginRegisteView") && !Shown("AccountLoginView"), "e-mail panel");
+            LogIn(Mail, "player@mail", Password);
+            Assert.Equal(Msg("cloudsave/account_invalid", "账号格式不正确"), LastToast());
             LogIn(Mail, Email, Password);
             SignedIn("signed in by the e-mail panel");
             Assert.False(Shown("EmailLoginRegisteView"));
@@ -112,8 +116,10 @@ namespace Program.Tests
             server.State.Accounts.Add(phone: "+86 " + Phone, password: Password);
             Open();
             var shown = 0;
-            SdkEvents.OnShowPrivacyPolicy += () => shown++;
+            Action policy = () => shown++;
+            SdkEvents.OnShowPrivacyPolicy += policy;
             Click(Tab + "PrivacyTog/Button");
+            SdkEvents.OnShowPrivacyPolicy -= policy;
             Assert.Equal(1, shown);
             Type(Tab + "AccountContent/AccountInputField", Phone);
             Type(Tab + "PasswordContent/PasswordInputField", Password);
