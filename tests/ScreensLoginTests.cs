@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using BraroNia.Services.Accounts;
 using BraroNia.Services.Accounts.Sdk;
 using BraroNia.Services.Accounts.Localize;
@@ -98,7 +99,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void J4_PickARememberedAccount()
+        public void J4_J5_PickARememberedAccountAndRemoveOne()
         {
             Open(cache: c => { c.UsedAccounts.Add(Phone); c.UsedAccounts.Add("+84 912345678"); c.UsedAccounts.Add(Email); });
             Assert.Equal(Phone, Node(Tab + "AccountContent/AccountInputField").GetComponent<TMP_InputField>().text);
@@ -108,6 +109,15 @@ namespace Program.Tests
             Assert.Equal("+84", Text(Tab + "AccountContent/PhoneCodeSelector/FirstLevelView/SelectedPhoneCodeText"));
             Click(Tab + "LoginWayContent/SelectEmail");
             Assert.Equal(Email, Node(Tab + "EmailContent/AccountInputField").GetComponent<TMP_InputField>().text);
+
+            // J5: a row's remove button drops that account from the list, which opens again without it.
+            Click(Tab + "LoginWayContent/SelectPhone");
+            Click(Tab + "AccountContent/AccountDropdown");
+            Click(Tab + "AccountContent/AccountDropdown/Dropdown List/Viewport/Content/Item 1: +84 912345678/Button");
+            const string List = Tab + "AccountContent/AccountDropdown/Dropdown List/Viewport/Content";
+            Until(() => Shown(List) && Node(List).transform.Cast<Transform>().Count(t => t.gameObject.activeSelf) == 1, "the list opens again without it");
+            Assert.True(Shown(List + "/Item 0: +86 " + Phone));
+            Assert.Equal(new[] { "+86 " + Phone }, Node(Tab + "AccountContent/AccountDropdown").GetComponent<TMP_Dropdown>().options.Select(o => o.text));
         }
 
         [Fact]

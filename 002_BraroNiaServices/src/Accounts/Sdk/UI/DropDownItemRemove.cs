@@ -14,14 +14,14 @@ namespace BraroNia.Services.Accounts.Sdk.UI
     {
         public Button Button;
         /// <summary>
-        /// Static, so every instance removes from the dropdown set last.
+        /// Static, as the rows cloned from the template share it; a row's click points it at the
+        /// row's own dropdown first.
         /// </summary>
         private static TMP_Dropdown _dropdown;
 
         public override void InitView()
         {
             Button = transform.GetComponent<Button>();
-            Button.gameObject.SetActive(false);
       Button.onClick.AddListener(RemoveDropDownItem);
             base.InitView();
         }
@@ -34,6 +34,7 @@ namespace BraroNia.Services.Accounts.Sdk.UI
 
         private void RemoveDropDownItem()
         {
+            _dropdown = GetComponentInParent<TMP_Dropdown>();
             UnityEngine.Debug.LogError("before remove:" + string.Join(",",  _dropdown.options.Select(a=>a.text)));
             // The option index is the row's sibling index minus one, so exactly one other child
             // must come before the option rows.
