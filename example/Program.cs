@@ -48,12 +48,13 @@ namespace BraroNia.Example
             var privacy = await PrivacyViewManager.Instance.InitWithCommonHttpClient();
             Debug.Log("Privacy gate: " + (privacy.isOK ? "agreed" : "refused"));
             if (!privacy.isOK) return;
-            sdk.AddRealNameIntegration()
+            // Accounts first: Payment takes the account state from it.
+            sdk.AddAccountsIntegration()
+                .AddRealNameIntegration()
                 .AddPaymentIntegration()
                 .AddMailIntegration()
                 .AddCloudSaveIntegration()
-                .ArenaIntegration()
-                .AddAccountsIntegration();
+                .ArenaIntegration();
             // As a game does at its start: the saved session, else the account window's login panel.
             sdk.Accounts.Login().Subscribe(result => Debug.Log("Login: " + (result.IsOk() ? "signed in" : "not signed in")));
         }

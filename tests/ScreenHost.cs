@@ -22,18 +22,31 @@ namespace Program.Tests
         protected readonly BackendServer server = BackendServer.Start();
         protected AccountSdk Sdk;
 
-        /// <summary>A first start on a new device: nothing saved, and no click throttle or send cooldown left in memory
-        /// by an earlier test.</summary>
+        /// <summary>A first start on a new device: nothing saved, the game's corner-button setting at its default, and no
+        /// click throttle or send cooldown left in memory by an earlier test.</summary>
         protected AccountSdk Boot()
+        {
+            FreshStart();
+            Sdk = AccountSdk.Bootstrap(new AccountSdkConfig { Core = NewCore(server), Config = Config });
+            ClearThrottles();
+            return Sdk;
+        }
+
+        protected static void FreshStart()
         {
             Engine.Attach();
             PlayerPrefs.DeleteAll();
+            AccountSdkUIFacade.SetAutoShowRightBottom(true);
             ((System.Collections.IDictionary)typeof(FrequentCheckUtil)
                 .GetField("UnFreezeTimeDic", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
-            Sdk = AccountSdk.Bootstrap(new AccountSdkConfig { Core = NewCore(server), Config = Config });
-            foreach (var tag in new[] { AccountSdkController.LOGINTAG, AccountSdkController.REGISTETAG, AccountSdkController.CLICKFORGETPASSWORDTAG, AccountSdkController.SENDSMSCODETAG })
+        }
+
+        /// <summary>After the account SDK is up (the throttle reads its history through it).</summary>
+        protected static void ClearThrottles()
+        {
+            foreach (var tag in new[] { AccountSdkController.LOGINTAG, AccountSdkController.REGISTETAG, AccountSdkController.CLICKFORGETPASSWORDTAG,
+                         AccountSdkController.SENDSMSCODETAG, AccountSdkController.VERIFYSMSCODETAG })
                 FrequentCheckUtil.GetDateCache(tag).Clear();
-            return Sdk;
         }
 
         public virtual void Dispose()

@@ -17,15 +17,10 @@ namespace Program.Tests
     {
         void Open(bool autoShowInfoBtn = true)
         {
+            Boot();
             AccountSdkUIFacade.SetAutoShowRightBottom(autoShowInfoBtn);
-            Boot().Login().Subscribe();
+            Sdk.Login().Subscribe();
             Engine.Frame();
-        }
-
-        public override void Dispose()
-        {
-            AccountSdkUIFacade.SetAutoShowRightBottom(true);
-            base.Dispose();
         }
 
         // Every Bootstrap in the process adds its own handler to CommonUiUtil's hooks, so one call may build a dialog
