@@ -39,15 +39,13 @@ namespace Program.Tests
 
         public void Dispose() => server.Dispose();
 
-        /// <summary>Logs a new phone account in and makes its session the one the clients send.</summary>
+        /// <summary>Logs a new phone account in through the account SDK; its session is the one the clients send.</summary>
         (long Id, string Token) SignIn(string phone)
         {
-            server.State.Accounts.Add(phone: phone, password: "secret1");
-            var http = core.Client.Client.AsHttpClient();
-            var reply = Await(new UserAuthClient(http.BaseAddress.ToString(), http).LoginAsync(
-                new LoginArgs { Account = phone, Password = "secret1", LoginType = UniversalSdkType.BraroNiaPhone }));
-            core.Context.Token = reply.Session.Token;
-            return (reply.User.Id, reply.Session.Token);
+            server.State.Accounts.Add(phone: phone, password: "secret123");
+            LogInThroughSdk(core, phone, "secret123");
+            var state = BraroNia.Services.Accounts.Sdk.AccountStateManager.Instance.State;
+            return (state.User.Id, state.Session.Token);
         }
 
         static int Error<T>(Func<T> call) => Assert.Throws<ApiException<ErrorResponse>>(() => call()).Result.Error;

@@ -69,6 +69,13 @@ namespace Program.Tests
             Application.identifier = "com.braronia.zhmr.huawei";
             sdk.AddCloudSaveIntegration();
             Assert.Equal("HuaWei", sdk.CloudSave.GetChannelName());
+            // The iOS package's channel follows the device's region (IOSUtil, from this machine's locale).
+            Application.identifier = "com.braronia.otherworld";
+            IOSUtilTests.SetEnv("LC_ALL", "zh_CN.UTF-8", 1);
+            Assert.Equal("IOSCN", sdk.AddCloudSaveIntegration().CloudSave.GetChannelName());
+            IOSUtilTests.SetEnv("LC_ALL", "en_US.UTF-8", 1);
+            Assert.Equal("IOS", sdk.AddCloudSaveIntegration().CloudSave.GetChannelName());
+            IOSUtilTests.UnsetEnv("LC_ALL");
 
             fixture.Config.Distro.BuildConfig.appParams["RealNameGateway"] = backend.BaseUrl + "/realname";
             sdk.AddRealNameIntegration();

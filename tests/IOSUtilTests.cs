@@ -7,10 +7,10 @@ namespace Program.Tests
     public class IOSUtilTests
     {
         [DllImport("libc", EntryPoint = "setenv")]
-        static extern int SetEnv(string name, string value, int overwrite);
+        internal static extern int SetEnv(string name, string value, int overwrite);
 
         [DllImport("libc", EntryPoint = "unsetenv")]
-        static extern int UnsetEnv(string name);
+        internal static extern int UnsetEnv(string name);
 
         [Fact]
         public void CountryAndLocaleDecideChinaMainland()

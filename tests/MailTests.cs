@@ -28,8 +28,7 @@ namespace Program.Tests
         public MailTests()
         {
             core = NewCore(server);
-            account = server.State.Accounts.Add(phone: Phone, password: "secret1");
-            AccountStateManager.Instance = new AccountStateManager(core, Config);
+            account = server.State.Accounts.Add(phone: Phone, password: "secret123");
             SdkEvents.OnMailClaim += OnClaim;
         }
 
@@ -43,11 +42,8 @@ namespace Program.Tests
 
         Mail LogIn()
         {
-            var http = core.Client.Client.AsHttpClient();
-            var reply = Await(new UserAuthClient(http.BaseAddress.ToString(), http).LoginAsync(
-                new LoginArgs { Account = Phone, Password = "secret1", LoginType = UniversalSdkType.BraroNiaPhone }));
-            AccountStateManager.Instance.Login(UniversalSdkType.BraroNiaPhone, reply);
-            return new Mail(http);
+            LogInThroughSdk(core, Phone, "secret123");
+            return new Mail(core.Client.Client.AsHttpClient());
         }
 
         MailEntry Gift(string item, long count) => server.State.Mail.Add(account.Id, new MailEntry

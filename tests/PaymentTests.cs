@@ -33,7 +33,7 @@ namespace Program.Tests
             core = NewCore(server);
             store = AgentHub.Instance.Store;
             Config.Distro.PayTypes = new List<UniversalSdkType> { UniversalSdkType.Google };
-            account = server.State.Accounts.Add(phone: "+86 13800138001", password: "secret1");
+            account = server.State.Accounts.Add(phone: "+86 13800138001", password: "secret123");
             sku = server.State.Pay.AddSku(new SkuEntry
             {
                 Name = "100 gems", Type = SkuKind.Consumable, PayType = PayKind.GooglePlay,
@@ -50,16 +50,11 @@ namespace Program.Tests
             server.Dispose();
         }
 
-        /// <summary>Logs in through UserAuthClient and builds Payment on the service's http client.</summary>
+        /// <summary>Logs in through the account SDK and builds Payment on the service's http client.</summary>
         Payment LogIn()
         {
-            Engine.Attach();
-            AccountStateManager.Instance = new AccountStateManager(core, Config);
-            var http = core.Context.PrepareHttpClient(core.Client.Client.AsHttpClient());
-            var reply = Await(new UserAuthClient(http.BaseAddress.ToString(), http).LoginAsync(
-                new LoginArgs { Account = "+86 13800138001", Password = "secret1", LoginType = UniversalSdkType.BraroNiaPhone }));
-            AccountStateManager.Instance.Login(UniversalSdkType.BraroNiaPhone, reply);
-            return new Payment(http, disableLoadingScreen: true);
+            LogInThroughSdk(core, "+86 13800138001", "secret123");
+            return new Payment(core.Context.PrepareHttpClient(core.Client.Client.AsHttpClient()), disableLoadingScreen: true);
         }
 
         /// <summary>Lists the SKUs first, as Payment does on the SDK's login event, so the store knows them.</summary>

@@ -36,6 +36,17 @@ namespace Program.Tests
             return core;
         }
 
+        /// <summary>Logs in by phone or e-mail and password through the account SDK, bootstrapped on the core as
+        /// AddAccountsIntegration does (the click throttle's history of earlier tests cleared).</summary>
+        public static void LogInThroughSdk(BraroNiaServiceCore core, string account, string password)
+        {
+            Engine.Attach();
+            BraroNia.Services.Accounts.AccountSdk.Bootstrap(new BraroNia.Services.Accounts.AccountSdkConfig { Core = core, Config = Config });
+            BraroNia.Services.Accounts.Utils.FrequentCheckUtil.GetDateCache(BraroNia.Services.Accounts.Sdk.AccountSdkController.LOGINTAG).Clear();
+            var (ok, message) = Await(BraroNia.Services.Accounts.Sdk.AccountSdkController.EmailOrPhoneLogin(account, password));
+            Assert.True(ok, message);
+        }
+
         public static T Await<T>(Task<T> task)
         {
             Assert.True(Engine.RunUntil(() => task.IsCompleted, 20), "timed out");
