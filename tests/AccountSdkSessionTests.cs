@@ -86,6 +86,15 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void AGuestLoginIsRefusedWhereTheGameAllowsNone()
+        {
+            FreshStart();
+            var result = Await(Start(b => { }).Login(UniversalSdkType.Guest));
+            Assert.Equal(AccountSdk.LoginErrorCode.InvalidArgument, result.Error.Error);
+            Assert.False(State.HasLoggedIn);
+        }
+
+        [Fact]
         public void LoginBraroNiaFallsBackToThePasswordWindowWithoutOneKey()
         {
             server.State.Accounts.Add(phone: "+86 " + Phone, password: Password);
