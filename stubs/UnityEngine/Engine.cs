@@ -223,22 +223,15 @@ namespace UnityEngine
             Step(co);
         }
 
-        internal static void Stop(MonoBehaviour owner, Coroutine co, IEnumerator routine)
-        {
-            foreach (var c in coroutines.ToArray())
-            {
-                if (c.owner != owner) continue;
-                if (co == null && routine == null || c == co || c.routine == routine)
-                {
-                    c.done = true;
-                    coroutines.Remove(c);
-                }
-            }
-        }
+        internal static void Stop(MonoBehaviour owner, Coroutine co, IEnumerator routine) =>
+            Stop(owner, c => co == null && routine == null || c == co || c.routine == routine);
 
-        internal static void Stop(MonoBehaviour owner, string method)
+        /// <summary>The coroutines started by that method's name.</summary>
+        internal static void Stop(MonoBehaviour owner, string method) => Stop(owner, c => c.method == method);
+
+        static void Stop(MonoBehaviour owner, Func<Coroutine, bool> which)
         {
-            foreach (var c in coroutines.Where(c => c.owner == owner && c.method == method).ToArray())
+            foreach (var c in coroutines.Where(c => c.owner == owner && which(c)).ToArray())
             {
                 c.done = true;
                 coroutines.Remove(c);

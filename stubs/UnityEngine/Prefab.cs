@@ -19,13 +19,14 @@ namespace UnityEngine
     {
         static readonly string[] Namespaces = { "UnityEngine", "UnityEngine.UI", "TMPro" };
 
-        internal static bool IsPrefab(string file) =>
-            file.EndsWith(".json") && JToken.Parse(File.ReadAllText(file)) is JObject o && (o["components"] != null || o["children"] != null);
+        /// <summary>The prefab tree in the file, or null when the file holds something else.</summary>
+        internal static JObject Read(string file) =>
+            file.EndsWith(".json") && JToken.Parse(File.ReadAllText(file)) is JObject o && (o["components"] != null || o["children"] != null) ? o : null;
 
-        internal static GameObject Build(string file)
+        internal static GameObject Build(JObject tree)
         {
             var members = new List<(Component, JObject)>();
-            var root = Node(JObject.Parse(File.ReadAllText(file)), null, members);
+            var root = Node(tree, null, members);
             foreach (var (component, json) in members)
             {
                 foreach (var p in json.Properties().Where(p => p.Name != "type")) Set(component, p, root);

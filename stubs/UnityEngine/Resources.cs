@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace UnityEngine
 {
@@ -50,7 +51,7 @@ namespace UnityEngine
             if (type == typeof(Sprite)) asset = new Sprite();
             else if (typeof(ScriptableObject).IsAssignableFrom(type))
                 asset = (Object)JsonConvert.DeserializeObject(File.ReadAllText(file), type);
-            else if (type == typeof(GameObject) || type == typeof(Object) && Prefab.IsPrefab(file)) asset = Prefab.Build(file);
+            else if ((type == typeof(GameObject) || type == typeof(Object)) && Prefab.Read(file) is JObject tree) asset = Prefab.Build(tree);
             else if (type == typeof(TextAsset) || type == typeof(Object)) asset = new TextAsset(File.ReadAllText(file));
             else return null;
             if (asset == null) return null;

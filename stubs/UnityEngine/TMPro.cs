@@ -39,7 +39,6 @@ namespace TMPro
     {
         public TMP_LinkInfo[] linkInfo = new TMP_LinkInfo[0];
         public int linkCount;
-        public int characterCount;
         /// <summary>The visible characters, tags removed.</summary>
         public string parsedText = "";
     }
@@ -96,7 +95,6 @@ namespace TMPro
             }
             visible.Append(source, at, source.Length - at);
             info.parsedText = visible.ToString();
-            info.characterCount = visible.Length;
             info.linkInfo = links.OrderBy(l => l.linkTextfirstCharacterIndex).ToArray();
             info.linkCount = info.linkInfo.Length;
             textInfo = info;
@@ -192,7 +190,6 @@ namespace TMPro
         public RectTransform template { get; set; }
         public TMP_Text captionText { get; set; }
         public DropdownEvent onValueChanged { get; set; } = new DropdownEvent();
-        public bool IsExpanded => list != null;
 
         /// <summary>Fires onValueChanged only when the value changes.</summary>
         public int value

@@ -13,15 +13,11 @@ namespace UnityEngine
         public Vector2 anchoredPosition { get; set; }
         public Vector2 sizeDelta { get; set; }
         public Vector2 offsetMin { get; set; }
-        public Vector2 offsetMax { get; set; }
-        public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-        public Rect rect => new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y);
     }
 
     public class Canvas : Behaviour
     {
         public int sortingOrder { get; set; }
-        public bool overrideSorting { get; set; }
     }
 
     /// <summary>interactable false makes the Selectables below it not interactable; blocksRaycasts false keeps
@@ -40,7 +36,6 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject => Activator.CreateInstance<T>();
     }
 
     public class Camera : Behaviour
@@ -83,8 +78,6 @@ namespace UnityEngine.UI
 {
     public class Graphic : UIBehaviour
     {
-        public Color color { get; set; } = Color.white;
-        public bool raycastTarget { get; set; } = true;
         public RectTransform rectTransform => transform as RectTransform;
         public virtual void SetAllDirty() { }
     }
@@ -179,6 +172,5 @@ namespace UnityEngine.UI
         public bool vertical { get; set; } = true;
         public Scrollbar verticalScrollbar { get; set; }
         public float verticalNormalizedPosition { get; set; } = 1f;
-        public float horizontalNormalizedPosition { get; set; }
     }
 }

@@ -97,13 +97,6 @@ namespace CoreKit.Agent
             ConfirmedExtra = extra;
         }
 
-        /// <summary>The player switches account in the channel's own UI: the hub reports the new credential.</summary>
-        public void SwitchPlayer(string playerId)
-        {
-            PlayerId = playerId;
-            Later(() => callback.onSwitchUser?.Invoke(Credential(), this));
-        }
-
         string Credential()
         {
             var token = Base64Url("{\"alg\":\"none\",\"typ\":\"JWT\"}") + "." +

@@ -44,19 +44,10 @@ namespace CoreKit.Agent
         /// <summary>What the game saved to the keychain.</summary>
         public List<BasePayAgent.CacheOrderInfo> KeyChain { get; } = new List<BasePayAgent.CacheOrderInfo>();
 
-        /// <summary>True once a test has called PayThrough.</summary>
-        public bool TakesPayments => backendUrl != null;
-
         /// <summary>From now on payments are taken, each told to the backend at backendBaseUrl.</summary>
         public void PayThrough(string backendBaseUrl)
         {
             backendUrl = backendBaseUrl.TrimEnd('/');
-        }
-
-        /// <summary>Back to answering every payment as not paid.</summary>
-        public void StopPayments()
-        {
-            backendUrl = null;
         }
 
         internal List<MetaProductInfo> FindProducts(IEnumerable<string> ids)
