@@ -30,7 +30,7 @@ namespace Program.Tests
             Engine.Attach();
             server.State.Accounts.Add(email: email, password: Password);
             sdk = AccountSdk.Bootstrap(new AccountSdkConfig { Core = NewCore(server), Config = Config });
-            BraroNia.Services.Accounts.Utils.FrequentCheckUtil.GetDateCache(AccountSdkController.LOGINTAG).Clear();
+            ClearThrottles();
             Assert.True(Await(AccountSdkController.EmailOrPhoneLogin(email, Password)).Item1);
             return AccountStateManager.Instance;
         }
@@ -118,7 +118,7 @@ namespace Program.Tests
             var state = SignedIn();
             AccountSdkController.LogoutAll();
             server.State.Accounts.Deactivate(server.State.Accounts.FindByEmail(Email));
-            BraroNia.Services.Accounts.Utils.FrequentCheckUtil.GetDateCache(AccountSdkController.LOGINTAG).Clear();
+            ClearThrottles();
             Assert.False(Await(AccountSdkController.EmailOrPhoneLogin(Email, Password)).Item1);
             Assert.False(state.HasLoggedIn);
 
@@ -126,7 +126,7 @@ namespace Program.Tests
             var dialog = UnityEngine.Object.FindObjectsOfType<UIWindowDialog>().Last();
             Assert.True(UnityEngine.EventSystems.EventSystem.Click(dialog.AgreeBtn.gameObject));
             Assert.True(Engine.RunUntil(() => server.State.Accounts.FindByEmail(Email).DeactivatedAt == null, 20), "reactivated");
-            BraroNia.Services.Accounts.Utils.FrequentCheckUtil.GetDateCache(AccountSdkController.LOGINTAG).Clear();
+            ClearThrottles();
             Assert.True(Await(AccountSdkController.EmailOrPhoneLogin(Email, Password)).Item1);
         }
     }

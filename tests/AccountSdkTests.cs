@@ -20,9 +20,7 @@ namespace Program.Tests
         {
             Engine.Attach();
             sdk = AccountSdk.Bootstrap(new AccountSdkConfig { Core = NewCore(server), Config = Config });
-            // The click throttle keeps its history across tests, as it does across a player's sessions.
-            foreach (var tag in new[] { AccountSdkController.LOGINTAG, AccountSdkController.REGISTETAG, AccountSdkController.CLICKFORGETPASSWORDTAG, AccountSdkController.SENDSMSCODETAG })
-                BraroNia.Services.Accounts.Utils.FrequentCheckUtil.GetDateCache(tag).Clear();
+            ClearThrottles();
             return AccountStateManager.Instance;
         }
 

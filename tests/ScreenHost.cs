@@ -41,14 +41,6 @@ namespace Program.Tests
                 .GetField("UnFreezeTimeDic", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
         }
 
-        /// <summary>After the account SDK is up (the throttle reads its history through it).</summary>
-        protected static void ClearThrottles()
-        {
-            foreach (var tag in new[] { AccountSdkController.LOGINTAG, AccountSdkController.REGISTETAG, AccountSdkController.CLICKFORGETPASSWORDTAG,
-                         AccountSdkController.SENDSMSCODETAG, AccountSdkController.VERIFYSMSCODETAG })
-                FrequentCheckUtil.GetDateCache(tag).Clear();
-        }
-
         public virtual void Dispose()
         {
             while (GameObject.Find("AccountsCanvas") is GameObject canvas) UnityEngine.Object.DestroyImmediate(canvas);

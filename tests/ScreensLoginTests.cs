@@ -26,7 +26,7 @@ namespace Program.Tests
             var core = NewCore(server);
             config?.Invoke(Config);
             Sdk = AccountSdk.Bootstrap(new AccountSdkConfig { Core = core, Config = Config });
-            FrequentCheckUtil.GetDateCache(AccountSdkController.LOGINTAG).Clear();
+            ClearThrottles();
             var c = AccountStateManager.Instance.Core.Cache;
             c.LastLoginSuccessAccount = c.LastLoginSuccessPassword = "";
             c.UsedAccounts.Clear();

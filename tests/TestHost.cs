@@ -3,6 +3,7 @@ using System.IO;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using BraroNia.Backend;
+using BraroNia.Services.Accounts.Sdk;
 using BraroNia.Services.Core;
 using UniRx;
 using UnityEngine;
@@ -36,14 +37,23 @@ namespace Program.Tests
             return core;
         }
 
+        /// <summary>Forgets the click throttle's history of earlier tests. After the account SDK is up: the throttle reads
+        /// its history through it.</summary>
+        public static void ClearThrottles()
+        {
+            foreach (var tag in new[] { AccountSdkController.LOGINTAG, AccountSdkController.REGISTETAG, AccountSdkController.CLICKFORGETPASSWORDTAG,
+                         AccountSdkController.SENDSMSCODETAG, AccountSdkController.VERIFYSMSCODETAG })
+                BraroNia.Services.Accounts.Utils.FrequentCheckUtil.GetDateCache(tag).Clear();
+        }
+
         /// <summary>Logs in by phone or e-mail and password through the account SDK, bootstrapped on the core as
-        /// AddAccountsIntegration does (the click throttle's history of earlier tests cleared).</summary>
+        /// AddAccountsIntegration does (the click throttle's history cleared).</summary>
         public static void LogInThroughSdk(BraroNiaServiceCore core, string account, string password)
         {
             Engine.Attach();
             BraroNia.Services.Accounts.AccountSdk.Bootstrap(new BraroNia.Services.Accounts.AccountSdkConfig { Core = core, Config = Config });
-            BraroNia.Services.Accounts.Utils.FrequentCheckUtil.GetDateCache(BraroNia.Services.Accounts.Sdk.AccountSdkController.LOGINTAG).Clear();
-            var (ok, message) = Await(BraroNia.Services.Accounts.Sdk.AccountSdkController.EmailOrPhoneLogin(account, password));
+            ClearThrottles();
+            var (ok, message) = Await(AccountSdkController.EmailOrPhoneLogin(account, password));
             Assert.True(ok, message);
         }
 
