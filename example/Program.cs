@@ -2,7 +2,7 @@
 // output's Resources, bootstraps BraroNiaService, runs the privacy gate, adds every integration, shows the account
 // window with the login panel, and pumps frames until the application asks to quit or the input ends, with the engine's log on the console.
 // The backend stand-in runs as its own process (README). As a player's pointer and keyboard, each input line is
-//   click <node path>            e.g. click PrivacyPopWindow(Clone)/content/agreeButton
+//   click <node path>            e.g. click PrivacyPopWindow(Clone)/content/agreeButton (the rest of the line)
 //   type <node path> <text>      sets the text of the input field there
 // where a path starts with an active object's name and goes on through its children.
 using System;
@@ -61,12 +61,14 @@ namespace BraroNia.Example
 
         static void Handle(string line)
         {
-            var parts = line.Trim().Split(' ', 3);
+            var parts = line.Trim().Split(' ', line.TrimStart().StartsWith("click ") ? 2 : 3);
             var node = parts.Length > 1 ? Find(parts[1]) : null;
             if (node == null)
                 Debug.LogError("No active node at: " + line);
             else if (parts[0] == "click")
-                EventSystem.Click(node);
+            {
+                if (!EventSystem.Click(node)) Debug.LogError("The pointer cannot reach: " + line);
+            }
             else if (parts[0] == "type" && node.GetComponent<TMP_InputField>() is TMP_InputField field)
                 field.text = parts.Length > 2 ? parts[2] : "";
             else

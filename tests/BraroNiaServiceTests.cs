@@ -29,7 +29,6 @@ namespace Program.Tests
             Assert.ThrowsAny<Exception>(() => BraroNiaService.GetSdk());
             Config = ConfigManager.From("GameConfig");
             Config.Distro.BuildConfig.appParams["Endpoint"] = Server.BaseUrl;
-            Config.Distro.PayTypes = new List<UniversalSdkType> { UniversalSdkType.Google };
             SdkConfigManager.gameConfig = Config;
             Sdk = Await(BraroNiaService.Bootstrap(SystemLanguage.English));
         }

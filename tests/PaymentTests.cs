@@ -8,7 +8,6 @@ using BraroNia.Services.Accounts.Sdk;
 using BraroNia.Services.Core;
 using BraroNia.Services.UserAuthService;
 using CoreKit.Agent;
-using CoreKit.Config;
 using UniRx;
 using UnityEngine;
 using static Program.Tests.TestHost;
@@ -32,7 +31,6 @@ namespace Program.Tests
         {
             core = NewCore(server);
             store = AgentHub.Instance.Store;
-            Config.Distro.PayTypes = new List<UniversalSdkType> { UniversalSdkType.Google };
             account = server.State.Accounts.Add(phone: "+86 13800138001", password: "secret123");
             sku = server.State.Pay.AddSku(new SkuEntry
             {

@@ -62,7 +62,11 @@ namespace Program.Tests
             Engine.Frame();
         }
 
-        protected static void Type(string path, string text) => Node(path).GetComponent<TMP_InputField>().text = text;
+        protected static void Type(string path, string text)
+        {
+            Assert.True(Shown(path), path + " is hidden");
+            Node(path).GetComponent<TMP_InputField>().text = text;
+        }
 
         protected static string Text(string path) => Node(path).GetComponent<TMP_Text>().text;
 

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UniRx;
 using BraroNia.Backend;
@@ -25,9 +26,10 @@ namespace Program.Tests
         AccountEntry account;
 
         /// <summary>Opens the window, logs in through the SDK (these jobs start signed in), then opens the information view.</summary>
-        void LogIn(bool withPhone)
+        void LogIn(bool withPhone, bool emailValidated = true)
         {
             account = server.State.Accounts.Add(phone: withPhone ? "+86 " + Phone : null, email: Email, password: Password);
+            account.IsEmailValidated = emailValidated;
             Boot().Login().Subscribe();
             Until(() => GameObject.Find("AccountsCanvas")?.transform.Find("LoginWindow(Clone)") != null && Shown("AccountLoginView"), "login panel");
             Assert.True(Await(AccountSdkController.EmailOrPhoneLogin(Email, Password)).Item1);
@@ -57,7 +59,7 @@ namespace Program.Tests
             Assert.True(Shown(Info + "DeviceIdContent") && Field(Info + "DeviceIdContent/DeviceIdInputField") != "");
             Assert.False(Shown(Info + "ExplainContent/Explain"));
             Assert.True(Shown(Buttons + "ChangePhoneBtn") && Shown(Buttons + "LogOutBtn"));
-            Assert.False(Shown(Buttons + "BindPhoneBtn"));
+            Assert.False(Shown(Buttons + "BindPhoneBtn") || Shown(Buttons + "ChangeEmailBtn") || Shown(Buttons + "BindGoogleBtn"));
         }
 
         [Fact]
@@ -93,7 +95,7 @@ namespace Program.Tests
         public void ChangeTheEmailWithTheMailedCode()
         {
             const string NewEmail = "other@mail.example.com";
-            LogIn(withPhone: true);
+            LogIn(withPhone: true, emailValidated: false);
             Click(Buttons + "ChangeEmailBtn");
             Until(() => Shown("ChangeEmailView"), "change e-mail view");
             Type(ChangeEmail + "NewEmailInputField", Email);
@@ -133,10 +135,32 @@ namespace Program.Tests
         [Fact]
         public void BindAPhoneNumber()
         {
-            LogIn(withPhone: false);
-            Assert.False(Shown(Info + "PhoneNumberContent"));
+            LogIn(withPhone: false, emailValidated: false);
+            Assert.False(Shown(Info + "PhoneNumberContent") || Shown(Buttons + "ChangePhoneBtn"));
+            Assert.True(Shown(Buttons + "ChangeEmailBtn"));
             Click(Buttons + "BindPhoneBtn");
             VerifyPhone(Phone);
+        }
+
+        [Fact]
+        public void BindGoogleFromTheInformationView()
+        {
+            Func<bool> available = () => true;
+            Action bind = () => Sdk.Bind(CoreKit.Config.UniversalSdkType.Google).Subscribe();
+            SdkEvents.OnGetLegencyAvailable += available;
+            SdkEvents.OnClickBindGoogle += bind;
+            try
+            {
+                LogIn(withPhone: true);
+                Assert.True(Shown(Buttons + "BindAppleBtn"));
+                Click(Buttons + "BindGoogleBtn");
+                Until(() => account.GooglePlayOpenId == CoreKit.Agent.AgentHub.Instance.GetAccountAgent(CoreKit.Config.UniversalSdkType.Google).PlayerId, "Google bound");
+            }
+            finally
+            {
+                SdkEvents.OnGetLegencyAvailable -= available;
+                SdkEvents.OnClickBindGoogle -= bind;
+            }
         }
 
         [Fact]

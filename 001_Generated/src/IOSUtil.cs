@@ -39,10 +39,10 @@ public static class IOSUtil
 
     /// <summary>
     /// "__Internal" binds to native code linked into the iOS app binary, so these entry points
-    /// resolve only in iOS player builds.
+    /// resolve only in iOS player builds. The addresses come as one ';'-separated string.
     /// </summary>
     [DllImport("__Internal", EntryPoint = "_getBroadcastAddress")]
-    private static extern string[] _getBroadcastAddress();
+    private static extern string _getBroadcastAddress();
 
     /// <summary>
     /// 获取当前国家码
@@ -109,6 +109,6 @@ public static class IOSUtil
 
     public static string[] GetBroadcastAddress()
     {
-        return _getBroadcastAddress();
+        return _getBroadcastAddress().Split(new[] { ';' }, System.StringSplitOptions.RemoveEmptyEntries);
     }
 }

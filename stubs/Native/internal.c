@@ -9,11 +9,14 @@
  * requests fail with the one-key SDK's "no SIM card" result. The locale is this machine's: LC_ALL,
  * else LANG, in iOS form ("en_US.UTF-8" gives "en_US"; unset, "C" or "POSIX" give "en_US").
  * Strings returned to .NET are malloc'd, since the marshaller frees them; strings handed to a
- * callback stay owned by this side.
+ * callback stay owned by this side. The network is this machine's (getifaddrs).
  */
 #include <stdlib.h>
 #include <string.h>
 #include <stdio.h>
+#include <ifaddrs.h>
+#include <net/if.h>
+#include <arpa/inet.h>
 
 /* OneKeyBridge.OneKeyUnityCallback: (requestId, resultJson), cdecl. */
 typedef void (*OneKeyUnityCallback)(int requestId, const char *resultJson);
@@ -130,11 +133,28 @@ char *_getReceiptBody(int mode)
     return dup_string("");
 }
 
-/* IOSUtil: the network's broadcast addresses; none here. (Nothing calls it, and .NET cannot
- * marshal its declared string[] return value anyway.) */
-char **_getBroadcastAddress(void)
+/* IOSUtil: the IPv4 broadcast addresses of this machine's interfaces, ';'-separated; empty when
+ * there are none. */
+char *_getBroadcastAddress(void)
 {
-    return NULL;
+    struct ifaddrs *addrs, *a;
+    char list[1024] = "", address[INET_ADDRSTRLEN];
+    if (getifaddrs(&addrs) != 0)
+        return dup_string("");
+    for (a = addrs; a != NULL; a = a->ifa_next)
+    {
+        if (a->ifa_addr == NULL || a->ifa_addr->sa_family != AF_INET || !(a->ifa_flags & IFF_BROADCAST)
+            || a->ifa_broadaddr == NULL)
+            continue;
+        inet_ntop(AF_INET, &((struct sockaddr_in *)a->ifa_broadaddr)->sin_addr, address, sizeof address);
+        if (strlen(list) + strlen(address) + 2 > sizeof list)
+            break;
+        if (list[0] != '\0')
+            strcat(list, ";");
+        strcat(list, address);
+    }
+    freeifaddrs(addrs);
+    return dup_string(list);
 }
 
 /* IOSAlipdnsHelper: the public-DNS lookup; its ';'-separated list is empty here, so the system

@@ -1052,9 +1052,9 @@ namespace BraroNia.Services.Accounts
             {
                 UniversalSdkType.BraroNia, UniversalSdkType.BraroNiaMail, UniversalSdkType.UsernamePassword, UniversalSdkType.Phone
             };
-            // A session can be reused under the same type, or across BraroNia and BraroNiaMail,
-            // which this list treats as interchangeable. Example: a session made by BraroNiaMail
-            // renews under Renew(BraroNia) but not under Renew(BraroNiaPhone).
+            // A session can be reused under the same type, or across BraroNia, BraroNiaMail,
+            // UsernamePassword and Phone, which this list treats as interchangeable. Example: a
+            // session made by Phone renews under Renew(BraroNia) but not under Renew(BraroNiaPhone).
             bool acceptLoginType =
                 (session != null && session.LoginBy == loginType) ||
                 (tokenLoginTypes.Contains(loginType) && tokenLoginTypes.Contains(session.LoginBy));

@@ -639,7 +639,8 @@ namespace BraroNia.Services.Accounts.Sdk
             var result = default((bool, string));
             
             // Format and AcceptLoginType must both pass. An address that matches IsEmail while
-            // Email is not accepted falls through to the phone test and ends with account_invalid.
+            // UsernamePassword is not accepted falls through to the phone test and ends with
+            // account_invalid.
             if (RegexUtil.IsEmail(account) && AccountStateManager.Instance.AcceptLoginType(UniversalSdkType.UsernamePassword))
             {
                 result = await EmailChangePassword(account, newpassword, confirmPassword);

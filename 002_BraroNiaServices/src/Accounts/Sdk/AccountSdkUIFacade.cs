@@ -219,7 +219,7 @@ namespace BraroNia.Services.Accounts.Sdk
             _commonPhoneVerifyView.PasswordInputField.gameObject.SetActive(true);
             // The password field is kept only for e-mail logins. Other logins clear it, so an
             // earlier entry is not passed to the bind call.
-            if (AccountStateManager.Instance.State.Session.LoginBy != CoreKit.Config.UniversalSdkType.AccountEmail)
+            if (AccountStateManager.Instance.State.Session.LoginBy != CoreKit.Config.UniversalSdkType.UsernamePassword)
             {
                 _commonPhoneVerifyView.PasswordInputField.text = string.Empty;
                 _commonPhoneVerifyView.PasswordInputField.gameObject.SetActive(false);

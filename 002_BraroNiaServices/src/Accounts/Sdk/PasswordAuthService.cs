@@ -301,8 +301,8 @@ namespace BraroNia.Services.Accounts.Sdk
                 case UniversalSdkType.UsernamePassword:
                     return await RegisterByEmail(account, password, exp);
             }
-            // Any type other than Phone or Email ends here with an empty message and no sign-up
-            // event.
+            // Any type other than Phone or UsernamePassword ends here with an empty message and no
+            // sign-up event.
             return (false, string.Empty);
         }
 

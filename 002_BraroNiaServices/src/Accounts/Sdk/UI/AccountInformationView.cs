@@ -237,9 +237,9 @@ namespace BraroNia.Services.Accounts.Sdk.UI
             {
                 LogOutBtn.gameObject.SetActive(true);
                 bool hasLoginByPhone =
-                    AccountStateManager.Instance.AcceptRegisterType(UniversalSdkType.SignInByCellnumber);
+                    AccountStateManager.Instance.AcceptRegisterType(UniversalSdkType.Phone);
                 bool hasLoginByEmail =
-                    AccountStateManager.Instance.AcceptRegisterType(UniversalSdkType.SignInByEmail);
+                    AccountStateManager.Instance.AcceptRegisterType(UniversalSdkType.UsernamePassword);
                 SdkState curState = AccountStateManager.Instance.State;
                 var profiles = AccountStateManager.Instance.Config.Distro.Profiles;
                 // These three blocks cover the email/phone register-type combinations. If neither
@@ -285,9 +285,9 @@ namespace BraroNia.Services.Accounts.Sdk.UI
                 }
 
                 bool hasLoginByGoogle =
-                    AccountStateManager.Instance.AcceptLoginType(UniversalSdkType.SignInByGooglePlay);
+                    AccountStateManager.Instance.AcceptLoginType(UniversalSdkType.Google);
                 bool hasLoginByApple =
-                    AccountStateManager.Instance.AcceptLoginType(UniversalSdkType.SignInByApple);
+                    AccountStateManager.Instance.AcceptLoginType(UniversalSdkType.Apple);
                 // Google and Apple binding are offered only when that login type is accepted, no
                 // id from that provider is stored yet, the profile matches and GetLegencyAvailable
                 // is true.
