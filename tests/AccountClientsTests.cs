@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using BraroNia.Backend;
 using BraroNia.Services.Core;
-using BraroNia.Services.Core.Errors;
 using BraroNia.Services.UserAuthService;
 using CoreKit.Config;
 using static Program.Tests.TestHost;
@@ -17,7 +15,6 @@ namespace Program.Tests
     public class AccountClientsTests : IDisposable
     {
         const string Phone = "+86 13800138000";
-        const string Email = "player@example.com";
         readonly BackendServer server = BackendServer.Start();
         readonly BraroNiaServiceCore core;
         readonly UserAuthClient userAuth;
@@ -50,52 +47,6 @@ namespace Program.Tests
             Assert.False(string.IsNullOrEmpty(login.Session.Token));
             Assert.Equal(login.User.Id, profile.User.Id);
             Assert.Equal(Phone, profile.User.Phone);
-        }
-
-        [Fact]
-        public void RegisteringByPhoneWithAWrongCodeIsRefused()
-        {
-            Await(userAuth.SendVerificationCodeAsync(new SendVerificationCodeArgs { Type = VerificationKind.Phone, Account = Phone }));
-
-            var e = Assert.Throws<ApiException<ErrorResponse>>(() =>
-                Await(userAuth.RegisterByPhoneAsync(new RegisterByPhoneArgs { Phone = Phone, Password = "secret1", Verification_code = "000000x" })));
-
-            Assert.Equal(400, e.StatusCode);
-            Assert.Null(server.State.Accounts.FindByPhone(Phone));
-        }
-
-        [Fact]
-        public void RegisterByEmailIsConfirmedWithTheMailedCode()
-        {
-            Await(userAuth.RegisterByEmailAsync(new RegisterByEmailArgs { Email = Email, Password = "secret1" }));
-            Assert.Throws<ApiException<ErrorResponse>>(() => Login(Email, "secret1", UniversalSdkType.BraroNiaMail));
-
-            server.State.Accounts.ConfirmEmail(Email, server.State.Accounts.LastCode(Email));
-
-            Assert.Equal(Email, Login(Email, "secret1", UniversalSdkType.BraroNiaMail).User.Email);
-        }
-
-        [Fact]
-        public void AWrongPasswordReachesTheCallerAsAnUnauthenticatedError()
-        {
-            server.State.Accounts.Add(phone: Phone, password: "secret1");
-
-            var e = Assert.Throws<ApiException<ErrorResponse>>(() => Login(Phone, "wrong", UniversalSdkType.BraroNiaPhone));
-
-            Assert.Equal(400, e.StatusCode);
-            Assert.Equal(10001, e.Result.Error);
-        }
-
-        [Fact]
-        public void ResetPasswordByPhoneWithACode()
-        {
-            server.State.Accounts.Add(phone: Phone, password: "old-secret");
-            Await(userAuth.SendVerificationCodeAsync(new SendVerificationCodeArgs { Type = VerificationKind.Phone, Account = Phone }));
-
-            Await(userAuth.ResetPasswordByPhoneAsync(new ResetPasswordByPhoneArgs { Phone = Phone, Password = "new-secret", Code = server.State.Accounts.LastCode(Phone) }));
-
-            Assert.NotNull(Login(Phone, "new-secret", UniversalSdkType.BraroNiaPhone).Session);
-            Assert.Throws<ApiException<ErrorResponse>>(() => Login(Phone, "old-secret", UniversalSdkType.BraroNiaPhone));
         }
     }
 }

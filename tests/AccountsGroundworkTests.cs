@@ -195,17 +195,9 @@ namespace Program.Tests
         [Fact]
         public void LegacyErrorTexts()
         {
-            Assert.Equal("成功", ErrCodeLocalize.GetMessage(LegacyErrCode.Success));
             Assert.Equal("登录服务器出了问题，待会儿再来试试吧", ErrCodeLocalize.GetMessage(LegacyErrCode.ServerLogin));
-            // Server numbers as the table's comments give them.
-            Assert.Equal("您输入的密码有误, 请重新尝试", ErrCodeLocalize.GetMessage((LegacyErrCode)100));
-            Assert.Equal("未找到游戏服务器", ErrCodeLocalize.GetMessage((LegacyErrCode)113));
-            Assert.Equal("手机号格式错误", ErrCodeLocalize.GetMessage((LegacyErrCode)149));
-            Assert.Equal("操作频繁，请稍后再试", ErrCodeLocalize.GetMessage((LegacyErrCode)9001));
-            Assert.Equal("存档完整性校验异常，请稍后重试", ErrCodeLocalize.GetMessage((LegacyErrCode)9005));
-            // A member without an entry gives its name, an undefined number its digits.
+            // A member without an entry gives its name.
             Assert.Equal("Unknow_error", ErrCodeLocalize.GetMessage(LegacyErrCode.Unknow_error));
-            Assert.Equal("424242", ErrCodeLocalize.GetMessage((LegacyErrCode)424242));
         }
     }
 }

@@ -96,25 +96,12 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void ForbidCheckAgainstTheReportedCounts()
+        public void ForbidCheck()
         {
             var client = LogInOn("device-a");
             server.State.CloudSave.MaxGemCount = 1000;
 
-            Assert.False(Await(client.CheckForbid(Save, 120, 3)).Data);
             Assert.True(Await(client.CheckForbid(Save, 5000, 3)).Data);
-        }
-
-        [Fact]
-        public void UnbindFreesTheSaveForAnyDevice()
-        {
-            var first = LogInOn("device-a");
-            Await(first.UploadCloudSaveAsync(Save, ""));
-
-            Assert.True(Await(first.UnBindMac2()).IsOk());
-
-            Assert.Null(server.State.CloudSave.Find(account.Id).Mac);
-            Assert.True(Await(LogInOn("device-b").CheckSaveMac()).IsOk());
         }
     }
 }

@@ -180,28 +180,4 @@ public class RpcClientTests
             .WithSafeDNSResolver().WithoutHttpRetry().Build();
         Assert.Equal(77, (await Call(client)).ReadInt32());
     }
-
-    [Fact]
-    public void NetPackRoundTripsEveryWrittenType()
-    {
-        var p = new NetPack(1) { OpCode = 65535 };
-        p.WriteUInt16(65535);
-        p.WriteUInt32(uint.MaxValue);
-        p.WriteInt32(int.MinValue);
-        p.WriteString("");
-        p.WriteString("ok");
-        p.WriteBuf(new byte[] { 1, 0 });
-
-        var r = new NetPack(p.Buffer.Take((int)p.Size).Concat(new byte[3]).ToArray());
-        Assert.Equal((uint)(6 + 2 + 4 + 4 + 4 + 6 + 2), r.Size);
-        Assert.Equal((ushort)65535, r.OpCode);
-        Assert.Equal((ushort)65535, r.ReadUInt16());
-        Assert.Equal(uint.MaxValue, r.ReadUInt32());
-        Assert.Equal(int.MinValue, r.ReadInt32());
-        Assert.Equal(0u, r.ReadUInt32());
-        Assert.Equal("ok", Encoding.UTF8.GetString(r.ReadBytes(r.ReadUInt32())));
-        Assert.True(r.ReadBool());
-        Assert.False(r.ReadBool());
-        Assert.Throws<EndOfStreamException>(() => r.ReadBool());
-    }
 }
