@@ -11,18 +11,6 @@ namespace UnityEngine
         ReachableViaLocalAreaNetwork
     }
 
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16
-    }
-
     public enum SystemLanguage
     {
         Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
@@ -42,16 +30,12 @@ namespace UnityEngine
 
     public static class Application
     {
-        /// <summary>Set by the host; UNITY_NETWORK_REACHABILITY may name another value.</summary>
-        public static NetworkReachability internetReachability { get; set; } =
-            Enum.TryParse(Environment.GetEnvironmentVariable("UNITY_NETWORK_REACHABILITY"), out NetworkReachability r)
-                ? r : NetworkReachability.ReachableViaLocalAreaNetwork;
+        /// <summary>Set by the host.</summary>
+        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
         public static string version { get; set; } = "1.0.0";
         public static string identifier { get; set; } = "com.example.game";
         public static bool isPlaying => true;
-        public static bool isEditor => false;
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 
         /// <summary>UNITY_PERSISTENT_DATA_PATH, else a folder under the user's temp folder.</summary>
@@ -67,7 +51,6 @@ namespace UnityEngine
         }
 
         public static bool QuitRequested { get; private set; }
-        public static string LastOpenedURL { get; private set; }
         public static event Action quitting;
 
         public static void Quit()
@@ -76,7 +59,7 @@ namespace UnityEngine
             quitting?.Invoke();
         }
 
-        public static void OpenURL(string url) => LastOpenedURL = url;
+        public static void OpenURL(string url) { }
     }
 
     public static class Screen

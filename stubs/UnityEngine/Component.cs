@@ -64,9 +64,6 @@ namespace UnityEngine
         public Vector3 localPosition { get; set; }
         public Vector3 position { get; set; }
         public Vector3 localScale { get; set; } = Vector3.one;
-        public Quaternion localRotation { get; set; } = Quaternion.identity;
-        public Quaternion rotation { get; set; } = Quaternion.identity;
-        public Vector3 eulerAngles { get; set; }
         public Vector3 localEulerAngles { get; set; }
 
         public Transform parent
@@ -105,7 +102,6 @@ namespace UnityEngine
         }
 
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
 
         /// <summary>Finds a descendant by a '/'-separated path of names; inactive children count.</summary>
         public Transform Find(string path)
@@ -117,13 +113,6 @@ namespace UnityEngine
                 if (current == null) return null;
             }
             return current;
-        }
-
-        public bool IsChildOf(Transform p)
-        {
-            for (var t = this; t != null; t = t.parentTransform)
-                if (t == p) return true;
-            return false;
         }
 
         public IEnumerator<Transform> GetEnumerator() => children.ToList().GetEnumerator();

@@ -17,10 +17,8 @@ namespace UnityEngine
         public static void LogFormat(string format, params object[] args) => Write("", string.Format(format, args));
         public static void LogWarning(object message) => Write("[warning] ", message);
         public static void LogWarning(object message, Object context) => Write("[warning] ", message);
-        public static void LogWarningFormat(string format, params object[] args) => Write("[warning] ", string.Format(format, args));
         public static void LogError(object message) => Write("[error] ", message);
         public static void LogError(object message, Object context) => Write("[error] ", message);
-        public static void LogErrorFormat(string format, params object[] args) => Write("[error] ", string.Format(format, args));
         public static void LogException(Exception exception) => Write("[exception] ", exception);
         public static void LogException(Exception exception, Object context) => Write("[exception] ", exception);
     }

@@ -26,7 +26,6 @@ namespace UnityEngine
             public string Method;
             public Action Action;
             public float Due;
-            public float Repeat;
         }
 
         /// <summary>The SynchronizationContext of the main thread, drained once per frame.</summary>
@@ -178,7 +177,7 @@ namespace UnityEngine
         }
 
         internal static void QueueDestroy(Object obj, float delay) =>
-            timed.Add(new Timed { Action = () => DestroyNow(obj), Due = Time.time + delay, Repeat = -1f });
+            timed.Add(new Timed { Action = () => DestroyNow(obj), Due = Time.time + delay });
 
         internal static void DestroyNow(Object obj)
         {
@@ -302,8 +301,8 @@ namespace UnityEngine
                 if (!co.done && (endOfFrame || co.startFrame != Time.frameCount) && Ready(co, endOfFrame)) Step(co);
         }
 
-        internal static void Invoke(MonoBehaviour owner, string method, float delay, float repeat) =>
-            timed.Add(new Timed { Owner = owner, Method = method, Due = Time.time + delay, Repeat = repeat });
+        internal static void Invoke(MonoBehaviour owner, string method, float delay) =>
+            timed.Add(new Timed { Owner = owner, Method = method, Due = Time.time + delay });
 
         internal static void CancelInvoke(MonoBehaviour owner, string method) =>
             timed.RemoveAll(t => t.Owner == owner && t.Method != null && (method == null || t.Method == method));
@@ -316,8 +315,7 @@ namespace UnityEngine
             foreach (var t in timed.ToArray())
             {
                 if (Time.time < t.Due || !timed.Contains(t)) continue;
-                if (t.Repeat > 0f) t.Due += t.Repeat;
-                else timed.Remove(t);
+                timed.Remove(t);
                 if (t.Action != null) t.Action();
                 else if (t.Owner) Send(t.Owner, t.Method);
             }

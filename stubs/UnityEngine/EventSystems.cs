@@ -93,14 +93,12 @@ namespace UnityEngine.EventSystems
 
     public class AxisEventData : BaseEventData
     {
-        public Vector2 moveVector { get; set; }
     }
 
     public class PointerEventData : BaseEventData
     {
         public Vector2 position { get; set; }
         public GameObject pointerPress { get; set; }
-        public int clickCount { get; set; } = 1;
     }
 
     public interface IEventSystemHandler { }

@@ -25,15 +25,11 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine) => Engine.Stop(this, null, routine);
         /// <summary>As in Unity, stops only the coroutines started by that method's name.</summary>
         public void StopCoroutine(string methodName) => Engine.Stop(this, methodName);
-        public void StopAllCoroutines() => Engine.Stop(this, null, null);
 
-        public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time, -1f);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.Invoke(this, methodName, time, repeatRate);
+        public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time);
         public void CancelInvoke() => Engine.CancelInvoke(this, null);
         public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
         public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class YieldInstruction
@@ -90,13 +86,6 @@ namespace UnityEngine
         readonly Func<bool> predicate;
         public WaitUntil(Func<bool> predicate) => this.predicate = predicate;
         public override bool keepWaiting => !predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) => this.predicate = predicate;
-        public override bool keepWaiting => predicate();
     }
 
     public class AsyncOperation : YieldInstruction

@@ -17,18 +17,15 @@ namespace UnityEngine.Networking
         }
 
         public string url { get; set; }
-        public string method { get; set; } = "GET";
         public int timeout { get; set; }
         public Result result { get; private set; } = Result.InProgress;
         public string error { get; private set; }
-        public long responseCode { get; private set; }
-        public string text { get; private set; }
 
         public static UnityWebRequest Get(string uri) => new UnityWebRequest { url = uri };
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            var op = new UnityWebRequestAsyncOperation(this);
+            var op = new UnityWebRequestAsyncOperation();
             Task.Run(async () =>
             {
                 try
@@ -36,12 +33,10 @@ namespace UnityEngine.Networking
                     using (var client = new HttpClient())
                     {
                         if (timeout > 0) client.Timeout = TimeSpan.FromSeconds(timeout);
-                        using (var response = await client.SendAsync(new HttpRequestMessage(new HttpMethod(method), url)))
+                        using (var response = await client.SendAsync(new HttpRequestMessage(HttpMethod.Get, url)))
                         {
-                            responseCode = (long)response.StatusCode;
-                            text = await response.Content.ReadAsStringAsync();
                             result = response.IsSuccessStatusCode ? Result.Success : Result.ProtocolError;
-                            if (!response.IsSuccessStatusCode) error = "HTTP/1.1 " + responseCode;
+                            if (!response.IsSuccessStatusCode) error = "HTTP/1.1 " + (long)response.StatusCode;
                         }
                     }
                 }
@@ -62,10 +57,6 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
-        public UnityWebRequest webRequest { get; }
-
-        internal UnityWebRequestAsyncOperation(UnityWebRequest request) => webRequest = request;
-
         internal void Done() => Complete();
     }
 }

@@ -10,8 +10,6 @@ namespace UnityEngine
 
         public virtual string name { get; set; }
 
-        public int GetInstanceID() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
-
         public override int GetHashCode() => base.GetHashCode();
         public override bool Equals(object other) => other is Object o ? this == o : other == null && !this;
         public override string ToString() => name ?? GetType().Name;

@@ -188,7 +188,6 @@ namespace TMPro
 
         public List<OptionData> options { get; set; } = new List<OptionData>();
         public RectTransform template { get; set; }
-        public TMP_Text captionText { get; set; }
         public DropdownEvent onValueChanged { get; set; } = new DropdownEvent();
 
         /// <summary>Fires onValueChanged only when the value changes.</summary>
@@ -200,7 +199,6 @@ namespace TMPro
                 value = Math.Clamp(value, 0, Math.Max(0, options.Count - 1));
                 if (m_value == value) return;
                 m_value = value;
-                RefreshShownValue();
                 onValueChanged.Invoke(value);
             }
         }
@@ -209,18 +207,15 @@ namespace TMPro
         {
             options.Clear();
             m_value = 0;
-            RefreshShownValue();
         }
 
         public void AddOptions(List<string> texts)
         {
             options.AddRange(texts.Select(t => new OptionData(t)));
-            RefreshShownValue();
         }
 
         public void RefreshShownValue()
         {
-            if (captionText != null) captionText.text = m_value < options.Count ? options[m_value].text : "";
         }
 
         public void OnPointerClick(PointerEventData eventData)

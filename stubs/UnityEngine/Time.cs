@@ -8,13 +8,11 @@ namespace UnityEngine
         static readonly Stopwatch clock = Stopwatch.StartNew();
 
         public static float realtimeSinceStartup => (float)clock.Elapsed.TotalSeconds;
-        public static double realtimeSinceStartupAsDouble => clock.Elapsed.TotalSeconds;
         public static float time { get; internal set; }
         public static float unscaledTime { get; internal set; }
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float fixedTime => time;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
 

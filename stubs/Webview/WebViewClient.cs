@@ -1,5 +1,5 @@
 // Stand-in for BraroNia.Webview.WebViewClient, the native in-game web view. Nothing is drawn or fetched:
-// it keeps what it is asked to show (address or HTML, visible or not, settings) for a run or a test to
+// it keeps what it is asked to show (address or HTML, visible or not) for a run or a test to
 // read, and the page's side (a finished load, a JS message) is played by calling SimulatePageLoadFinish
 // and SimulateJSMessage, as the native view would raise those events.
 using System.Collections.Generic;
@@ -25,19 +25,11 @@ namespace BraroNia.Webview
 
         public WebViewClient(WebviewSetting setting)
         {
-            Setting = setting;
         }
 
         public event JSMessageReceivedHandler OnJSMessageReceived;
         public event PageLoadFinishHandler OnPageLoadFinish;
         public event WebviewShouldCloseHandler OnWebviewShouldClose;
-
-        /// <summary>The game's orientation and screen edges as last handed to the plug-in.</summary>
-        public static GameOrientation GameOrientation { get; private set; }
-        public static int GameCapacity { get; private set; }
-        public static int GameSize { get; private set; }
-
-        public WebviewSetting Setting { get; }
 
         /// <summary>The address last loaded; null while HTML is loaded instead.</summary>
         public string Url { get; private set; }
@@ -45,10 +37,8 @@ namespace BraroNia.Webview
         /// <summary>The HTML last loaded and its base address; null while an address is loaded instead.</summary>
         public string Html { get; private set; }
         public string HtmlBaseUrl { get; private set; }
-        public bool HtmlSkipEncoding { get; private set; }
 
         public bool IsVisible { get; private set; }
-        public OverrideWebviewSetting LastOverride { get; private set; }
         public string LastInjectedToken { get; private set; }
 
         public static bool IsLandscape(ScreenOrientation orientation)
@@ -59,9 +49,6 @@ namespace BraroNia.Webview
         /// <summary>capacity is the longer screen edge, size the shorter.</summary>
         public static void SetGameOrientationAndSize(GameOrientation orientation, int capacity, int size)
         {
-            GameOrientation = orientation;
-            GameCapacity = capacity;
-            GameSize = size;
         }
 
         public void LoadHTMLString(string html, string baseUrl, bool skipEncoding)
@@ -69,13 +56,11 @@ namespace BraroNia.Webview
             Url = null;
             Html = html;
             HtmlBaseUrl = baseUrl;
-            HtmlSkipEncoding = skipEncoding;
         }
 
         /// <summary>Shows what is loaded.</summary>
         public void Show(OverrideWebviewSetting setting)
         {
-            LastOverride = setting;
             IsVisible = true;
         }
 

@@ -22,7 +22,6 @@ using Newtonsoft.Json.Linq;
 using TMPro;
 using UniRx;
 using UnityEngine;
-using Cache = BraroNia.Services.Accounts.Utils.Cache;
 
 namespace BraroNia.Services.Accounts
 {

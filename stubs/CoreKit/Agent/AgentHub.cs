@@ -85,12 +85,6 @@ namespace CoreKit.Agent
             return agent;
         }
 
-        /// <summary>Installs an agent (e.g. a GlobalAggregationAgent) for its pay type.</summary>
-        public void SetPayAgent(BasePayAgent agent)
-        {
-            payAgents[agent.agentConfig.universalType] = agent;
-        }
-
         /// <summary>The message that the player declined the privacy agreement.</summary>
         public void recvDisAgreePrivacy(string extra)
         {
@@ -137,9 +131,6 @@ namespace CoreKit.Agent
         /// <summary>Raised with each WaterInfo handed to OnEnvironmentTagChanged (the watermark listens).</summary>
         public event Action<WaterInfo> onEnvironmentTagChanged;
 
-        /// <summary>The last environment tag or player handed to the hub for its watermark.</summary>
-        public WaterInfo LastWaterInfo { get; private set; }
-
         /// <summary>Raised with each store payment's outcome and the agent that took it.</summary>
         public event Action<ParamPay, PayState, SdkAgent> onPay;
 
@@ -148,7 +139,6 @@ namespace CoreKit.Agent
 
         public void OnEnvironmentTagChanged(WaterInfo waterInfo)
         {
-            LastWaterInfo = waterInfo;
             onEnvironmentTagChanged?.Invoke(waterInfo);
         }
 

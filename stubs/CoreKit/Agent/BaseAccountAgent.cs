@@ -57,9 +57,6 @@ namespace CoreKit.Agent
         /// <summary>True between a successful callLogin and callLogout.</summary>
         public bool SignedIn { get; private set; }
 
-        /// <summary>The extra of the last callLoginConfirmSuccess (the game's server took the login), else null.</summary>
-        public string ConfirmedExtra { get; private set; }
-
         /// <summary>"google" (Google Play, Google Sign-In) or "apple"; null for an agent without a channel.</summary>
         string Channel => agentConfig.universalType switch
         {
@@ -94,7 +91,6 @@ namespace CoreKit.Agent
 
         public void callLoginConfirmSuccess(string extra)
         {
-            ConfirmedExtra = extra;
         }
 
         string Credential()

@@ -132,6 +132,5 @@ namespace CoreKit.Config
     {
         None = 0,
         Default = 1,
-        Hide = 2,
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for CoreKit.External.GlobalAggregationAgent: the pay agent that sells through Google Play and
-// PayerMax side by side. It pays like any other agent here (through the hub's BillingStore); a test or
-// run installs it with AgentHub.SetPayAgent for the pay type it stands for.
+// PayerMax side by side. It would pay like any other agent here (through the hub's BillingStore); the hub
+// makes only plain store agents, so none is installed.
 using CoreKit.Agent;
 using CoreKit.Config;
 

@@ -2,8 +2,8 @@ namespace Generated.LanreVio
 {
     /// <summary>
     /// Result codes of the cloud-save gateway (a UInt16 on the wire), and the client's own codes
-    /// for what it finds in a download (9xxx, as ErrorCode values in CloudSaveClient). Each name is
-    /// also its I2 term ("Err/" + name).
+    /// for what it finds in a download (9xxx, as ErrorCode values in CloudSaveClient). Localization
+    /// shows each as the LegacyErrCode of the same number.
     /// </summary>
     public enum Err : ushort
     {

@@ -88,14 +88,8 @@ namespace BraroNia.Services.Accounts.Localize
             return _localization.GetErrorCodeLocalization(err, defaultStr);
         }
 
-        /// <summary>
-        /// A cloud-save code: its "Err/" term, else defaultStr, else the code's name.
-        /// </summary>
-        public string GetErrorCodeLocalization(Generated.LanreVio.Err err, string defaultStr = "")
-        {
-            var text = GetNetLocalization("Err/" + err, defaultStr);
-            return string.IsNullOrEmpty(text) ? err.ToString() : text;
-        }
+        /// <summary>A cloud-save code, as the LegacyErrCode of the same number.</summary>
+        public string GetErrorCodeLocalization(Generated.LanreVio.Err err, string defaultStr = "") => GetErrorCodeLocalization((LegacyErrCode)err, defaultStr);
 
         public void InjectEvent()
         {
