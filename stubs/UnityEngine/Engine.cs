@@ -223,7 +223,7 @@ namespace UnityEngine
         }
 
         internal static void Stop(MonoBehaviour owner, Coroutine co, IEnumerator routine) =>
-            Stop(owner, c => co == null && routine == null || c == co || c.routine == routine);
+            Stop(owner, c => c == co || c.routine == routine);
 
         /// <summary>The coroutines started by that method's name.</summary>
         internal static void Stop(MonoBehaviour owner, string method) => Stop(owner, c => c.method == method);
