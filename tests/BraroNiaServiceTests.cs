@@ -6,7 +6,6 @@ using BraroNia.Backend;
 using BraroNia.MailService.V1;
 using BraroNia.Privacy;
 using BraroNia.Services.Accounts.Sdk;
-using BraroNia.Services.Accounts.Utils.UI;
 using BraroNia.Services.Core;
 using CoreKit.Config;
 using Generated.LanreVio;
@@ -116,7 +115,7 @@ namespace Program.Tests
             Type(Step1 + "PhoneNumberInputField", Phone);
             Click(Step1 + "PrivacyTog");
             Click(Step1 + "SendSmsBtn");
-            Assert.True(UnityEngine.EventSystems.EventSystem.Click(Canvas.GetComponentsInChildren<UIWindowDialog>().Last().AgreeBtn.gameObject));
+            Confirm();
             Until(() => backend.State.Accounts.LastCode("+86 " + Phone) != null, "code sent");
             Type(Step1 + "SmsInputField", backend.State.Accounts.LastCode("+86 " + Phone));
             Click(Step1 + "ConfirmSmsBtn");

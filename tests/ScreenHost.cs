@@ -1,9 +1,11 @@
 using System;
+using System.Linq;
 using UniRx;
 using BraroNia.Backend;
 using BraroNia.Services.Accounts;
 using BraroNia.Services.Accounts.Sdk;
 using BraroNia.Services.Accounts.Utils;
+using BraroNia.Services.Accounts.Utils.UI;
 using TMPro;
 using UnityEngine;
 
@@ -74,10 +76,22 @@ namespace Program.Tests
         protected static void Until(Func<bool> condition, string what) => Assert.True(Engine.RunUntil(condition, 20), what);
 
         /// <summary>The toasts on the accounts canvas, newest last.</summary>
+        /// <summary>Whether a toast on the canvas reads so (earlier toasts may still be up).</summary>
+        protected static bool Toasted(string text) => Canvas.GetComponentsInChildren<UITempMsg>().Any(m => m.text.text == text);
+
+        /// <summary>Waits for a dialog on the canvas and clicks a button of the newest one.</summary>
+        protected static void Confirm(string button = "AgreeBtn")
+        {
+            Until(() => Canvas.GetComponentsInChildren<UIWindowDialog>().Any(), "a dialog");
+            var dialog = Canvas.GetComponentsInChildren<UIWindowDialog>().Last();
+            Assert.True(UnityEngine.EventSystems.EventSystem.Click(dialog.transform.Find("DialogContent/Btns/" + button).gameObject), button + " cannot be clicked");
+            Engine.Frame();
+        }
+
         protected static string LastToast()
         {
             string text = null;
-            foreach (var msg in Canvas.GetComponentsInChildren<BraroNia.Services.Accounts.Utils.UI.UITempMsg>())
+            foreach (var msg in Canvas.GetComponentsInChildren<UITempMsg>())
                 text = msg.text.text;
             return text;
         }

@@ -1,13 +1,10 @@
 using System;
-using System.Linq;
 using UniRx;
 using BraroNia.Backend;
 using BraroNia.Services.Accounts;
 using BraroNia.Services.Accounts.Sdk;
-using BraroNia.Services.Accounts.Utils.UI;
 using TMPro;
 using UnityEngine;
-using Object = UnityEngine.Object;
 using UnityEngine.EventSystems;
 
 using static Program.Tests.TestHost;
@@ -30,24 +27,28 @@ namespace Program.Tests
         {
             account = server.State.Accounts.Add(phone: withPhone ? "+86 " + Phone : null, email: Email, password: Password);
             account.IsEmailValidated = emailValidated;
-            Boot().Login().Subscribe();
-            Until(() => GameObject.Find("AccountsCanvas")?.transform.Find("LoginWindow(Clone)") != null && Shown("AccountLoginView"), "login panel");
+            OpenLoginPanel();
             Assert.True(Await(AccountSdkController.EmailOrPhoneLogin(Email, Password)).Item1);
             Click("AccountInformationBtn");
             Until(() => Shown("AccountInformationView"), "info view");
         }
 
-        static string Field(string path) => Node(path).GetComponent<TMP_InputField>().text;
-
-        static bool Toasted(string text) => Object.FindObjectsOfType<UITempMsg>().Any(m => m.text.text == text);
-
-        static void Confirm(string button = "AgreeBtn")
+        void OpenLoginPanel()
         {
-            Until(() => Object.FindObjectsOfType<UIWindowDialog>().Any(), "a dialog");
-            var dialog = Object.FindObjectsOfType<UIWindowDialog>().Last();
-            Assert.True(EventSystem.Click(dialog.transform.Find("DialogContent/Btns/" + button).gameObject));
-            Engine.Frame();
+            Boot().Login().Subscribe();
+            Until(() => GameObject.Find("AccountsCanvas")?.transform.Find("LoginWindow(Clone)") != null && Shown("AccountLoginView"), "login panel");
         }
+
+        /// <summary>Sends the reset code by SMS (confirming the dialog) and types it in.</summary>
+        void TypeTheTextedResetCode()
+        {
+            Click(Reset + "SendSmsContent/SendSmsBtn");
+            Confirm();
+            Until(() => server.State.Accounts.LastCode("+86 " + Phone) != null, "code sent");
+            Type(Reset + "SendSmsContent/SmsInputField", server.State.Accounts.LastCode("+86 " + Phone));
+        }
+
+        static string Field(string path) => Node(path).GetComponent<TMP_InputField>().text;
 
         [Fact]
         public void TheInformationViewShowsTheSignedInAccount()
@@ -171,10 +172,7 @@ namespace Program.Tests
             Confirm();
             Until(() => Shown("AccountChangePasswordView"), "change password view");
             Assert.True(Node(Reset + "AccountInputField").GetComponent<TMP_InputField>().readOnly);
-            Click(Reset + "SendSmsContent/SendSmsBtn");
-            Confirm();
-            Until(() => server.State.Accounts.LastCode("+86 " + Phone) != null, "code sent");
-            Type(Reset + "SendSmsContent/SmsInputField", server.State.Accounts.LastCode("+86 " + Phone));
+            TypeTheTextedResetCode();
             Type(Reset + "PasswordContent/PasswordInputField", "newpass123");
             Type(Reset + "ConfirmPasswordInputField", "newpass999");
             Click(Reset + "ConfirmChangePasswordBtn");
@@ -188,15 +186,11 @@ namespace Program.Tests
         public void ResetAForgottenPasswordFromTheLoginPanel()
         {
             account = server.State.Accounts.Add(phone: "+86 " + Phone, password: Password);
-            Boot().Login().Subscribe();
-            Until(() => GameObject.Find("AccountsCanvas")?.transform.Find("LoginWindow(Clone)") != null && Shown("AccountLoginView"), "login panel");
+            OpenLoginPanel();
             Click("AccountLoginView/SundryContent/GotoChangePasswordViewBtn");
             Until(() => Shown("AccountChangePasswordView"), "change password view");
             Type(Reset + "AccountInputField", Phone);
-            Click(Reset + "SendSmsContent/SendSmsBtn");
-            Confirm();
-            Until(() => server.State.Accounts.LastCode("+86 " + Phone) != null, "code sent");
-            Type(Reset + "SendSmsContent/SmsInputField", server.State.Accounts.LastCode("+86 " + Phone));
+            TypeTheTextedResetCode();
             Type(Reset + "PasswordContent/PasswordInputField", "newpass123");
             Type(Reset + "ConfirmPasswordInputField", "newpass123");
             Click(Reset + "ConfirmChangePasswordBtn");

@@ -170,8 +170,7 @@ namespace Program.Tests
             Open();
             Click(Tab + "LoginWayContent/SelectEmail");
             LogIn(Tab, Email, Password);
-            Until(() => Canvas.Find("window_dialog(Clone)") != null, "not-registered dialog");
-            Assert.True(UnityEngine.EventSystems.EventSystem.Click(Canvas.Find("window_dialog(Clone)/DialogContent/Btns/AgreeBtn").gameObject));
+            Confirm();
             Click("AccountLoginView/SundryContent/GotoPhoneRegisteViewBtn");
             Assert.True(Shown("EmailLoginRegisteView/EmailLoginRegisteContent/RegisteView"), "e-mail register");
             Assert.Equal(Email, Node("EmailLoginRegisteView/EmailLoginRegisteContent/RegisteView/RegisteEmailContent/RegisteEmailInputField").GetComponent<TMP_InputField>().text);

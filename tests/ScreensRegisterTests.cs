@@ -2,7 +2,6 @@ using System.Linq;
 using BraroNia.Backend;
 using BraroNia.Services.Accounts;
 using BraroNia.Services.Accounts.Sdk;
-using BraroNia.Services.Accounts.Utils.UI;
 using CoreKit.Config;
 using TMPro;
 using UniRx;
@@ -55,9 +54,6 @@ namespace Program.Tests
             finally { Time.timeScale = 1; }
         }
 
-        /// <summary>Whether a toast on the canvas reads so (earlier toasts may still be up).</summary>
-        static bool Toasted(string text) => Canvas.GetComponentsInChildren<UITempMsg>().Any(m => m.text.text == text);
-
         static void Tick(string toggle)
         {
             Click(toggle);
@@ -66,15 +62,12 @@ namespace Program.Tests
         static Button Btn(string path) => Node(path).GetComponent<Button>();
         static TMP_InputField.ContentType Content(string path) => Node(path).GetComponent<TMP_InputField>().contentType;
 
-        static void AgreeDialog() =>
-            Assert.True(UnityEngine.EventSystems.EventSystem.Click(Canvas.GetComponentsInChildren<UIWindowDialog>().Last().AgreeBtn.gameObject));
-
         void SendSms()
         {
             Type(Step1 + "PhoneNumberInputField", Phone);
             Tick(Step1 + "PrivacyTog");
             Click(Step1 + "SendSmsBtn");
-            AgreeDialog();
+            Confirm();
             Until(() => !Btn(Step1 + "SendSmsBtn").interactable, "the send button waits");
         }
 
