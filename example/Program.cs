@@ -1,6 +1,7 @@
 // The start: plays Unity's part and no more. It attaches the engine's main thread, loads the game config from the
 // output's Resources, bootstraps BraroNiaService, runs the privacy gate, adds every integration, shows the account
-// window with the login panel, and pumps frames until the application asks to quit or the input ends, with the engine's log on the console.
+// window with the login panel, shows the account button once a player is signed in (as a game's screen does), and
+// pumps frames until the application asks to quit or the input ends, with the engine's log on the console.
 // The backend stand-in runs as its own process (README). As a player's pointer and keyboard, each input line is
 //   click <node path>            e.g. click PrivacyPopWindow(Clone)/content/agreeButton (the rest of the line)
 //   type <node path> <text>      sets the text of the input field there
@@ -9,6 +10,7 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using BraroNia.Privacy;
+using BraroNia.Services.Accounts.Sdk;
 using Generated.LanreVio;
 using TMPro;
 using UniRx;
@@ -55,6 +57,8 @@ namespace BraroNia.Example
                 .AddMailIntegration()
                 .AddCloudSaveIntegration()
                 .ArenaIntegration();
+            // As a game does once it has a player: the corner account button, which leads to the info panel's screens.
+            SdkEvents.LoginResultAction += result => { if (result.IsOk()) sdk.Accounts.ShowAccountInformationBtn(); };
             // As a game does at its start: the saved session, else the account window's login panel.
             sdk.Accounts.Login().Subscribe(result => Debug.Log("Login: " + (result.IsOk() ? "signed in" : "not signed in")));
         }
