@@ -29,8 +29,11 @@ namespace Program.Tests
         /// <summary>The config that the last NewCore handed to the core.</summary>
         public static CoreKit.Config.GameConfig Config { get; private set; }
 
+        /// <summary>On the engine's main thread first: the core's awaits must come back to it, not to the test
+        /// runner's context, which waits for them after the test and would hang once the engine context is current.</summary>
         public static BraroNiaServiceCore NewCore(BackendServer server, string language = "English")
         {
+            Engine.Attach();
             var config = Config = ConfigManager.From("GameConfig");
             var core = new BraroNiaServiceCore(server.BaseUrl, language, config);
             core.Context.PrepareHttpClient(core.Client.Client.AsHttpClient());
