@@ -27,7 +27,6 @@ namespace Program.Tests
 
         AccountStateManager SignedIn(string email = Email)
         {
-            Engine.Attach();
             server.State.Accounts.Add(email: email, password: Password);
             sdk = AccountSdk.Bootstrap(new AccountSdkConfig { Core = NewCore(server), Config = Config });
             ClearThrottles();

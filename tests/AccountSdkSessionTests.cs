@@ -20,7 +20,6 @@ namespace Program.Tests
         /// <summary>Bootstraps as AddAccountsIntegration(Action&lt;AccountSdkConfigBuilder&gt;) does, the config first changed by the test.</summary>
         AccountSdk Start(Action<AccountSdkConfigBuilder> build, Action<GameConfig> config = null)
         {
-            Engine.Attach();
             var core = NewCore(server);
             config?.Invoke(Config);
             Sdk = AccountSdk.Bootstrap(new AccountSdkConfig { Core = core, Config = AccountSdkConfigBuilder.Build(Config, build) });

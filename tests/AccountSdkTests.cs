@@ -2,7 +2,6 @@ using System;
 using BraroNia.Backend;
 using BraroNia.Services.Accounts;
 using BraroNia.Services.Accounts.Sdk;
-using UnityEngine;
 using static Program.Tests.TestHost;
 
 namespace Program.Tests
@@ -18,7 +17,6 @@ namespace Program.Tests
 
         AccountStateManager Boot()
         {
-            Engine.Attach();
             sdk = AccountSdk.Bootstrap(new AccountSdkConfig { Core = NewCore(server), Config = Config });
             ClearThrottles();
             return AccountStateManager.Instance;

@@ -22,7 +22,6 @@ namespace Program.Tests
         /// <summary>Boots (the config first changed by the test), forgets what earlier logins left in the shared cache, and opens the window.</summary>
         void Open(Action<GameConfig> config = null, Action<BraroNia.Services.Core.Libs.SdkCache> cache = null)
         {
-            Engine.Attach();
             var core = NewCore(server);
             config?.Invoke(Config);
             Sdk = AccountSdk.Bootstrap(new AccountSdkConfig { Core = core, Config = Config });
