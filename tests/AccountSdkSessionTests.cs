@@ -98,6 +98,8 @@ namespace Program.Tests
         {
             server.State.Accounts.Add(phone: "+86 " + Phone, password: Password);
             FreshStart();
+            Start(b => { }, c => c.Distro.GrantTypes.RemoveAll(g => g.Type == "Password"));
+            Assert.False(State.AcceptOneKeyLoginType(UniversalSdkType.BraroNia), "no Password grant, no one-key login");
             var sdk = Start(b => b.UsePasswordAuthAccountType(PasswordAuthAccountType.Phone),
                 c => ((PasswordAuthGrantType)c.Distro.GrantTypes.GetPasswordAuth()).EnableOneKeyLogin = true);
             var login = sdk.Login(UniversalSdkType.BraroNia).ToTask();

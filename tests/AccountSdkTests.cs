@@ -28,6 +28,9 @@ namespace Program.Tests
             var state = Boot();
             Assert.True(Await(new PasswordAuthService().SendSmsCode(Phone, null)).Item1);
             var code = server.State.Accounts.LastCode(Phone);
+            var (ok, message) = Await(AccountSdkController.PhoneRegiste("12ab", code, Password, Password));
+            Assert.False(ok);
+            Assert.Equal(BraroNia.Services.Accounts.Localize.Localization.Instance.GetNetLocalization("cloudsave/account_invalid", "账号格式不正确"), message);
             Assert.True(Await(AccountSdkController.PhoneRegiste(Phone, code, Password, Password)).Item1);
             Assert.NotNull(server.State.Accounts.FindByPhone(Phone));
         }
@@ -35,10 +38,23 @@ namespace Program.Tests
         [Fact]
         public void LogInByPhoneAndByEmailThenLogOut()
         {
-            server.State.Accounts.Add(phone: Phone, password: Password);
+            var account = server.State.Accounts.Add(phone: Phone, password: Password);
             server.State.Accounts.Add(email: Email, password: Password);
             var state = Boot();
-            Assert.True(Await(AccountSdkController.EmailOrPhoneLogin(Phone, Password)).Item1);
+            var zone = Environment.GetEnvironmentVariable("TZ");
+            try
+            {
+                // The account's creation instant is the same wherever the device's clock is set.
+                Environment.SetEnvironmentVariable("TZ", "Asia/Shanghai");
+                TimeZoneInfo.ClearCachedData();
+                Assert.True(Await(AccountSdkController.EmailOrPhoneLogin(Phone, Password)).Item1);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
+            }
+            Assert.Equal(account.CreatedAt.ToUnixTimeSeconds(), state.State.User.CreatedAt.ToUnixTimeSeconds());
             Assert.True(state.HasLoggedIn);
             Assert.True(AccountSdkController.LogoutAll().Item1);
             Assert.False(state.HasLoggedIn);

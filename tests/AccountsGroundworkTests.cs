@@ -14,10 +14,34 @@ namespace Program.Tests
 {
     /// <summary>
     /// The pure rules the account jobs rest on: format checks, click throttling, the mailbox link,
-    /// the ciphers and the legacy error texts.
+    /// the ciphers, the legacy error texts and the UI's event table.
     /// </summary>
     public class AccountsGroundworkTests
     {
+        enum PanelEvent { Opened = 1000 }
+        enum DialogEvent { Opened = 1000 }
+
+        [Fact]
+        public void EventsOfTwoEnumsWithTheSameNumberStayApart()
+        {
+            int panels = 0, dialogs = 0;
+            Action panel = () => panels++;
+            Action<string> dialog = _ => dialogs++;
+            EventSystem.AddListener(PanelEvent.Opened, panel);
+            EventSystem.AddListener(DialogEvent.Opened, dialog);
+            try
+            {
+                EventSystem.Broadcast(PanelEvent.Opened);
+                EventSystem.Broadcast(DialogEvent.Opened, "confirm");
+                Assert.Equal((1, 1), (panels, dialogs));
+            }
+            finally
+            {
+                EventSystem.RemoveListener(PanelEvent.Opened, panel);
+                EventSystem.RemoveListener(DialogEvent.Opened, dialog);
+            }
+        }
+
         [Fact]
         public void PhoneAndEmailFormats()
         {

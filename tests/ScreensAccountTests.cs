@@ -61,6 +61,17 @@ namespace Program.Tests
             Assert.False(Shown(Info + "ExplainContent/Explain"));
             Assert.True(Shown(Buttons + "ChangePhoneBtn") && Shown(Buttons + "LogOutBtn"));
             Assert.False(Shown(Buttons + "BindPhoneBtn") || Shown(Buttons + "ChangeEmailBtn") || Shown(Buttons + "BindGoogleBtn"));
+
+            // A game's FixDataString is told which row each value is for.
+            Func<AccountSdkController.DataType, string, string> mask = (type, value) => type == AccountSdkController.DataType.Email ? "p***@mail.example.com" : null;
+            BraroNia.Services.Accounts.Sdk.UI.AccountInformationView.FixDataString += mask;
+            try
+            {
+                Sdk.ShowAccountData();
+                Assert.Equal("p***@mail.example.com", Field(Info + "EmailContent/EmailInputField"));
+                Assert.Equal("+86 " + Phone, Field(Info + "PhoneNumberContent/PhoneNumberInputField"));
+            }
+            finally { BraroNia.Services.Accounts.Sdk.UI.AccountInformationView.FixDataString -= mask; }
         }
 
         [Fact]
@@ -71,7 +82,8 @@ namespace Program.Tests
             Assert.True(EventSystem.PointerDown(info));
             Engine.Frame();
             Engine.Frame();
-            Assert.True(Shown(Info + "ExplainContent/Explain"));
+            Assert.False(Shown(Info + "ExplainContent/Explain"), "a tap's length is no long touch");
+            Until(() => Shown(Info + "ExplainContent/Explain"), "explained once held");
             Assert.Equal("用于登录蓝橙游戏账号以及接收验证邮件", Text(Info + "ExplainContent/Explain"));
             Assert.False(info.transform.Find("Image/Image").gameObject.activeSelf);
             Assert.True(EventSystem.PointerUp());
@@ -90,6 +102,15 @@ namespace Program.Tests
             Confirm();
             Until(() => !AccountStateManager.Instance.HasLoggedIn, "logged out");
             Assert.False(Shown("AccountInformationView"));
+
+            // The next player has no phone: a reset by phone starts from no number, not the last player's.
+            server.State.Accounts.Add(email: "next@mail.example.com", password: Password);
+            Assert.True(Await(AccountSdkController.EmailOrPhoneLogin("next@mail.example.com", Password)).Item1);
+            Sdk.ShowAccountData();
+            Click(Buttons + "ChangePasswordBtn");
+            Confirm();
+            Until(() => Shown("AccountChangePasswordView"), "change password view");
+            Assert.Equal("", Field(Reset + "AccountInputField"));
         }
 
         [Fact]
@@ -130,7 +151,14 @@ namespace Program.Tests
         {
             LogIn(withPhone: true);
             Click(Buttons + "ChangePhoneBtn");
+            // Opened a second time from the corner button: one verification still sends one change.
+            Until(() => Shown("CommonPhoneVerifyView"), "phone verify view");
+            Click("AccountInformationBtn");
+            Until(() => Shown("AccountInformationView"), "info view");
+            Click(Buttons + "ChangePhoneBtn");
             VerifyPhone("13900139000");
+            Engine.RunUntil(() => false, 1); // time for a second change request's answer, were one sent
+            Assert.DoesNotContain(Canvas.GetComponentsInChildren<BraroNia.Services.Accounts.Utils.UI.UITempMsg>(), m => m.text.text.Contains("失败"));
         }
 
         [Fact]
@@ -195,6 +223,7 @@ namespace Program.Tests
             Type(Reset + "ConfirmPasswordInputField", "newpass123");
             Click(Reset + "ConfirmChangePasswordBtn");
             Until(() => account.Password == "newpass123" && Shown("AccountLoginView"), "password reset");
+            Assert.Equal(Phone, Field("AccountLoginView/AccountLoginContent/AccountContent/AccountInputField"));
         }
     }
 }

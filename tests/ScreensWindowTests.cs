@@ -135,6 +135,7 @@ namespace Program.Tests
 
             Sdk.HideUIRightBottom();
             Assert.False(Shown("CloudSaveInfoBtn") || Shown("AccountInformationBtn"));
+            Assert.True(AccountSdkUIFacade.GetAccountSdkUIFacade().GetAccountisActiveAndEnabled(false), "the login panel is up");
             Sdk.ShowUIRightBottom();
             Assert.True(Shown("CloudSaveInfoBtn") && Shown("AccountInformationBtn"));
 

@@ -383,7 +383,8 @@ namespace BraroNia.Services.Accounts
                 {
                     Json = json,
                 })));
-                subject.OnCompleted();
+                // Another agent's result is filtered out below and leaves this login pending.
+                if (currentAgent == agent) subject.OnCompleted();
             }
 
             void OnLoginFail(SdkError error, SdkAgent currentAgent)
@@ -399,21 +400,23 @@ namespace BraroNia.Services.Accounts
                     string.IsNullOrEmpty(errCode) ? defaultErr : defaultErr + ": " + error.errorCode);
 
                 subject.OnNext((currentAgent, Result<AgentLoginResponse, SdkError>.Err(error)));
-                subject.OnCompleted();
+                if (currentAgent == agent) subject.OnCompleted();
             }
 
             agent.callLogin(extra);
-            // Only this agent's result passes the filter. The two handlers are detached here, when
-            // that result arrives.
+            // Only this agent's result passes the filter. The two handlers are detached when that
+            // result has arrived, or when the caller unsubscribes first.
             return subject.Where(tuple => tuple.agent == agent)
                 .Select(tuple =>
+                {
+                    Debug.Log("receive message in subject observer");
+                    return tuple.result;
+                })
+                .Finally(() =>
                 {
                     //这里直接取消监听，避免生命周期长，导致的冲突问题
                     adaptor.AgentHub.Callback.onLogin -= OnLogin;
                     adaptor.AgentHub.Callback.onLoginFail -= OnLoginFail;
-
-                    Debug.Log("receive message in subject observer");
-                    return tuple.result;
                 });
         }
 
@@ -1293,14 +1296,15 @@ namespace BraroNia.Services.Accounts
                 });
 
             // Runs after a native logout that follows a successful login. It clears the account
-            // state, detaches itself and shows the localised success toast.
-            void OnLogout(SdkAgent agent)
+            // state, detaches itself and shows the localised success toast. Static, so every
+            // login's delegate is equal and the remove before each add keeps one subscription.
+            static void OnLogout(SdkAgent agent)
             {
                 var result = new ValueTuple<bool, string>(true,
                     Singleton<Localization>.Instance.GetNetLocalization("cloudsave/logout_success",
                         "退出登录成功"));
                 AccountStateManager.Instance.Logout();
-                adaptor.AgentHub.Callback.onLogout -= OnLogout;
+                AccountStateManager.Instance.Core.AgentAdaptor.AgentHub.Callback.onLogout -= OnLogout;
                 Singleton<LogHelper>.Instance.Log($"Logout end {result}");
                 CommonUiUtil.ShowMsg(AccountSdkController.ShowLoadingTransformParent,
                     result.Item2);
@@ -1459,10 +1463,20 @@ namespace BraroNia.Services.Accounts
                 // closing, reported as Cancelled, or a login result from the UI.
                 return Observable.Create<IResult<SdkState, Failure<LoginErrorCode>>>(observer =>
                 {
-                    void OnViewClosed()
+                    // The first outcome, or the caller's unsubscribe, removes all three listeners.
+                    var detached = false;
+                    void Detach()
                     {
+                        if (detached) return;
+                        detached = true;
                         EventSystem.RemoveListener(NewUIEventEnum.CloseCloudSaveView, OnViewClosed);
                         EventSystem.RemoveListener(NewUIEventEnum.CloseLoginView, OnViewClosed);
+                        SdkEvents.LoginResultAction -= CallbackOnLoginAction;
+                    }
+
+                    void OnViewClosed()
+                    {
+                        Detach();
                         observer.OnNext(
                             Result<SdkState, Failure<LoginErrorCode>>.Err(new Failure<LoginErrorCode>
                             {
@@ -1474,7 +1488,7 @@ namespace BraroNia.Services.Accounts
                     void CallbackOnLoginAction(IResult<AccountSuccessResult, Failure<AccountFailResult>> loginResult)
                     {
                         // 注销web登录事件
-                        SdkEvents.LoginResultAction -= CallbackOnLoginAction;
+                        Detach();
 
                         // 构造IResult返回结果
                         var result = loginResult.IsOk()
@@ -1496,7 +1510,7 @@ namespace BraroNia.Services.Accounts
                     var sdkFacade = AccountSdkUIFacade.GetAccountSdkUIFacade();
                     sdkFacade.ShowView();
                     sdkFacade.ShowPasswordLoginUI();
-                    return Disposable.Empty;
+                    return Disposable.Create(Detach);
                 });
             }
 
@@ -1686,6 +1700,9 @@ namespace BraroNia.Services.Accounts
                     })
                 .SelectMany(state =>
                 {
+                    // A failed profile request is the answer; it asks for no phone.
+                    if (!state.IsOk())
+                        return Observable.Return(state);
                     //当信息不足触发玩家绑定手机号码的操作
                     return string.IsNullOrEmpty(StateManager.State.User.Phone)
                         ? Observable.Create<IResult<SdkState, Failure<VerifyErrorKind>>>(

@@ -454,11 +454,19 @@ namespace BraroNia.Services.Accounts
             Debug.Log($"{Tag} 取消所有待处理请求，共 {_pendingRequests.Count} 个");
 
             // Cancel fires each registered timeout callback, so requests with a managed timeout
-            // finish with code 600015. The others are removed by Clear without their tasks being
-            // completed.
+            // finish with code 600015. The others have no such callback and finish with the same
+            // code here.
             foreach (var kvp in _pendingRequests)
             {
                 kvp.Value.CancellationTokenSource?.Cancel();
+                if (_pendingRequests.TryRemove(kvp.Key, out var requestInfo))
+                {
+                    requestInfo.TaskCompletionSource.TrySetResult(new TXAuthResult
+                    {
+                        ResultCode = "600015",
+                        Message = $"请求被取消: {requestInfo.OperationType}"
+                    });
+                }
             }
 
             _pendingRequests.Clear();

@@ -68,6 +68,9 @@ namespace BraroNia.Services.Accounts.Features
 
         public Action<Order> OnPurchaseResolved;
         private IDisposable LastWaitMetaInfo;
+        // The callers of every product-info loop started since the last answer; a loop that is
+        // disposed for a newer one leaves its caller here, and the newer loop answers them all.
+        private Action<bool> m_waitMetaInfoObservers;
         private int m_maxRetryCount = 3;
         private int m_intervalTime = 15;
         private int m_retryCount;
@@ -1556,8 +1559,20 @@ namespace BraroNia.Services.Accounts.Features
                                     {
                                         // Disposing the previous loop keeps a single product-info
                                         // fetch running, and the attempt counter restarts with it.
+                                        // The previous loop's caller waits for this loop's answer.
                                         LastWaitMetaInfo?.Dispose();
                                         m_retryCount = 0;
+                                        m_waitMetaInfoObservers += ready =>
+                                        {
+                                            observer.OnNext(ready);
+                                            observer.OnCompleted();
+                                        };
+                                        void AnswerWaitMetaInfoObservers(bool ready)
+                                        {
+                                            var observers = m_waitMetaInfoObservers;
+                                            m_waitMetaInfoObservers = null;
+                                            observers?.Invoke(ready);
+                                        }
                                         // Defer reassigns the shared field on every attempt, so
                                         // ListSku later reads the result of the latest agent
                                         // request.
@@ -1586,16 +1601,14 @@ namespace BraroNia.Services.Accounts.Features
                                                 {
                                                     if (result)
                                                     {
-                                                        observer.OnNext(true);
-                                                        observer.OnCompleted();
+                                                        AnswerWaitMetaInfoObservers(true);
                                                         Debug.Log($"中台：获取原生商品信息成功 当前第{this.m_retryCount}次");
                                                     }
                                                 },
                                                 (Exception error) => // 异常 Observable终止 直接返回错误
                                                 {
                                                     Debug.Log($"中台：获取原生商品信息异常 Observable终止 当前第{this.m_retryCount}");
-                                                    observer.OnNext(false);
-                                                    observer.OnCompleted();
+                                                    AnswerWaitMetaInfoObservers(false);
                                                 });
                                     }
                                 }

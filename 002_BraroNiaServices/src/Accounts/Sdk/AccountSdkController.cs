@@ -397,11 +397,12 @@ namespace BraroNia.Services.Accounts.Sdk
 
             string errMsg = string.Empty;
             bool phoneResult = CheckAccountValid(phoneNumber, ref errMsg).Item1;
-            // The out argument always overwrites errMsg, so when ValidatePassword fails, its text
-            // replaces any account message from CheckAccountValid.
-            bool passResult = RegexUtil.ValidatePassword(password, out errMsg);
+            // The account's message comes first, as in EmailRegiste; the password's shows only
+            // for a valid account.
+            bool passResult = RegexUtil.ValidatePassword(password, out string passwordErr);
             if (!phoneResult || !passResult)
             {
+                errMsg = phoneResult ? passwordErr : errMsg;
                 var errKey = $"{(!phoneResult && !passResult ? "InvalidAccount&Password" : (!phoneResult ? "InvalidAccount" : "InvalidPassword"))}";
                 AccountStateManager.Instance.Events.OnSignUpResultAction(Result<AccountSuccessResult, Failure<AccountFailResult>>.Err(new Failure<AccountFailResult>() { Error = new AccountFailResult(UniversalSdkType.Phone, errKey) }));
                 CommonUiUtil.ShowMsg(ShowLoadingTransformParent, errMsg, 4);

@@ -230,7 +230,7 @@ namespace BraroNia.Services.Accounts.Sdk
             AccountInformationBtn.interactable = false;
             // A failed check or bind leaves the panel, the mask and the disabled button as they
             // are.
-            _commonPhoneVerifyView.VerifyPhoneResult += async (result, phoneNumber, password, code) =>
+            _commonPhoneVerifyView.VerifyPhoneResult = async (result, phoneNumber, password, code) =>
             {
                 if (result)
                 {
@@ -598,8 +598,8 @@ namespace BraroNia.Services.Accounts.Sdk
 
             if (!isIgnorerightbottombtn)
             {
-                isActive = CloudSaveInfoBtn.gameObject.activeSelf;
-                isActive = AccountInformationBtn.gameObject.activeSelf;
+                isActive |= CloudSaveInfoBtn.gameObject.activeSelf;
+                isActive |= AccountInformationBtn.gameObject.activeSelf;
             }
             return isActive;
         }

@@ -95,7 +95,7 @@ namespace BraroNia.Services.Accounts.Sdk
 			return new User
 			{
 				Id = userProfile.Id,
-				CreatedAt = (DateTimeOffset)DateTimeOffset.FromUnixTimeSeconds(userProfile.CreatedAt).DateTime,
+				CreatedAt = DateTimeOffset.FromUnixTimeSeconds(userProfile.CreatedAt),
 				IsNewUser = isNewUser,
 				AccountName = userProfile.AccountName,
 				Email = userProfile.Email,

@@ -322,11 +322,11 @@ namespace BraroNia.Services.Accounts.Sdk
         public bool AcceptOneKeyLoginType(UniversalSdkType accountType)
         {
             // The type must first pass AcceptLoginType. The answer then comes from the Password
-            // grant's EnableOneKeyLogin flag.
+            // grant's EnableOneKeyLogin flag, and is false without a Password grant.
             if (AcceptLoginType(accountType))
             {
                 return ((PasswordAuthGrantType)Config.Distro.GrantTypes.Find(grantType => grantType.Type == "Password"))
-                    .EnableOneKeyLogin;
+                    ?.EnableOneKeyLogin == true;
             }
 
             return false;

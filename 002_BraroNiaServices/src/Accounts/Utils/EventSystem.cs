@@ -7,7 +7,7 @@ namespace BraroNia.Services.Accounts.Utils
     public static class EventSystem
     {
         public static ILoom loom;
-        static ConcurrentDictionary<uint, Delegate> mEventTable = new ConcurrentDictionary<uint, Delegate>();
+        static ConcurrentDictionary<Enum, Delegate> mEventTable = new ConcurrentDictionary<Enum, Delegate>();
 
         //Helper functions
         #region Exception
@@ -30,7 +30,7 @@ namespace BraroNia.Services.Accounts.Utils
             }
         }
 
-        static BroadcastException CreateBroadcastSignatureException(uint eventType)
+        static BroadcastException CreateBroadcastSignatureException(Enum eventType)
         {
             return new BroadcastException(string.Format("Broadcasting message \"{0}\" but listeners have a different signature than the broadcaster.",
                 eventType));
@@ -38,7 +38,7 @@ namespace BraroNia.Services.Accounts.Utils
         #endregion
 
         #region Broadcast Helpers
-        static void OnListenerAdding(uint eventType, Delegate listenerBeingAdded)
+        static void OnListenerAdding(Enum eventType, Delegate listenerBeingAdded)
         {
             //Add the event to the event table if it doesn't exist
             if (!mEventTable.ContainsKey(eventType))
@@ -56,7 +56,7 @@ namespace BraroNia.Services.Accounts.Utils
         }
 
 
-        static void OnListenerRemoving(uint eventType, Delegate listenerBeingRemoved)
+        static void OnListenerRemoving(Enum eventType, Delegate listenerBeingRemoved)
         {
             if (mEventTable.ContainsKey(eventType))
             {
@@ -82,7 +82,7 @@ namespace BraroNia.Services.Accounts.Utils
         }
 
 
-        static void OnListenerRemoved(uint eventType)
+        static void OnListenerRemoved(Enum eventType)
         {
             if (mEventTable[eventType] == null)
             {
@@ -90,7 +90,7 @@ namespace BraroNia.Services.Accounts.Utils
             }
         }
 
-        static void OnBroadcasting(uint eventType)
+        static void OnBroadcasting(Enum eventType)
         {
         }
         #endregion
@@ -98,7 +98,7 @@ namespace BraroNia.Services.Accounts.Utils
         //No parameters
         public static void AddListener(Enum eventType, Action handler)
         {
-            var t = (uint)eventType.GetHashCode();
+            var t = eventType;
             OnListenerAdding(t, handler);
             mEventTable[t] = (Action)mEventTable[t] + handler;
         }
@@ -106,7 +106,7 @@ namespace BraroNia.Services.Accounts.Utils
         //Single parameter
         public static void AddListener<T>(Enum eventType, Action<T> handler)
         {
-            var t = (uint) eventType.GetHashCode();
+            var t = eventType;
             OnListenerAdding(t, handler);
             mEventTable[t] = (Action<T>)mEventTable[t] + handler;
         }
@@ -114,7 +114,7 @@ namespace BraroNia.Services.Accounts.Utils
         //2 Parameters
         public static void AddListener<T, U>(Enum eventType, Action<T, U> handler)
         {
-            var t = (uint)eventType.GetHashCode();
+            var t = eventType;
             OnListenerAdding(t, handler);
             mEventTable[t] = (Action<T, U>)mEventTable[t] + handler;
         }
@@ -122,7 +122,7 @@ namespace BraroNia.Services.Accounts.Utils
         //3 Parameters
         public static void AddListener<T, U, V>(Enum eventType, Action<T, U, V> handler)
         {
-            var t = (uint)eventType.GetHashCode();
+            var t = eventType;
             OnListenerAdding(t, handler);
             mEventTable[t] = (Action<T, U, V>)mEventTable[t] + handler;
         }
@@ -130,7 +130,7 @@ namespace BraroNia.Services.Accounts.Utils
         //4 Parameters
         public static void AddListener<T, U, V, X>(Enum eventType, Action<T, U, V, X> handler)
         {
-            var t = (uint)eventType.GetHashCode();
+            var t = eventType;
             OnListenerAdding(t, handler);
             mEventTable[t] = (Action<T, U, V, X>)mEventTable[t] + handler;
         }
@@ -138,7 +138,7 @@ namespace BraroNia.Services.Accounts.Utils
         //5 Parameters
         public static void AddListener<T, U, V, X, Y>(Enum eventType, Action<T, U, V, X, Y> handler)
         {
-            var t = (uint)eventType.GetHashCode();
+            var t = eventType;
             OnListenerAdding(t, handler);
             mEventTable[t] = (Action<T, U, V, X, Y>)mEventTable[t] + handler;
         }
@@ -146,7 +146,7 @@ namespace BraroNia.Services.Accounts.Utils
         //6 Parameters
         public static void AddListener<T, U, V, X, Y, Z>(Enum eventType, Action<T, U, V, X, Y, Z> handler)
         {
-            var t = (uint)eventType.GetHashCode();
+            var t = eventType;
             OnListenerAdding(t, handler);
             mEventTable[t] = (Action<T, U, V, X, Y, Z>)mEventTable[t] + handler;
         }
@@ -158,7 +158,7 @@ namespace BraroNia.Services.Accounts.Utils
         //No parameters
         public static void RemoveListener(Enum eventType, Action handler)
         {
-            var t = (uint)eventType.GetHashCode();
+            var t = eventType;
             OnListenerRemoving(t, handler);
             mEventTable[t] = (Action)mEventTable[t] - handler;
             OnListenerRemoved(t);
@@ -167,7 +167,7 @@ namespace BraroNia.Services.Accounts.Utils
         //Single parameter
         public static void RemoveListener<T>(Enum eventType, Action<T> handler)
         {
-            var t = (uint)eventType.GetHashCode();
+            var t = eventType;
             OnListenerRemoving(t, handler);
             mEventTable[t] = (Action<T>)mEventTable[t] - handler;
             OnListenerRemoved(t);
@@ -176,7 +176,7 @@ namespace BraroNia.Services.Accounts.Utils
         //2 Parameters
         public static void RemoveListener<T, U>(Enum eventType, Action<T, U> handler)
         {
-            var t = (uint)eventType.GetHashCode();
+            var t = eventType;
             OnListenerRemoving(t, handler);
             mEventTable[t] = (Action<T, U>)mEventTable[t] - handler;
             OnListenerRemoved(t);
@@ -185,7 +185,7 @@ namespace BraroNia.Services.Accounts.Utils
         //3 Parameters
         public static void RemoveListener<T, U, V>(Enum eventType, Action<T, U, V> handler)
         {
-            var t = (uint)eventType.GetHashCode();
+            var t = eventType;
             OnListenerRemoving(t, handler);
             mEventTable[t] = (Action<T, U, V>)mEventTable[t] - handler;
             OnListenerRemoved(t);
@@ -194,7 +194,7 @@ namespace BraroNia.Services.Accounts.Utils
         //4 Parameters
         public static void RemoveListener<T, U, V, X>(Enum eventType, Action<T, U, V, X> handler)
         {
-            var t = (uint)eventType.GetHashCode();
+            var t = eventType;
             OnListenerRemoving(t, handler);
             mEventTable[t] = (Action<T, U, V, X>)mEventTable[t] - handler;
             OnListenerRemoved(t);
@@ -203,7 +203,7 @@ namespace BraroNia.Services.Accounts.Utils
         //5 Parameters
         public static void RemoveListener<T, U, V, X, Y>(Enum eventType, Action<T, U, V, X, Y> handler)
         {
-            var t = (uint)eventType.GetHashCode();
+            var t = eventType;
             OnListenerRemoving(t, handler);
             mEventTable[t] = (Action<T, U, V, X, Y>)mEventTable[t] - handler;
             OnListenerRemoved(t);
@@ -213,7 +213,7 @@ namespace BraroNia.Services.Accounts.Utils
         //6 Parameters
         public static void RemoveListener<T, U, V, X, Y, Z>(Enum eventType, Action<T, U, V, X, Y, Z> handler)
         {
-            var t = (uint)eventType.GetHashCode();
+            var t = eventType;
             OnListenerRemoving(t, handler);
             mEventTable[t] = (Action<T, U, V, X, Y, Z>)mEventTable[t] - handler;
             OnListenerRemoved(t);
@@ -224,7 +224,7 @@ namespace BraroNia.Services.Accounts.Utils
         #region Broadcast
         public static void Broadcast(Enum eventType, bool onMainThread = false)
         {
-            var t = (uint) eventType.GetHashCode();
+            var t = eventType;
             OnBroadcasting(t);
             if (mEventTable.TryGetValue(t, out var d))
             {
@@ -252,7 +252,7 @@ namespace BraroNia.Services.Accounts.Utils
 
         public static void Broadcast<T>(Enum eventType, T arg1, bool onMainThread = false)
         {
-            var t = (uint) eventType.GetHashCode();
+            var t = eventType;
             OnBroadcasting(t);
             if (mEventTable.TryGetValue(t, out var d))
             {
@@ -279,7 +279,7 @@ namespace BraroNia.Services.Accounts.Utils
 
         public static void Broadcast<T, U>(Enum eventType, T arg1, U arg2, bool onMainThread = false)
         {
-            var t = (uint) eventType.GetHashCode();
+            var t = eventType;
             OnBroadcasting(t);
             if (mEventTable.TryGetValue(t, out var d))
             {
@@ -306,7 +306,7 @@ namespace BraroNia.Services.Accounts.Utils
 
         public static void Broadcast<T, U, V>(Enum eventType, T arg1, U arg2, V arg3, bool onMainThread = false)
         {
-            var t = (uint) eventType.GetHashCode();
+            var t = eventType;
             OnBroadcasting(t);
             if (mEventTable.TryGetValue(t, out var d))
             {
@@ -333,7 +333,7 @@ namespace BraroNia.Services.Accounts.Utils
 
         public static void Broadcast<T, U, V, X>(Enum eventType, T arg1, U arg2, V arg3, X arg4, bool onMainThread = false)
         {
-            var t = (uint) eventType.GetHashCode();
+            var t = eventType;
             OnBroadcasting(t);
 
             if (mEventTable.TryGetValue(t, out var d))
@@ -362,7 +362,7 @@ namespace BraroNia.Services.Accounts.Utils
         public static void Broadcast<T, U, V, X, Y>(Enum eventType, T arg1, U arg2, V arg3, X arg4, Y arg5,
             bool onMainThread = false)
         {
-            var t = (uint) eventType.GetHashCode();
+            var t = eventType;
             OnBroadcasting(t);
 
             if (mEventTable.TryGetValue(t, out var d))
@@ -391,7 +391,7 @@ namespace BraroNia.Services.Accounts.Utils
         public static void Broadcast<T, U, V, X, Y, Z>(Enum eventType, T arg1, U arg2, V arg3, X arg4, Y arg5, Z arg6,
             bool onMainThread = false)
         {
-            var t = (uint) eventType.GetHashCode();
+            var t = eventType;
             OnBroadcasting(t);
 
             if (mEventTable.TryGetValue(t, out var d))

@@ -405,7 +405,7 @@ namespace BraroNia.Services.Features.Accounts
                 return Observable.Return(
                     Result<SdkState, Failure<LoginErrorCode>>.Err(new Failure<LoginErrorCode>()
                     {
-                        Error = LoginErrorCode.NativeClientCancel
+                        Error = LoginErrorCode.Timeout
                     })
                 );
             });

@@ -156,7 +156,7 @@ namespace BraroNia.Services.Accounts.Sdk.UI
                 AccountInputField.text = AccountInputField.text.Trim();
             }
 
-            if (RegexUtil.IsNationalPhoneNumber(account))
+            if (RegexUtil.IsNationalPhoneNumber(account.Trim()))
             {
                 return "+" + phoneCodeSelector.GetSelectedPhoneCode() + " " + AccountInputField.text;
             }
@@ -183,14 +183,16 @@ namespace BraroNia.Services.Accounts.Sdk.UI
         private async void ClickConfirmChangePasswordBtn()
         {
             var (result, message) = await AccountSdkController.CommonChangePassword(NormalizeAccount(AccountInputField.text), PasswordInputField.text, ConfirmPasswordInputField.text, SendSmsInputField.text);
-            // On failure the view stays open with everything the player entered.
+            // On failure the view stays open with everything the player entered. HideView clears
+            // the account field, so the login view gets the account read before it.
             if (result)
             {
+                var account = AccountInputField.text;
                 HideView();
                 if (AccountStateManager.Instance.State.Status == LoginStatus.UnLogin ||
                     AccountStateManager.Instance.State.Status == LoginStatus.Registing)
                 {
-                    EventSystem.Broadcast(NewUIEventEnum.OpenLoginView, AccountInputField.text);
+                    EventSystem.Broadcast(NewUIEventEnum.OpenLoginView, account);
                 }
                 else
                 {

@@ -130,10 +130,10 @@ namespace BraroNia.Services.Accounts.Sdk.UI
                 InitView();
             }
 
+            // OnDropdownValueChanged, a listener of onValueChanged, forwards the first option.
             if (accountsDropdown.options.Count > 0)
             {
                 accountsDropdown.onValueChanged.Invoke(0);
-                OnValueChange?.Invoke(accountsDropdown.options[0].text);
             }
         }
 

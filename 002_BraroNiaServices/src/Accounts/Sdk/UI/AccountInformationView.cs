@@ -138,7 +138,8 @@ namespace BraroNia.Services.Accounts.Sdk.UI
 
         /// <summary>
         /// Rows are hidden first and re-shown only when the current state has data. Reopening after
-        /// a change therefore never shows a stale row, even though old field text is not cleared.
+        /// a change therefore never shows a stale row. The e-mail and phone texts are cleared too,
+        /// since the password reset reads them even while their rows are hidden.
         /// </summary>
         public override void ShowView(params object[] objects)
         {
@@ -153,6 +154,8 @@ namespace BraroNia.Services.Accounts.Sdk.UI
             
             EmailInputField.transform.parent.gameObject.SetActive(false);
             PhoneNumberInputField.transform.parent.gameObject.SetActive(false);
+            EmailInputField.text = string.Empty;
+            PhoneNumberInputField.text = string.Empty;
             ChannelName_ChannelUidInputField.transform.parent.gameObject.SetActive(false);
             PlayerIdInputField.transform.parent.gameObject.SetActive(false);
             DeviceIdInputField.transform.parent.gameObject.SetActive(false);
@@ -181,14 +184,14 @@ namespace BraroNia.Services.Accounts.Sdk.UI
                 {
                     EmailInputField.text = state.User.Email??"";
                     EmailInputField.transform.parent.gameObject.SetActive(true);
-                    FixData(EmailInputField, state.User.Email);
+                    FixData(EmailInputField, state.User.Email, AccountSdkController.DataType.Email);
                 }
                 
                 if (!string.IsNullOrEmpty(state.User.Phone))
                 {
                     PhoneNumberInputField.text = state.User.Phone??"";
                     PhoneNumberInputField.transform.parent.gameObject.SetActive(true);
-                    FixData(PhoneNumberInputField, state.User.Phone);
+                    FixData(PhoneNumberInputField, state.User.Phone, AccountSdkController.DataType.Phone);
                     BindPhoneBtn.gameObject.SetActive(false);
                 }
                 
@@ -198,14 +201,14 @@ namespace BraroNia.Services.Accounts.Sdk.UI
                 {
                     ChannelName_ChannelUidInputField.text = state.User.Id > 0 ? state.User.Id.ToString() : "";
                     ChannelName_ChannelUidInputField.transform.parent.gameObject.SetActive(true);
-                    FixData(ChannelName_ChannelUidInputField, state.User.AccountName);
+                    FixData(ChannelName_ChannelUidInputField, state.User.AccountName, AccountSdkController.DataType.UUID);
                 }
 
                 if (state.User.PlayerId != 0)
                 {
                     PlayerIdInputField.text = state.User.PlayerId > 0 ? state.User.PlayerId.ToString() : "";
                     PlayerIdInputField.transform.parent.gameObject.SetActive(true);
-                    FixData(PlayerIdInputField, state.User.PlayerId.ToString());
+                    FixData(PlayerIdInputField, state.User.PlayerId.ToString(), AccountSdkController.DataType.UUID);
                 }
 
                 // NativeUserInfo.Id takes precedence over the third-party id set above.
@@ -229,7 +232,7 @@ namespace BraroNia.Services.Accounts.Sdk.UI
             var deviceId = AccountStateManager.Instance.Events.GetLocalDeviceId() ?? state.UniqueId;
             DeviceIdInputField.text = deviceId;
             DeviceIdInputField.transform.parent.gameObject.SetActive(true);
-            FixData(DeviceIdInputField, deviceId);
+            FixData(DeviceIdInputField, deviceId, AccountSdkController.DataType.DeviceId);
 
             // Not logged in hides the whole button row, so the per-button settings below apply
             // only to a logged-in session.
@@ -456,7 +459,7 @@ namespace BraroNia.Services.Accounts.Sdk.UI
             _commonPhoneVerifyView.SetGuideText(guideText);
             // On success the new number is broadcast as a used account, and the verify view
             // closes. On a failed change the verify view stays open.
-            _commonPhoneVerifyView.VerifyPhoneResult += async (result, phoneNumber, password, code) =>
+            _commonPhoneVerifyView.VerifyPhoneResult = async (result, phoneNumber, password, code) =>
             {
                 if (result)
                 {
@@ -492,7 +495,7 @@ namespace BraroNia.Services.Accounts.Sdk.UI
                 _commonPhoneVerifyView.SetGuideText(guideText);
             }
             
-            _commonPhoneVerifyView.VerifyPhoneResult += async (result, phoneNumber, password, code) =>
+            _commonPhoneVerifyView.VerifyPhoneResult = async (result, phoneNumber, password, code) =>
             {
                 if (result)
                 {
@@ -553,11 +556,11 @@ namespace BraroNia.Services.Accounts.Sdk.UI
         /// and its text component so that markup in the returned string renders. A null or empty
         /// result keeps the field text unchanged.
         /// </summary>
-        internal static void FixData(TMP_InputField inputField, string value)
+        internal static void FixData(TMP_InputField inputField, string value, AccountSdkController.DataType dataType)
         {
             if (FixDataString != null)
             {
-                var fixResult = FixDataString(AccountSdkController.DataType.DeviceId, value);
+                var fixResult = FixDataString(dataType, value);
                 inputField.richText = true;
                 if (inputField.textComponent != null)
                 {

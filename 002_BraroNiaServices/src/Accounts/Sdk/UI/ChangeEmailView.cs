@@ -105,6 +105,7 @@ namespace BraroNia.Services.Accounts.Sdk.UI
             }
             else
             {
+                EmailInputField.gameObject.SetActive(true);
                 EmailInputField.text = AccountStateManager.Instance.State.User.Email;
             }
 

@@ -52,7 +52,12 @@ namespace BraroNia.Services.Accounts.Sdk.UI
             
             Singleton<Localization>.Instance.OnLocalizeEvent += SolveCnText;
             transform.Find("Title/Text").GetComponent<TMP_Text>().AddLocalize("cloudsave/account&cloudsave");
-            DetailText.AddLocalize("cloudsave/braronia_account_info");
+            // SolveCnText keeps the channel-account text of an OAuth-only account, so the plain
+            // account text is bound only for the others.
+            if (!AccountStateManager.Instance.OnlyLoginByOAuth())
+            {
+                DetailText.AddLocalize("cloudsave/braronia_account_info");
+            }
             CloudSaveInfoBtn.transform.Find("Text").GetComponent<TMP_Text>().AddLocalize("cloudsave/more_cloudsave_info");
             base.InitView();
         }

@@ -10,7 +10,8 @@ namespace BraroNia.Services.Accounts.Sdk.UI
 {
     /// <summary>
     /// Reusable phone verification dialog. VerifyPhoneResult and AfterHideView are cleared on every
-    /// hide, so callers must subscribe again each time they show it.
+    /// hide, so callers must set them again each time they show it. VerifyPhoneResult holds the
+    /// handler of the latest opening only.
     /// </summary>
     public class CommonPhoneVerifyView : BaseUIView
     {
@@ -22,7 +23,7 @@ namespace BraroNia.Services.Accounts.Sdk.UI
         /// Arguments: success flag (always true from this view), normalized account, password, SMS
         /// code.
         /// </summary>
-        public event Action<bool, string,string, string> VerifyPhoneResult;
+        public Action<bool, string,string, string> VerifyPhoneResult;
         public event Action AfterHideView;
         public GameObject MaskGo;
 
@@ -154,8 +155,8 @@ namespace BraroNia.Services.Accounts.Sdk.UI
         }
 
         /// <summary>
-        /// Trims the field in place, but the national-number check uses the argument as passed.
-        /// Example: dial code 44 selected and input "12345678" returns "+44 12345678". Other input
+        /// Trims the field in place, and checks the trimmed argument for a national number.
+        /// Example: dial code 44 selected and input " 12345678" returns "+44 12345678". Other input
         /// is returned unchanged.
         /// </summary>
         string NormalizeAccount(string account)
@@ -165,7 +166,7 @@ namespace BraroNia.Services.Accounts.Sdk.UI
                 PhoneNumberInputField.text = PhoneNumberInputField.text.Trim();
             }
 
-            if (RegexUtil.IsNationalPhoneNumber(account))
+            if (RegexUtil.IsNationalPhoneNumber(account.Trim()))
             {
                 return "+" + phoneCodeSelector.GetSelectedPhoneCode() + " " + PhoneNumberInputField.text;
             }

@@ -81,7 +81,7 @@ namespace BraroNia.Services.Accounts.Sdk.UI
             if (_countryFlagImage != null && _countryFlagImage.isActiveAndEnabled)
             {
                 // 从Resources文件夹加载国旗图片
-                Sprite flagSprite = Resources.Load<Sprite>($"Flags/{country.country_code.ToLower()}");
+                Sprite flagSprite = Resources.Load<Sprite>($"Flags/{country.country_code.ToLowerInvariant()}");
                 if (flagSprite != null)
                 {
                     _countryFlagImage.sprite = flagSprite;

@@ -246,8 +246,10 @@ namespace BraroNia.Services.Accounts.Sdk.UI
         {
             if (_selectedCountry != null)
             {
-                // 更新选中的国家显示
-                selectedCountryText.text = _selectedCountry.chinese_name;
+                // 更新选中的国家显示，与列表行同一语言
+                var isChinese = _tipsLanguage == SystemLanguage.ChineseSimplified.ToString() || _tipsLanguage == SystemLanguage.Chinese.ToString() || _tipsLanguage == SystemLanguage.ChineseTraditional.ToString();
+                selectedCountryText.text = isChinese ? _selectedCountry.chinese_name
+                    : _tipsLanguage == SystemLanguage.Vietnamese.ToString() ? _selectedCountry.vietnam_name : _selectedCountry.english_name;
                 // For example, "86" is shown as "+86".
                 selectedPhoneCodeText.text = "+" + _selectedCountry.phone_code;
             }

@@ -337,6 +337,7 @@ namespace BraroNia.Services.Accounts.Sdk.UI
                         );
                     yield return new WaitForSeconds(0.03f);
                 }
+                TwoStep1Tran.parent.GetComponent<RectTransform>().anchoredPosition = orgpos;
 
                 for (int i = 0; i < 3; i++)
                 {

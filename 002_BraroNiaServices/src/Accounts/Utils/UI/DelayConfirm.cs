@@ -44,7 +44,8 @@ namespace BraroNia.Services.Accounts.Utils.UI
         private void OnEnable()
         {
             // The countdown restarts on every enable. With NeedDealyTime off or DelayTime 0,
-            // _checkTime keeps its previous value.
+            // there is none, and agree clicks count at once.
+            _checkTime = 0;
             if (NeedDealyTime && DelayTime > 0)
             {
                 _checkTime = DelayTime;
@@ -54,9 +55,9 @@ namespace BraroNia.Services.Accounts.Utils.UI
 
         private void OnDisable()
         {
-            if (NeedDealyTime)
+            if (NeedDealyTime && coroutine != null)
             {
-                StopCoroutine("ReadTimeReducing");
+                StopCoroutine(coroutine);
             }
         }
 

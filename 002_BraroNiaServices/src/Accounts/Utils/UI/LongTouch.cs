@@ -12,7 +12,7 @@ namespace BraroNia.Services.Accounts.Utils.UI
     public class LongTouch : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     {
         public Action<bool> onLongTouch;
-        private float longTouchTime;
+        private float longTouchTime = 0.5f;
         private bool longTouched;
         private Coroutine touching;
 

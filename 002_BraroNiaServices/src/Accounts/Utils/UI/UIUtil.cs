@@ -87,10 +87,12 @@ namespace BraroNia.Services.Accounts.Utils.UI
 
         public static void HideLoadingWindow(Transform parent)
         {
-            // Only a direct child named "ui_loading" is removed; with none it does nothing.
+            // Only a direct child named "ui_loading" is removed; with none it does nothing. It is
+            // renamed first, so a show in the same frame makes a new one instead of reusing it.
             Transform _ga = parent.Find("ui_loading");
             if (_ga)
             {
+                _ga.name += "(destroyed)";
                 GameObject.Destroy(_ga.gameObject);
                 
             }
