@@ -29,7 +29,11 @@ namespace Program.Tests
             Config = ConfigManager.From("GameConfig");
             Config.Distro.BuildConfig.appParams["Endpoint"] = Server.BaseUrl;
             SdkConfigManager.gameConfig = Config;
-            Sdk = Await(BraroNiaService.Bootstrap(SystemLanguage.English));
+            var first = BraroNiaService.Bootstrap(SystemLanguage.English);
+            var second = BraroNiaService.Bootstrap(SystemLanguage.English);
+            Assert.False(second.IsCompleted, "a call during the first one's initialization waits for an initialized service");
+            Sdk = Await(first);
+            Assert.Same(Sdk, Await(second));
         }
 
         public void Dispose() => Server.Dispose();

@@ -29,6 +29,10 @@ namespace Program.Tests
 
                 SetEnv("LC_ALL", "ja_JP.UTF-8", 1);
                 Assert.False(IOSUtil.IsChinaMainland());
+
+                SetEnv("LC_ALL", "ja", 1);
+                Assert.Null(IOSUtil.GetContryCode());
+                Assert.False(IOSUtil.IsChinaMainland());
             }
             finally
             {

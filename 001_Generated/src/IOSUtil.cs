@@ -92,8 +92,8 @@ public static class IOSUtil
         }
 
         // Either signal alone is enough, compared case-insensitively: country "US" with locale
-        // "zh_CN" counts as mainland, and so does "CN" with "en_US".
-        return contryCode.ToLower() == "cn" || localeIden.ToLower() == "zh_cn";
+        // "zh_CN" counts as mainland, and so does "CN" with "en_US". A missing one counts as no.
+        return contryCode?.ToLower() == "cn" || localeIden?.ToLower() == "zh_cn";
     }
 
     /// <summary>

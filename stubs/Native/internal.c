@@ -97,14 +97,15 @@ static void locale_identifier(char *out, size_t size)
     out[n] = '\0';
 }
 
-/* IOSUtil: the region of the device's locale ("US" for "en_US"), empty when it names none. */
+/* IOSUtil: the region of the device's locale ("US" for "en_US"), none (NULL) when it names none,
+   as a device's locale may have no country code. */
 char *_getContryCode(void)
 {
     char locale[64];
     const char *region;
     locale_identifier(locale, sizeof locale);
     region = strchr(locale, '_');
-    return dup_string(region ? region + 1 : "");
+    return region ? dup_string(region + 1) : NULL;
 }
 
 /* IOSUtil: the device's locale identifier, e.g. "en_US". */

@@ -145,19 +145,20 @@ public class BraroNiaService
 
     static async Task<BraroNiaService> _Bootstrap(GameConfig config, string language, bool isTestUid = false)
     {
-        // Only the first call builds an instance. Later calls return it and ignore their config,
-        // language and isTestUid arguments.
+        // Only the first call that completes its initialization publishes an instance. Later calls
+        // return it and ignore their config, language and isTestUid arguments; a failed call
+        // publishes nothing, so the next call tries again.
         if (Sdk != null)
             return Sdk;
 
         // A build's "Endpoint" setting points the SDK at another game host.
         string endpoint = null;
         config?.Distro?.BuildConfig?.appParams?.TryGetValue("Endpoint", out endpoint);
-        Sdk = new BraroNiaService(endpoint ?? (isTestUid
+        var sdk = new BraroNiaService(endpoint ?? (isTestUid
                 ? "https://api.game-test.example"
                 : "https://api.game.example"), config, language);
-        await Sdk.Core.EnsureInitialized();
-        return Sdk;
+        await sdk.Core.EnsureInitialized();
+        return Sdk ??= sdk;
     }
 
     public static async Task<BraroNiaService> Bootstrap(SystemLanguage language, bool isTestUid = false)
