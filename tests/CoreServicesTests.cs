@@ -124,6 +124,7 @@ namespace Program.Tests
             core.Context.Token = "player-token";
 
             Assert.Equal(url, Await(core.GetQuestionnaire(url)));
+            Assert.Equal(404, Assert.ThrowsAny<BraroNia.Services.Core.Errors.ApiException>(() => Await(core.GetQuestionnaire(url + "/unknown"))).StatusCode);
             Assert.False(Await(core.IsAnswered(url)));
             server.State.RecordAnswer("player-token", url);
             Assert.True(Await(core.IsAnswered(url)));
@@ -144,6 +145,8 @@ namespace Program.Tests
             Assert.True(v2.IsOk());
             Assert.InRange(v2.Data, DateTimeOffset.UtcNow.AddMinutes(-1), DateTimeOffset.UtcNow);
             Assert.InRange(plain, DateTimeOffset.UtcNow.AddMinutes(-1), DateTimeOffset.UtcNow);
+            server.Dispose();
+            Assert.ThrowsAny<BraroNia.Services.Core.Errors.ApiException>(() => Await(core.GetUtcDateTimeFromRemoteServer()));
         }
 
         [Fact]

@@ -152,10 +152,12 @@ namespace BraroNia.Privacy
 
             Debug.Log("隐私V2功能 在当前渠道配置已开启！如需关闭请前往中台配置面板取消勾选 ShowPrivacyPolicy 开关！");
 
-            // When the distro id is empty, this completes the task with false before the fetch
-            // starts.
-            CheckIsInited();
-            TryFetchData();
+            // When the distro id is empty, this completes the task with false and nothing is
+            // fetched.
+            if (CheckIsInited())
+            {
+                TryFetchData();
+            }
 
             return m_task;
         }
@@ -719,7 +721,9 @@ namespace BraroNia.Privacy
                 message = apiErrorCode;
             }
 
-            if (pdnsIP != null)
+            // The resolution is awaited on the main thread, so only one that has finished is read;
+            // blocking here on a pending one would never finish.
+            if (pdnsIP != null && pdnsIP.IsCompleted)
             {
                 if (pdnsIP.Result?.Count > 0)
                 {

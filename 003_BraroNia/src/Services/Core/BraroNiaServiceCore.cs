@@ -414,7 +414,17 @@ namespace BraroNia.Services.Core
                     {
                         GetQuestionnaireClient().GetByUrlAsync(new QuestionnaireRequest {Url = url}).ContinueWith(resp =>
                         {
-                            observer.OnNext(resp.Result.Url);
+                            string questionnaireUrl;
+                            try
+                            {
+                                questionnaireUrl = resp.Result.Url;
+                            }
+                            catch (Exception e)
+                            {
+                                observer.OnError(e.GetBaseException());
+                                return;
+                            }
+                            observer.OnNext(questionnaireUrl);
                             observer.OnCompleted();
                         });
                     }
@@ -528,11 +538,20 @@ namespace BraroNia.Services.Core
                 {
                     try
                     {
-                        // Only synchronous failures reach OnError. A failed request throws from
-                        // resp.Result inside the continuation instead.
+                        // A failed request, or a time that is not a number, reaches OnError too.
                         GetTimeClient().UtcNowAsync().ContinueWith(resp =>
                         {
-                            observer.OnNext(DateTimeOffset.FromUnixTimeMilliseconds(long.Parse(resp.Result.Time)));
+                            DateTimeOffset time;
+                            try
+                            {
+                                time = DateTimeOffset.FromUnixTimeMilliseconds(long.Parse(resp.Result.Time));
+                            }
+                            catch (Exception e)
+                            {
+                                observer.OnError(e.GetBaseException());
+                                return;
+                            }
+                            observer.OnNext(time);
                             observer.OnCompleted();
                         });
                     }

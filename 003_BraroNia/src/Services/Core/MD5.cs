@@ -12,7 +12,8 @@ namespace BraroNia.Services.Core
             while (hashTime > 0)
             {
                 hashTime--;
-                bytes = new MD5CryptoServiceProvider().ComputeHash(bytes);
+                using (var provider = new MD5CryptoServiceProvider())
+                    bytes = provider.ComputeHash(bytes);
             }
 
             var hash = Convert.ToBase64String(bytes);
@@ -32,7 +33,8 @@ namespace BraroNia.Services.Core
             while (hashTime > 0)
             {
                 hashTime--;
-                bytes = new MD5CryptoServiceProvider().ComputeHash(bytes);
+                using (var provider = new MD5CryptoServiceProvider())
+                    bytes = provider.ComputeHash(bytes);
             }
 
             for (int i = 0; i < bytes.Length; i++)

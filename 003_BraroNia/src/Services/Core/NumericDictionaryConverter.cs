@@ -151,6 +151,20 @@ namespace BraroNia.Services.Core
                     }
 
                     break;
+                case TypeCode.Byte:
+                    if (byte.TryParse(valueToConvert, out byte parseToByte))
+                    {
+                        target = parseToByte;
+                    }
+
+                    break;
+                case TypeCode.SByte:
+                    if (sbyte.TryParse(valueToConvert, out sbyte parseToSByte))
+                    {
+                        target = parseToSByte;
+                    }
+
+                    break;
                 case TypeCode.UInt16:
                     if (ushort.TryParse(valueToConvert, out ushort parseToUShort))
                     {

@@ -70,10 +70,10 @@ namespace BraroNia.Utils.TMPExtension
             count = 0;
             foreach (Match match in matches)
             {
-                // With the "=" group in the pattern, the crlink target and text sit in groups 4
-                // and 5.
-                var additionIndex = isIgnoreEqualSign ? 4 : 3; 
-                var additionIndex2 = isIgnoreEqualSign ? 5 : 4;
+                // The pattern always holds the "=" group, so the crlink target and text sit in
+                // groups 4 and 5 whatever isIgnoreEqualSign says.
+                var additionIndex = 4;
+                var additionIndex2 = 5;
                 var linkUrl = match.Groups[1].Value != "" ? match.Groups[1].Value : match.Groups[additionIndex].Value;
                 
                 if (!string.IsNullOrEmpty(linkUrl))
