@@ -1474,6 +1474,14 @@ namespace BraroNia.Services.Accounts.Features
             return payAgent;
         }
 
+        /// <summary>Answers, once, every caller waiting on a product-info loop.</summary>
+        private void AnswerWaitMetaInfoObservers(bool ready)
+        {
+            var observers = m_waitMetaInfoObservers;
+            m_waitMetaInfoObservers = null;
+            observers?.Invoke(ready);
+        }
+
         private IObservable<bool> InstallSkuListForNativeClient(
             IResult<List<SKU>, Failure<ListSkuErrorKind>> listSkusResult)
         {
@@ -1567,12 +1575,6 @@ namespace BraroNia.Services.Accounts.Features
                                             observer.OnNext(ready);
                                             observer.OnCompleted();
                                         };
-                                        void AnswerWaitMetaInfoObservers(bool ready)
-                                        {
-                                            var observers = m_waitMetaInfoObservers;
-                                            m_waitMetaInfoObservers = null;
-                                            observers?.Invoke(ready);
-                                        }
                                         // Defer reassigns the shared field on every attempt, so
                                         // ListSku later reads the result of the latest agent
                                         // request.
