@@ -272,7 +272,7 @@ namespace Generated.LanreVio
 			            observer.OnNext(Result<CheckSaveMacResult, CheckSaveMacError>.Err(
 				            new CheckSaveMacError()
 				            {
-					            ErrorCode = 9004,
+					            ErrorCode = (ushort)Err.UnExpectedException,
 					            Message = "CheckSaveMac UnExpectedException"
 				            }));
 			            observer.OnCompleted();
@@ -397,7 +397,7 @@ namespace Generated.LanreVio
 			            observer.OnNext(Result<UnBindMacResult, UnBindMacError>.Err(
 				            new UnBindMacError()
 				            {
-					            ErrorCode = 9004,
+					            ErrorCode = (ushort)Err.UnExpectedException,
 					            Message = "UnBindMac UnExpectedException"
 				            }));
 			            observer.OnCompleted();
@@ -541,7 +541,7 @@ namespace Generated.LanreVio
                             {
                                 Message = e.Message,
                                 LocalizeMessage = BraroNia.Services.Accounts.Localize.Localization.Instance.GetNetLocalization("cloudsave/fetch_fail", "获取存档失败") + ":" + Err.UnExpectedException.ToString(),
-                                ErrorCode = 9004,
+                                ErrorCode = (ushort)Err.UnExpectedException,
                                 Seconds = 0
                             }));
                     }
@@ -677,7 +677,7 @@ namespace Generated.LanreVio
 				        observer.OnNext(Result<UpCloudSaveResult, UpCloudSaveError>.Err(
 					        new UpCloudSaveError()
 					        {
-						        ErrorCode = 9004,
+						        ErrorCode = (ushort)Err.UnExpectedException,
 						        Message = "UploadCloudSaveAsync UnExpectedException",
 						        LocalizeMessage =  BraroNia.Services.Accounts.Localize.Localization.Instance.GetNetLocalization("cloudsave/upload_fail", "上传失败") + ":" + BraroNia.Services.Accounts.Localize.Localization.Instance.GetNetLocalization("cloudsave/server_error","无法连接到服务器，请稍后重试")
 					        }));
@@ -846,7 +846,7 @@ namespace Generated.LanreVio
 									            {
 										            LocalizeMessage = BraroNia.Services.Accounts.Localize.Localization.Instance.GetNetLocalization("cloudsave/fetch_fail", "获取存档失败") + ":" + BraroNia.Services.Accounts.Localize.Localization.Instance.GetNetLocalization("cloudsave/cloudsave_broke", "云端存档损坏"),
 										            Message = Err.remoteCloudSaveDataBroke.ToString(),
-										            ErrorCode = 9000
+										            ErrorCode = (ushort)Err.remoteCloudSaveDataBroke
 									            }));
 								            observer.OnCompleted();
 								            return;
@@ -860,7 +860,7 @@ namespace Generated.LanreVio
 								            {
 									            LocalizeMessage = BraroNia.Services.Accounts.Localize.Localization.Instance.GetNetLocalization("cloudsave/fetch_fail", "获取存档失败") + ":" + BraroNia.Services.Accounts.Localize.Localization.Instance.GetNetLocalization("cloudsave/hash_invalid", "存档完整性校验异常，请稍后重试"),
 									            Message = Err.DataHashChanged.ToString(),
-									            ErrorCode = 9005
+									            ErrorCode = (ushort)Err.DataHashChanged
 								            }));
 							            observer.OnCompleted();
 							            Debug.Log($"DownloadSava data has changed: get{hashStr},origin{hash}");
@@ -966,7 +966,7 @@ namespace Generated.LanreVio
 				            {
 					            Message = e.Message,
 					            LocalizeMessage = BraroNia.Services.Accounts.Localize.Localization.Instance.GetNetLocalization("cloudsave/fetch_fail", "获取存档失败") + ":" + Err.UnExpectedException.ToString(),
-					            ErrorCode = 9004
+					            ErrorCode = (ushort)Err.UnExpectedException
 				            }));
 			            observer.OnCompleted();
 		            }
