@@ -814,12 +814,12 @@ namespace Generated.LanreVio
 						            var mergeUpload = respNetPack.ReadBool(); //本地和线上合并后上传
 						            var mergeDnload = respNetPack.ReadBool(); //线上和本地合并后下载
 
-						            var hashStr = StringHash.Hash(compressedGameData);
+						            var actualHash = StringHash.Hash(compressedGameData);
 
 						            Debug.Log(
-							            $"GetCloudSaveData Length: {compressedGameData.Length},Expected hash::{hash},actual hash:{hashStr}, is Same:{hashStr == hash}, mergeUpload:{mergeUpload}, mergeDnload:{mergeDnload}");
+							            $"GetCloudSaveData Length: {compressedGameData.Length},Expected hash::{hash},actual hash:{actualHash}, is Same:{actualHash == hash}, mergeUpload:{mergeUpload}, mergeDnload:{mergeDnload}");
 
-						            if (hashStr == hash)
+						            if (actualHash == hash)
 						            {
 							            try
 							            {
@@ -863,7 +863,7 @@ namespace Generated.LanreVio
 									            ErrorCode = (ushort)Err.DataHashChanged
 								            }));
 							            observer.OnCompleted();
-							            Debug.Log($"DownloadSava data has changed: get{hashStr},origin{hash}");
+							            Debug.Log($"DownloadSava data has changed: get{actualHash},origin{hash}");
 						            }
 					            }
 					            else
