@@ -535,16 +535,14 @@ namespace Generated.LanreVio
                 }
                 catch (Exception e)
                 {
-                    {
-                        return Observable.Return(
-                            Result<GetCloudSaveResult, GetCloudSaveError>.Err(new GetCloudSaveError
-                            {
-                                Message = e.Message,
-                                LocalizeMessage = BraroNia.Services.Accounts.Localize.Localization.Instance.GetNetLocalization("cloudsave/fetch_fail", "获取存档失败") + ":" + Err.UnExpectedException.ToString(),
-                                ErrorCode = (ushort)Err.UnExpectedException,
-                                Seconds = 0
-                            }));
-                    }
+                    return Observable.Return(
+                        Result<GetCloudSaveResult, GetCloudSaveError>.Err(new GetCloudSaveError
+                        {
+                            Message = e.Message,
+                            LocalizeMessage = BraroNia.Services.Accounts.Localize.Localization.Instance.GetNetLocalization("cloudsave/fetch_fail", "获取存档失败") + ":" + Err.UnExpectedException.ToString(),
+                            ErrorCode = (ushort)Err.UnExpectedException,
+                            Seconds = 0
+                        }));
                 }
             });
         }
