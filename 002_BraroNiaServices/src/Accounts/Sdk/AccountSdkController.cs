@@ -76,10 +76,10 @@ namespace BraroNia.Services.Accounts.Sdk
         {
             string errMsg = string.Empty;
 
-            (bool canFrequentClick, float maxFreezeTime) = FrequentCheckUtil.CheckFrequent(LOGINTAG);
+            (bool isFrequentClick, float maxFreezeTime) = FrequentCheckUtil.CheckFrequent(LOGINTAG);
             // True means the call is refused. OnLoginResultAction reports "FrequentClick", and the
             // loading window gets maxFreezeTime instead of 15 and is not hidden here.
-            if (canFrequentClick == true)
+            if (isFrequentClick == true)
             {
                 CommonUiUtil.ShowLoadingWindow(ShowLoadingTransformParent, maxFreezeTime);
                 AccountStateManager.Instance.Events.OnLoginResultAction(Result<AccountSuccessResult, Failure<AccountFailResult>>.Err(new Failure<AccountFailResult>() { Error = new AccountFailResult(AccountStateManager.Instance.MatchAccountTypeByAccount(account), "FrequentClick") }));
@@ -103,9 +103,9 @@ namespace BraroNia.Services.Accounts.Sdk
             LogHelper.Instance.Log($"LastLoginSuccessAccount: {AccountStateManager.Instance.Core.Cache.LastLoginSuccessAccount}");
             result = (false, Localization.Instance.GetNetLocalization("cloudsave/no_cache_data", "默认登录失败：没有缓存数据"));
 
-            void TempExp(Exception a)
+            void TempExp(Exception ex)
             {
-                expResult = (false, expFunc(a));
+                expResult = (false, expFunc(ex));
             }
             // A request is made only when both the cached account and the cached password are
             // non-empty. Otherwise the preset no_cache_data message is shown and returned.
@@ -241,9 +241,9 @@ namespace BraroNia.Services.Accounts.Sdk
                 return result;
             }
 
-            void TempExp(Exception a)
+            void TempExp(Exception ex)
             {
-                expResult = (false, expFunc(a));
+                expResult = (false, expFunc(ex));
             }
 
             result = await BaseLogin(account, password, TempExp, true);
@@ -279,8 +279,8 @@ namespace BraroNia.Services.Accounts.Sdk
                 return result;
             }
 
-            (bool canFrequentClick, float maxFreezeTime) = FrequentCheckUtil.CheckFrequent(REGISTETAG);
-            if (canFrequentClick == true)
+            (bool isFrequentClick, float maxFreezeTime) = FrequentCheckUtil.CheckFrequent(REGISTETAG);
+            if (isFrequentClick == true)
             {
                 CommonUiUtil.ShowLoadingWindow(ShowLoadingTransformParent, maxFreezeTime);
                 CoreKit.Config.UniversalSdkType loginType = AccountStateManager.Instance.MatchAccountTypeByAccount(account);
@@ -371,9 +371,9 @@ namespace BraroNia.Services.Accounts.Sdk
                 return result;
             }
 
-            void TempExp(Exception a)
+            void TempExp(Exception ex)
             {
-                expResult = (false, expFunc(a));
+                expResult = (false, expFunc(ex));
             }
             result = await BaseRegeiste(email, verificationCode, password, confirmPassword, TempExp);
             (bool, string) finalResult = !expResult.Item1 && expResult.Item2 == null ? result : expResult;
@@ -419,9 +419,9 @@ namespace BraroNia.Services.Accounts.Sdk
                 return result;
             }
 
-            void TempExp(Exception a)
+            void TempExp(Exception ex)
             {
-                expResult = (false, expFunc(a));
+                expResult = (false, expFunc(ex));
             }
 
             result = await BaseRegeiste(phoneNumber, verificationCode, password, confirmPassword, TempExp);
@@ -484,17 +484,17 @@ namespace BraroNia.Services.Accounts.Sdk
                     // NextDouble is in [0, 1), so the value passed to ShowLoadingWindow lies in
                     // [1, 2); for example, 0.37 gives 1.37. This path shows no message of its own.
                     // SendSmsCode shows it after tcs completes.
-                    float o = (float)(new System.Random().NextDouble() + 1);
-                    CommonUiUtil.ShowLoadingWindow(ShowLoadingCloudSaveParent, o);
+                    float freezeTime = (float)(new System.Random().NextDouble() + 1);
+                    CommonUiUtil.ShowLoadingWindow(ShowLoadingCloudSaveParent, freezeTime);
                     result = (false, Localization.Instance.GetNetLocalization("cloudsave/operate_too_ofen", "操作频繁，请稍后重试"));
                     tcs.TrySetResult(result);
                     return;
                 }
                 CommonUiUtil.ShowLoadingWindow(ShowLoadingCloudSaveParent, 15f);
 
-                Action<Exception> TempExp = (a) =>
+                Action<Exception> TempExp = (ex) =>
                 {
-                    expResult = (false, expFunc(a));
+                    expResult = (false, expFunc(ex));
                 };
 
                 result = await _agent.SendSmsCode(phoneNumber, TempExp);
@@ -556,8 +556,8 @@ namespace BraroNia.Services.Accounts.Sdk
             // SendSmsCode, there is no confirmation dialog, and the throttle is tested right away.
             if (FrequentCheckUtil.CheckFrequent(SENDSMSCODETAG).Item1)
             {
-                float o = (float)(new System.Random().NextDouble() + 1);
-                CommonUiUtil.ShowLoadingWindow(ShowLoadingCloudSaveParent, o);
+                float freezeTime = (float)(new System.Random().NextDouble() + 1);
+                CommonUiUtil.ShowLoadingWindow(ShowLoadingCloudSaveParent, freezeTime);
                 result = (false, Localization.Instance.GetNetLocalization("cloudsave/operate_too_ofen", "操作频繁，请稍后重试"));
                 CommonUiUtil.ShowMsg(ShowLoadingTransformParent, result.Item2, 4);
                 return result;
@@ -565,9 +565,9 @@ namespace BraroNia.Services.Accounts.Sdk
 
             CommonUiUtil.ShowLoadingWindow(ShowLoadingCloudSaveParent, 15f);
 
-            Action<Exception> TempExp = (a) =>
+            Action<Exception> TempExp = (ex) =>
             {
-                expResult = (false, expFunc(a));
+                expResult = (false, expFunc(ex));
             };
 
             result = await _agent.SendEmailVerificationCode(email, TempExp);
@@ -597,11 +597,11 @@ namespace BraroNia.Services.Accounts.Sdk
         {
             (bool, string) result = (false, string.Empty);
 
-            (bool canFrequentClick, float maxFreezeTime) = FrequentCheckUtil.CheckFrequent(CLICKFORGETPASSWORDTAG);
+            (bool isFrequentClick, float maxFreezeTime) = FrequentCheckUtil.CheckFrequent(CLICKFORGETPASSWORDTAG);
             // When throttled, the loading window goes on ShowLoadingCloudSaveParent, while a real
             // request uses ShowLoadingTransformParent. No message is shown here, because callers
             // show the returned text.
-            if (canFrequentClick == true)
+            if (isFrequentClick == true)
             {
                 CommonUiUtil.ShowLoadingWindow(ShowLoadingCloudSaveParent, maxFreezeTime);
                 result = (false, Localization.Instance.GetNetLocalization("cloudsave/operate_too_ofen", "操作频繁，请稍后重试"));
@@ -699,9 +699,9 @@ namespace BraroNia.Services.Accounts.Sdk
                 return result;
             }
 
-            void TempExp(Exception a)
+            void TempExp(Exception ex)
             {
-                expResult = (false, expFunc(a));
+                expResult = (false, expFunc(ex));
             }
 
             result = await BaseChangePassword(account, newpassword, "", TempExp);
@@ -759,9 +759,9 @@ namespace BraroNia.Services.Accounts.Sdk
                 return result;
             }
 
-            void TempExp(Exception a)
+            void TempExp(Exception ex)
             {
-                expResult = (false, expFunc(a));
+                expResult = (false, expFunc(ex));
             }
 
             result = await BaseChangePassword(account, newpassword, smsCode, TempExp);
@@ -790,9 +790,9 @@ namespace BraroNia.Services.Accounts.Sdk
                 return result;
             }
 
-            void TempExp(Exception a)
+            void TempExp(Exception ex)
             {
-                expResult = (false, expFunc(a));
+                expResult = (false, expFunc(ex));
             }
 
             // autoLogout and showDialog are both true here and both false in AccountBindPhone.
@@ -823,9 +823,9 @@ namespace BraroNia.Services.Accounts.Sdk
                 return result;
             }
 
-            void TempExp(Exception a)
+            void TempExp(Exception ex)
             {
-                expResult = (false, expFunc(a));
+                expResult = (false, expFunc(ex));
             }
             result = await _agent.EmailAccountBindPhone(phone, password, code, autoLogout: false, showDialog:false, TempExp);
             
@@ -945,9 +945,9 @@ namespace BraroNia.Services.Accounts.Sdk
             (bool, string) result = (false, string.Empty);
 
             (bool, string) expResult = default;
-            void TempExp(Exception a)
+            void TempExp(Exception ex)
             {
-                expResult = (false, expFunc(a));
+                expResult = (false, expFunc(ex));
             }
 
             // An empty, unchanged or badly formed address all show the email_already_in_use text.
@@ -1001,9 +1001,9 @@ namespace BraroNia.Services.Accounts.Sdk
             result = (false, string.Empty);
 
             #region phone参数验证
-            void TempExp(Exception a)
+            void TempExp(Exception ex)
             {
-                expResult = (false, expFunc(a));
+                expResult = (false, expFunc(ex));
             }
 
             // Format is checked before the same-number test, so only a valid number reaches the
@@ -1085,10 +1085,10 @@ namespace BraroNia.Services.Accounts.Sdk
                 return result;
             }
 
-            (bool canFrequentClick, float maxFreezeTime) = FrequentCheckUtil.CheckFrequent(VERIFYSMSCODETAG);
+            (bool isFrequentClick, float maxFreezeTime) = FrequentCheckUtil.CheckFrequent(VERIFYSMSCODETAG);
             // All format checks run before CheckFrequent, so rejected input never reaches the
             // throttle.
-            if (canFrequentClick == true)
+            if (isFrequentClick == true)
             {
                 CommonUiUtil.ShowLoadingWindow(ShowLoadingCloudSaveParent, maxFreezeTime);
                 result = (false, Localization.Instance.GetNetLocalization("cloudsave/operate_too_ofen", "操作频繁，请稍后重试"));
@@ -1096,9 +1096,9 @@ namespace BraroNia.Services.Accounts.Sdk
                 return result;
             }
 
-            void TempExp(Exception a)
+            void TempExp(Exception ex)
             {
-                expResult = (false, expFunc(a));
+                expResult = (false, expFunc(ex));
             }
 
             result = await _agent.VerifySmsCode(phoneNumber, smsCode, TempExp);
