@@ -848,8 +848,7 @@ namespace BraroNia.Services.Accounts.Sdk
             // public callers show the text.
             string errMsg = string.Empty;
             
-            (bool, string) result = await _agent.BaseChangeAccount(newAccount, password, code, exp);
-            return result;
+            return await _agent.BaseChangeAccount(newAccount, password, code, exp);
             
         }
 

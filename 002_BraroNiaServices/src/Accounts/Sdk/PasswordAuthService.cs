@@ -148,7 +148,7 @@ namespace BraroNia.Services.Accounts.Sdk
                 Email = email,
                 Password = password
             };
-            var result = await AccountStateManager.Instance.Client.UserAuth.RegisterByEmailAsync(args).ToObservable().ObserveOnMainThread()
+            return await AccountStateManager.Instance.Client.UserAuth.RegisterByEmailAsync(args).ToObservable().ObserveOnMainThread()
                 .Do((_) =>
                 {
                     // The cache is written and PlayerPrefs flushed before the Ok event is raised.
@@ -209,8 +209,6 @@ namespace BraroNia.Services.Accounts.Sdk
                         ));
                     return UniRx.Observable.Return((false, Localization.Instance.GetNetLocalization("cloudsave/reg_fail", "注册失败") + ":" + Localization.Instance.GetErrorCodeLocalization(LegacyErrCode.Unknow_error)));
                 });
-
-            return result;
         }
 
         internal async Task<(bool, string)> RegisterByPhone(string phone, string code, string password, Action<Exception> exp)
@@ -224,7 +222,7 @@ namespace BraroNia.Services.Accounts.Sdk
                 Password = password,
                 Verification_code = code
             };
-            var result = await AccountStateManager.Instance.Client.UserAuth.RegisterByPhoneAsync(args).ToObservable().ObserveOnMainThread()
+            return await AccountStateManager.Instance.Client.UserAuth.RegisterByPhoneAsync(args).ToObservable().ObserveOnMainThread()
                 .Do((reply) =>
                 {
                     LogHelper.Instance.Log("Regeiste result true");
@@ -278,7 +276,6 @@ namespace BraroNia.Services.Accounts.Sdk
                     ));
                     return UniRx.Observable.Return((false, Localization.Instance.GetNetLocalization("cloudsave/reg_fail", "注册失败") + ":" + Localization.Instance.GetErrorCodeLocalization(LegacyErrCode.Unknow_error)));
                 });
-            return result;
         }
 
         internal async Task<(bool, string)> BaseRegister(string account, string code, string password, Action<Exception> exp)
@@ -313,7 +310,7 @@ namespace BraroNia.Services.Accounts.Sdk
         public async Task<(bool, string)> SendSmsCode(string phoneNumber, Action<Exception> exp)
         {
             LogHelper.Instance.Log("SendSMSCode start");
-            var result = await AccountStateManager.Instance.Client.UserAuth.SendVerificationCodeAsync(
+            return await AccountStateManager.Instance.Client.UserAuth.SendVerificationCodeAsync(
                 new() { Type = VerificationKind.Phone, Account = phoneNumber }
             ).ToObservable().ObserveOnMainThread()
             .Do(_ => LogHelper.Instance.Log("SendSMSCode end true"))
@@ -323,8 +320,6 @@ namespace BraroNia.Services.Accounts.Sdk
                     Debug.LogError(ex);
                     return UniRx.Observable.Return((false, Localization.Instance.GetErrorCodeLocalization(LegacyErrCode.Unknow_error)));
                 });
-
-            return result;
         }
 
         /// <summary>
@@ -334,7 +329,7 @@ namespace BraroNia.Services.Accounts.Sdk
         public async Task<(bool, string)> SendEmailVerificationCode(string email, Action<Exception> exp)
         {
             LogHelper.Instance.Log("SendSMSCode start");
-            var result = await AccountStateManager.Instance.Client.UserAuth.SendVerificationCodeAsync(
+            return await AccountStateManager.Instance.Client.UserAuth.SendVerificationCodeAsync(
                 new() { Type = VerificationKind.Email, Account = email }
             ).ToObservable().ObserveOnMainThread()
                 .Do((_) => LogHelper.Instance.Log("SendEmailVerificationCode end true"))
@@ -344,7 +339,6 @@ namespace BraroNia.Services.Accounts.Sdk
                     Debug.LogError(ex);
                     return UniRx.Observable.Return((false, Localization.Instance.GetErrorCodeLocalization(LegacyErrCode.Unknow_error)));
                 });
-            return result;
         }
         #endregion
 
@@ -361,7 +355,7 @@ namespace BraroNia.Services.Accounts.Sdk
                 return (false, Localization.Instance.GetNetLocalization("cloudsave/not_login", "您尚未登录，请先登录"));
             }
 
-            var result = await AccountStateManager.Instance.Client.UserProfile.UpdatePasswordAuthInfoAsync(
+            return await AccountStateManager.Instance.Client.UserProfile.UpdatePasswordAuthInfoAsync(
                 new EditUserProfileArgs()
                 {
                     UpdateInput = new PasswordAuthUpdateInput
@@ -432,8 +426,6 @@ namespace BraroNia.Services.Accounts.Sdk
                     Debug.LogError(ex);
                     return UniRx.Observable.Return((false, Localization.Instance.GetNetLocalization("cloudsave/bind_phone_fail", "绑定手机号失败") + ":" + Localization.Instance.GetErrorCodeLocalization(LegacyErrCode.Unknow_error)));
                 });
-
-            return result;
         }
 
         /// <summary>
@@ -442,7 +434,7 @@ namespace BraroNia.Services.Accounts.Sdk
         /// </summary>
         internal async Task<(bool, string)> ResetPasswordByEmail(string account, string newPassword, Action<Exception> exp)
         {
-            var result = await AccountStateManager.Instance.Client.UserAuth.ResetPasswordByEmailAsync(
+            return await AccountStateManager.Instance.Client.UserAuth.ResetPasswordByEmailAsync(
                 new ResetPasswordByEmailArgs()
                 {
                     Email = account,
@@ -480,8 +472,6 @@ namespace BraroNia.Services.Accounts.Sdk
                     Debug.LogError(ex);
                     return UniRx.Observable.Return((false, Localization.Instance.GetNetLocalization("cloudsave/change_password_fail", "重置密码失败") + ":" + Localization.Instance.GetErrorCodeLocalization(LegacyErrCode.Unknow_error)));
                 });
-
-            return result;
         }
 
         /// <summary>
@@ -491,7 +481,7 @@ namespace BraroNia.Services.Accounts.Sdk
         internal async Task<(bool, string)> ResetPasswordByPhone(string account, string newPassword, string smsCode, Action<Exception> exp)
         {
             LogHelper.Instance.Log("BaseChangePassword");
-            var result = await AccountStateManager.Instance.Client.UserAuth.ResetPasswordByPhoneAsync(
+            return await AccountStateManager.Instance.Client.UserAuth.ResetPasswordByPhoneAsync(
                 new ResetPasswordByPhoneArgs()
                 {
                     Phone = account,
@@ -534,8 +524,6 @@ namespace BraroNia.Services.Accounts.Sdk
                     Debug.LogError(ex);
                     return UniRx.Observable.Return((false, Localization.Instance.GetNetLocalization("cloudsave/change_password_fail", "重置密码失败") + ":" + Localization.Instance.GetErrorCodeLocalization(LegacyErrCode.Unknow_error)));
                 });
-
-            return result;
         }
 
         /// <summary>
@@ -570,7 +558,7 @@ namespace BraroNia.Services.Accounts.Sdk
                     args.UpdateInput.Email = newAccount;
                     break;
             }
-            var result = await AccountStateManager.Instance.Client.UserProfile.UpdatePasswordAuthInfoAsync(args)
+            return await AccountStateManager.Instance.Client.UserProfile.UpdatePasswordAuthInfoAsync(args)
             .ToObservable().ObserveOnMainThread()
             .Select(reply =>
             {
@@ -620,7 +608,6 @@ namespace BraroNia.Services.Accounts.Sdk
                 Debug.LogError(ex);
                 return UniRx.Observable.Return((false, Localization.Instance.GetNetLocalization("cloudsave/change_account_fail", "修改账户失败") + ":" + Localization.Instance.GetErrorCodeLocalization(LegacyErrCode.Unknow_error)));
             });
-            return result;
         }
 
         //validateSmsCode
@@ -631,7 +618,7 @@ namespace BraroNia.Services.Accounts.Sdk
 
             // Only account and code are sent. Every failure, including non-API exceptions, is
             // shown as a wrong code asking the user to request a new one.
-            var result = await AccountStateManager.Instance.Client.UserAuth.ValidateVerificationCodeAsync(
+            return await AccountStateManager.Instance.Client.UserAuth.ValidateVerificationCodeAsync(
                 new()
                 {
                     Account = phone,
@@ -644,7 +631,6 @@ namespace BraroNia.Services.Accounts.Sdk
                     Debug.LogError(ex);
                     return UniRx.Observable.Return((false, (Localization.Instance.GetNetLocalization("cloudsave/verify_sms_fail_retry", "验证码错误，请重新获取验证码"))));
                 });
-            return result;
         }
     }
 }
