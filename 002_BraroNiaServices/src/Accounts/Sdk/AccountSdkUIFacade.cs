@@ -396,10 +396,10 @@ namespace BraroNia.Services.Accounts.Sdk
 
         private void OpenEmailRegisteView()
         {
-            // This view is also returned by GetLoginView. ClickRegisteViewBtn1 runs after
+            // This view is also returned by GetLoginView. ClickRegisteViewBtn runs after
             // ShowView, on the shown panel.
             _emailLoginRegisteView.ShowView();
-            _emailLoginRegisteView.ClickRegisteViewBtn1();
+            _emailLoginRegisteView.ClickRegisteViewBtn();
         }
 
         private void OpenPhoneRegisteView()

@@ -153,7 +153,7 @@ namespace BraroNia.Services.Accounts.Sdk.UI
             ExplainText.gameObject.SetActive(false);
 
             ExitBtn.onClick.AddListener(ClickExitBtn);
-            RegisteViewBtn.onClick.AddListener(ClickRegisteViewBtn1);
+            RegisteViewBtn.onClick.AddListener(ClickRegisteViewBtn);
             LoginBtn.onClick.AddListener(ClickLoginBtn);
             GotoChangePasswordBtn.onClick.AddListener(ClickGotoChangePasswordBtn);
             LoginPasswordSeeBtn.onClick.AddListener(ClickLoginPasswordSeeBtn);
@@ -297,7 +297,7 @@ namespace BraroNia.Services.Accounts.Sdk.UI
                 EventSystem.Broadcast(NewUIEventEnum.OpenLoginView, "", false);
             } else
             {
-                ClickLoginViewBtn2();
+                ClickLoginViewBtn();
             }
         }
 
@@ -305,7 +305,7 @@ namespace BraroNia.Services.Accounts.Sdk.UI
         /// When registration is disabled, the configured warning is shown for 2 seconds, with a
         /// built-in text if the warning is empty, and the view does not switch.
         /// </summary>
-        public void ClickRegisteViewBtn1()
+        public void ClickRegisteViewBtn()
         {
             if(passwordAuth.AllowRegister.Disabled)
             {
@@ -322,7 +322,7 @@ namespace BraroNia.Services.Accounts.Sdk.UI
             TitleText.text = Singleton<Localization>.Instance.GetNetLocalization("cloudsave/registe","注册");
         }
 
-        void ClickLoginViewBtn2()
+        void ClickLoginViewBtn()
         {
             RegisteView.gameObject.SetActive(false);
             LoginView.gameObject.SetActive(true);
@@ -360,7 +360,7 @@ namespace BraroNia.Services.Accounts.Sdk.UI
             {
                 base.HideView();
             }
-            ClickLoginViewBtn2();
+            ClickLoginViewBtn();
             InitInputField();
 
             // Auto-login happens only when not logged in and both a cached account and a cached
