@@ -538,10 +538,10 @@ namespace BraroNia.Services.Accounts.Sdk
                     resPre = Singleton<ResourcesHelper>.Instance.Load<GameObject>("AccountSdkPrefabs/LoginWindow");
                 }
                 var parent = AccountSdkUIFacade.GetCloudSaveCanvas();
-                var go = GameObject.Instantiate<GameObject>(resPre, parent).transform;
+                var windowTransform = GameObject.Instantiate<GameObject>(resPre, parent).transform;
                 // The facade component is added at runtime, so the prefab must supply the child
                 // objects that InitView looks up by name.
-                accountSdkUIFacade = go.gameObject.AddComponent<AccountSdkUIFacade>();
+                accountSdkUIFacade = windowTransform.gameObject.AddComponent<AccountSdkUIFacade>();
             }
 
             return accountSdkUIFacade;

@@ -81,10 +81,10 @@ namespace BraroNia.Services.Accounts.Sdk.UI
             var time = FrequentCheckUtil.GetUnFreezeTime("SendSmsCodeTag");
             if (time.Item1 && SendSmsBtn.interactable)
             {
-                var TotalSeconds = time.Item2 - DateTime.Now;
-                if (TotalSeconds.TotalSeconds > 0)
+                var delta = time.Item2 - DateTime.Now;
+                if (delta.TotalSeconds > 0)
                 {
-                    ShowSmsIntervalText((float)TotalSeconds.TotalSeconds);
+                    ShowSmsIntervalText((float)delta.TotalSeconds);
                 }
             }
 

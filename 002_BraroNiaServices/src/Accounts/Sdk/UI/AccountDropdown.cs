@@ -84,10 +84,10 @@ namespace BraroNia.Services.Accounts.Sdk.UI
                 accountsDropdown.RefreshShownValue();
                 // Each option takes 50 units of list height, capped at 150. Two options give 100;
                 // five give 150 and the rest scroll.
-                var count = optionString.Count * 50;
-                count = count > 150 ? 150 : count;
+                var height = optionString.Count * 50;
+                height = height > 150 ? 150 : height;
                 accountsDropdown.transform.Find("Template").GetComponent<RectTransform>().sizeDelta =
-                    new Vector2(0, count);
+                    new Vector2(0, height);
             }
         }
 

@@ -472,12 +472,12 @@ namespace BraroNia.Services.Accounts.Sdk.UI
         {
             // Requires a grant type named "Password" in the distro config. List.Find returns null
             // otherwise, and the next line would throw.
-            var pwd = (PasswordAuthGrantType)AccountStateManager.Instance.Config.Distro.GrantTypes.Find(grantType => grantType.Type == "Password");
-            if (pwd.AllowRegister.Disabled)
+            var passwordAuth = (PasswordAuthGrantType)AccountStateManager.Instance.Config.Distro.GrantTypes.Find(grantType => grantType.Type == "Password");
+            if (passwordAuth.AllowRegister.Disabled)
             {
                 // Falls back to the built-in text when DisabledWarning is empty, and shows the
                 // message for 2 seconds.
-                CommonUiUtil.ShowMsg<object>(AccountSdkController.ShowLoadingTransformParent, string.IsNullOrEmpty(pwd.AllowRegister.DisabledWarning) ? "注册功能暂时关闭" : pwd.AllowRegister.DisabledWarning, 2.0f);
+                CommonUiUtil.ShowMsg<object>(AccountSdkController.ShowLoadingTransformParent, string.IsNullOrEmpty(passwordAuth.AllowRegister.DisabledWarning) ? "注册功能暂时关闭" : passwordAuth.AllowRegister.DisabledWarning, 2.0f);
                 return;
             }
             HideView();

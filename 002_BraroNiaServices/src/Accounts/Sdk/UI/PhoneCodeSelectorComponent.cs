@@ -190,7 +190,7 @@ namespace BraroNia.Services.Accounts.Sdk.UI
         /// <summary>
         /// Every row has the same size, so the index is ignored.
         /// </summary>
-        private Vector2 ItemSizeFunc(int args)
+        private Vector2 ItemSizeFunc(int index)
         {
             return itemSize;
         }

@@ -55,17 +55,17 @@ namespace BraroNia.Services.Accounts.Sdk.UI
 
         public override void InitView()
         {
-            var bindingCellPhoneView = transform.Find("TwoStepRegiste");
+            var twoStepRegisteView = transform.Find("TwoStepRegiste");
 
             ReturnBtn = transform.Find("Title/ExitBtn").GetComponent<Button>();
             ReturnBtn.onClick.AddListener(ClickReturnBtn);
 
-            bindingCellPhoneView.gameObject.SetActive(true);
-            TwoStep1Tran = bindingCellPhoneView.Find("Step1");
+            twoStepRegisteView.gameObject.SetActive(true);
+            TwoStep1Tran = twoStepRegisteView.Find("Step1");
             phoneCodeSelector = TwoStep1Tran.Find("PhoneCodeSelector").GetOrAddComponent<PhoneCodeSelectorComponent>();
             phoneCodeSelector.UseDefaultInitliaze();
             phoneCodeSelector.itemSize = new Vector2(396, 45);
-            TwoStep2Tran = bindingCellPhoneView.Find("Step2");
+            TwoStep2Tran = twoStepRegisteView.Find("Step2");
 
             TwoStep1PhoneNumberInputField = TwoStep1Tran.Find("PhoneNumberInputField").GetComponent<TMP_InputField>();
             TwoStep1SmsInputField = TwoStep1Tran.Find("SmsInputField").GetComponent<TMP_InputField>();
