@@ -185,11 +185,11 @@ namespace BraroNia.Services.Accounts.Sdk
 
         public static event Action<bool, LogOffExtra> LogoffAction;
 
-        public void OnLogoffAction(bool e, LogOffExtra extra)
+        public void OnLogoffAction(bool success, LogOffExtra extra)
         {
             try
             {
-                LogoffAction?.Invoke(e, extra);
+                LogoffAction?.Invoke(success, extra);
             }
             catch (Exception ex)
             {
@@ -199,11 +199,11 @@ namespace BraroNia.Services.Accounts.Sdk
 
         public static event Action<bool> LogoutAction;
 
-        public void OnLogoutAction(bool e)
+        public void OnLogoutAction(bool success)
         {
             try
             {
-                LogoutAction?.Invoke(e);
+                LogoutAction?.Invoke(success);
             }
             catch (Exception ex)
             {
