@@ -63,19 +63,19 @@ namespace BraroNia.Services.Accounts
             Config.Distro.AdditionalRules.UseComplexPasswordCheck = useComplexPasswordCheck;
         }
 
-        private AccountSdkConfigBuilder Run(Action<AccountSdkConfigBuilder> x)
+        private AccountSdkConfigBuilder Run(Action<AccountSdkConfigBuilder> configure)
         {
-            x(this);
+            configure(this);
 
             return this;
         }
 
         /// <summary>
-        /// Runs x once against a builder over config.
+        /// Runs configure once against a builder over config.
         /// </summary>
-        public static GameConfig Build(GameConfig config, Action<AccountSdkConfigBuilder> x)
+        public static GameConfig Build(GameConfig config, Action<AccountSdkConfigBuilder> configure)
         {
-            return new AccountSdkConfigBuilder(config).Run(x).Config;
+            return new AccountSdkConfigBuilder(config).Run(configure).Config;
         }
 
     }

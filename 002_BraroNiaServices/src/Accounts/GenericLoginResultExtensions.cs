@@ -24,21 +24,20 @@ namespace BraroNia.Services.Accounts
                 {
                     // 账号被封禁不执行搜索账号
                     var failure = result.Error;
-                    var tittle = failure.Error.Localize();
+                    var title = failure.Error.Localize();
                     // The title ends up as the generic login-failed text on both paths. Content
                     // falls back to the server description when there are no details or no reason.
                     if (failure.Details is null || !SetupBanContent(failure.Details, out var content))
                     {
-                        tittle = Localization.Instance.GetNetLocalization("cloudsave/login_error", "登录失败");
+                        title = Localization.Instance.GetNetLocalization("cloudsave/login_error", "登录失败");
                         content = failure.Description;
                     }
                     else
                     {
-                        tittle = Localization.Instance.GetNetLocalization("cloudsave/login_error", "登录失败");
-                        content = content;
+                        title = Localization.Instance.GetNetLocalization("cloudsave/login_error", "登录失败");
                     }
 
-                    CommonUiUtil.ShowDialogWindow<object>(AccountSdkController.ShowLoadingTransformParent, tittle,
+                    CommonUiUtil.ShowDialogWindow<object>(AccountSdkController.ShowLoadingTransformParent, title,
                         content, null, null,
                         CommonUiUtil.DialogOption.OnlyAgreeBtn);
                     // Returns the server description, not the ban content shown in the dialog.

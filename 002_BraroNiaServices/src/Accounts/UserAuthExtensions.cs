@@ -246,7 +246,7 @@ namespace BraroNia.Services.Accounts
         }
 
         private static IObservable<IResult<SdkState, Failure<AccountSdk.LoginErrorCode>>> InternetReachabilityCheck(
-            SdkState a)
+            SdkState state)
         {
             if (Application.internetReachability == NetworkReachability.NotReachable)
                 return Observable.Return(
