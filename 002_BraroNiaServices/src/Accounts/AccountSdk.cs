@@ -1300,7 +1300,7 @@ namespace BraroNia.Services.Accounts
             // login's delegate is equal and the remove before each add keeps one subscription.
             static void OnLogout(SdkAgent agent)
             {
-                var result = new ValueTuple<bool, string>(true,
+                var result = (true,
                     Singleton<Localization>.Instance.GetNetLocalization("cloudsave/logout_success",
                         "退出登录成功"));
                 AccountStateManager.Instance.Logout();
