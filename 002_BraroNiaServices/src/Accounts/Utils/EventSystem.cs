@@ -43,7 +43,7 @@ namespace BraroNia.Services.Accounts.Utils
             //Add the event to the event table if it doesn't exist
             if (!mEventTable.ContainsKey(eventType))
             {
-                mEventTable.TryAdd(eventType, default(Delegate));
+                mEventTable.TryAdd(eventType, null);
             }
 
             Delegate d = mEventTable[eventType];
@@ -86,7 +86,7 @@ namespace BraroNia.Services.Accounts.Utils
         {
             if (mEventTable[eventType] == null)
             {
-                mEventTable.TryRemove(eventType, out var value);
+                mEventTable.TryRemove(eventType, out _);
             }
         }
 
@@ -98,57 +98,50 @@ namespace BraroNia.Services.Accounts.Utils
         //No parameters
         public static void AddListener(Enum eventType, Action handler)
         {
-            var t = eventType;
-            OnListenerAdding(t, handler);
-            mEventTable[t] = (Action)mEventTable[t] + handler;
+            OnListenerAdding(eventType, handler);
+            mEventTable[eventType] = (Action)mEventTable[eventType] + handler;
         }
 
         //Single parameter
         public static void AddListener<T>(Enum eventType, Action<T> handler)
         {
-            var t = eventType;
-            OnListenerAdding(t, handler);
-            mEventTable[t] = (Action<T>)mEventTable[t] + handler;
+            OnListenerAdding(eventType, handler);
+            mEventTable[eventType] = (Action<T>)mEventTable[eventType] + handler;
         }
 
         //2 Parameters
         public static void AddListener<T, U>(Enum eventType, Action<T, U> handler)
         {
-            var t = eventType;
-            OnListenerAdding(t, handler);
-            mEventTable[t] = (Action<T, U>)mEventTable[t] + handler;
+            OnListenerAdding(eventType, handler);
+            mEventTable[eventType] = (Action<T, U>)mEventTable[eventType] + handler;
         }
 
         //3 Parameters
         public static void AddListener<T, U, V>(Enum eventType, Action<T, U, V> handler)
         {
-            var t = eventType;
-            OnListenerAdding(t, handler);
-            mEventTable[t] = (Action<T, U, V>)mEventTable[t] + handler;
+            OnListenerAdding(eventType, handler);
+            mEventTable[eventType] = (Action<T, U, V>)mEventTable[eventType] + handler;
         }
 
         //4 Parameters
         public static void AddListener<T, U, V, X>(Enum eventType, Action<T, U, V, X> handler)
         {
-            var t = eventType;
-            OnListenerAdding(t, handler);
-            mEventTable[t] = (Action<T, U, V, X>)mEventTable[t] + handler;
+            OnListenerAdding(eventType, handler);
+            mEventTable[eventType] = (Action<T, U, V, X>)mEventTable[eventType] + handler;
         }
 
         //5 Parameters
         public static void AddListener<T, U, V, X, Y>(Enum eventType, Action<T, U, V, X, Y> handler)
         {
-            var t = eventType;
-            OnListenerAdding(t, handler);
-            mEventTable[t] = (Action<T, U, V, X, Y>)mEventTable[t] + handler;
+            OnListenerAdding(eventType, handler);
+            mEventTable[eventType] = (Action<T, U, V, X, Y>)mEventTable[eventType] + handler;
         }
 
         //6 Parameters
         public static void AddListener<T, U, V, X, Y, Z>(Enum eventType, Action<T, U, V, X, Y, Z> handler)
         {
-            var t = eventType;
-            OnListenerAdding(t, handler);
-            mEventTable[t] = (Action<T, U, V, X, Y, Z>)mEventTable[t] + handler;
+            OnListenerAdding(eventType, handler);
+            mEventTable[eventType] = (Action<T, U, V, X, Y, Z>)mEventTable[eventType] + handler;
         }
 
 
@@ -158,65 +151,58 @@ namespace BraroNia.Services.Accounts.Utils
         //No parameters
         public static void RemoveListener(Enum eventType, Action handler)
         {
-            var t = eventType;
-            OnListenerRemoving(t, handler);
-            mEventTable[t] = (Action)mEventTable[t] - handler;
-            OnListenerRemoved(t);
+            OnListenerRemoving(eventType, handler);
+            mEventTable[eventType] = (Action)mEventTable[eventType] - handler;
+            OnListenerRemoved(eventType);
         }
 
         //Single parameter
         public static void RemoveListener<T>(Enum eventType, Action<T> handler)
         {
-            var t = eventType;
-            OnListenerRemoving(t, handler);
-            mEventTable[t] = (Action<T>)mEventTable[t] - handler;
-            OnListenerRemoved(t);
+            OnListenerRemoving(eventType, handler);
+            mEventTable[eventType] = (Action<T>)mEventTable[eventType] - handler;
+            OnListenerRemoved(eventType);
         }
 
         //2 Parameters
         public static void RemoveListener<T, U>(Enum eventType, Action<T, U> handler)
         {
-            var t = eventType;
-            OnListenerRemoving(t, handler);
-            mEventTable[t] = (Action<T, U>)mEventTable[t] - handler;
-            OnListenerRemoved(t);
+            OnListenerRemoving(eventType, handler);
+            mEventTable[eventType] = (Action<T, U>)mEventTable[eventType] - handler;
+            OnListenerRemoved(eventType);
         }
 
         //3 Parameters
         public static void RemoveListener<T, U, V>(Enum eventType, Action<T, U, V> handler)
         {
-            var t = eventType;
-            OnListenerRemoving(t, handler);
-            mEventTable[t] = (Action<T, U, V>)mEventTable[t] - handler;
-            OnListenerRemoved(t);
+            OnListenerRemoving(eventType, handler);
+            mEventTable[eventType] = (Action<T, U, V>)mEventTable[eventType] - handler;
+            OnListenerRemoved(eventType);
         }
 
         //4 Parameters
         public static void RemoveListener<T, U, V, X>(Enum eventType, Action<T, U, V, X> handler)
         {
-            var t = eventType;
-            OnListenerRemoving(t, handler);
-            mEventTable[t] = (Action<T, U, V, X>)mEventTable[t] - handler;
-            OnListenerRemoved(t);
+            OnListenerRemoving(eventType, handler);
+            mEventTable[eventType] = (Action<T, U, V, X>)mEventTable[eventType] - handler;
+            OnListenerRemoved(eventType);
         }
 
         //5 Parameters
         public static void RemoveListener<T, U, V, X, Y>(Enum eventType, Action<T, U, V, X, Y> handler)
         {
-            var t = eventType;
-            OnListenerRemoving(t, handler);
-            mEventTable[t] = (Action<T, U, V, X, Y>)mEventTable[t] - handler;
-            OnListenerRemoved(t);
+            OnListenerRemoving(eventType, handler);
+            mEventTable[eventType] = (Action<T, U, V, X, Y>)mEventTable[eventType] - handler;
+            OnListenerRemoved(eventType);
         }
 
 
         //6 Parameters
         public static void RemoveListener<T, U, V, X, Y, Z>(Enum eventType, Action<T, U, V, X, Y, Z> handler)
         {
-            var t = eventType;
-            OnListenerRemoving(t, handler);
-            mEventTable[t] = (Action<T, U, V, X, Y, Z>)mEventTable[t] - handler;
-            OnListenerRemoved(t);
+            OnListenerRemoving(eventType, handler);
+            mEventTable[eventType] = (Action<T, U, V, X, Y, Z>)mEventTable[eventType] - handler;
+            OnListenerRemoved(eventType);
         }
 
         #endregion
@@ -224,9 +210,8 @@ namespace BraroNia.Services.Accounts.Utils
         #region Broadcast
         public static void Broadcast(Enum eventType, bool onMainThread = false)
         {
-            var t = eventType;
-            OnBroadcasting(t);
-            if (mEventTable.TryGetValue(t, out var d))
+            OnBroadcasting(eventType);
+            if (mEventTable.TryGetValue(eventType, out var d))
             {
                 var callback = d as Action;
                 if (callback != null)
@@ -245,16 +230,15 @@ namespace BraroNia.Services.Accounts.Utils
                 }
                 else
                 {
-                    throw CreateBroadcastSignatureException(t);
+                    throw CreateBroadcastSignatureException(eventType);
                 }
             }
         }
 
         public static void Broadcast<T>(Enum eventType, T arg1, bool onMainThread = false)
         {
-            var t = eventType;
-            OnBroadcasting(t);
-            if (mEventTable.TryGetValue(t, out var d))
+            OnBroadcasting(eventType);
+            if (mEventTable.TryGetValue(eventType, out var d))
             {
                 var callback = d as Action<T>;
                 if (callback != null)
@@ -272,16 +256,15 @@ namespace BraroNia.Services.Accounts.Utils
                 }
                 else
                 {
-                    throw CreateBroadcastSignatureException(t);
+                    throw CreateBroadcastSignatureException(eventType);
                 }
             }
         }
 
         public static void Broadcast<T, U>(Enum eventType, T arg1, U arg2, bool onMainThread = false)
         {
-            var t = eventType;
-            OnBroadcasting(t);
-            if (mEventTable.TryGetValue(t, out var d))
+            OnBroadcasting(eventType);
+            if (mEventTable.TryGetValue(eventType, out var d))
             {
                 var callback = d as Action<T, U>;
                 if (callback != null)
@@ -299,16 +282,15 @@ namespace BraroNia.Services.Accounts.Utils
                 }
                 else
                 {
-                    throw CreateBroadcastSignatureException(t);
+                    throw CreateBroadcastSignatureException(eventType);
                 }
             }
         }
 
         public static void Broadcast<T, U, V>(Enum eventType, T arg1, U arg2, V arg3, bool onMainThread = false)
         {
-            var t = eventType;
-            OnBroadcasting(t);
-            if (mEventTable.TryGetValue(t, out var d))
+            OnBroadcasting(eventType);
+            if (mEventTable.TryGetValue(eventType, out var d))
             {
                 var callback = d as Action<T, U, V>;
                 if (callback != null)
@@ -326,17 +308,16 @@ namespace BraroNia.Services.Accounts.Utils
                 }
                 else
                 {
-                    throw CreateBroadcastSignatureException(t);
+                    throw CreateBroadcastSignatureException(eventType);
                 }
             }
         }
 
         public static void Broadcast<T, U, V, X>(Enum eventType, T arg1, U arg2, V arg3, X arg4, bool onMainThread = false)
         {
-            var t = eventType;
-            OnBroadcasting(t);
+            OnBroadcasting(eventType);
 
-            if (mEventTable.TryGetValue(t, out var d))
+            if (mEventTable.TryGetValue(eventType, out var d))
             {
                 var callback = d as Action<T, U, V, X>;
                 if (callback != null)
@@ -354,7 +335,7 @@ namespace BraroNia.Services.Accounts.Utils
                 }
                 else
                 {
-                    throw CreateBroadcastSignatureException(t);
+                    throw CreateBroadcastSignatureException(eventType);
                 }
             }
         }
@@ -362,10 +343,9 @@ namespace BraroNia.Services.Accounts.Utils
         public static void Broadcast<T, U, V, X, Y>(Enum eventType, T arg1, U arg2, V arg3, X arg4, Y arg5,
             bool onMainThread = false)
         {
-            var t = eventType;
-            OnBroadcasting(t);
+            OnBroadcasting(eventType);
 
-            if (mEventTable.TryGetValue(t, out var d))
+            if (mEventTable.TryGetValue(eventType, out var d))
             {
                 var callback = d as Action<T, U, V, X, Y>;
                 if (callback != null)
@@ -383,7 +363,7 @@ namespace BraroNia.Services.Accounts.Utils
                 }
                 else
                 {
-                    throw CreateBroadcastSignatureException(t);
+                    throw CreateBroadcastSignatureException(eventType);
                 }
             }
         }
@@ -391,10 +371,9 @@ namespace BraroNia.Services.Accounts.Utils
         public static void Broadcast<T, U, V, X, Y, Z>(Enum eventType, T arg1, U arg2, V arg3, X arg4, Y arg5, Z arg6,
             bool onMainThread = false)
         {
-            var t = eventType;
-            OnBroadcasting(t);
+            OnBroadcasting(eventType);
 
-            if (mEventTable.TryGetValue(t, out var d))
+            if (mEventTable.TryGetValue(eventType, out var d))
             {
                 var callback = d as Action<T, U, V, X, Y, Z>;
                 if (callback != null)
@@ -413,7 +392,7 @@ namespace BraroNia.Services.Accounts.Utils
                 }
                 else
                 {
-                    throw CreateBroadcastSignatureException(t);
+                    throw CreateBroadcastSignatureException(eventType);
                 }
             }
         }
