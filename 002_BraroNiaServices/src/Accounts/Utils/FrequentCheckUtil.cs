@@ -52,8 +52,7 @@ namespace BraroNia.Services.Accounts.Utils
             LogHelper.Instance.Log($"{tag} cache is {saveData}");
             if (!string.IsNullOrEmpty(saveData))
             {
-                var dictionary = JsonHelper.Instance.ParseJson<List<DateTime>>(saveData);
-                return dictionary;
+                return JsonHelper.Instance.ParseJson<List<DateTime>>(saveData);
             }
 
             return new List<DateTime>();
@@ -148,9 +147,9 @@ namespace BraroNia.Services.Accounts.Utils
 
                 // Returns the current lockout length and raises the stored one by Factorial for
                 // the next lockout.
-                var factorial = GetFreezeTime(tag, true);
-                UnFreezeTimeDic[tag] = DateTime.Now.AddSeconds(factorial);
-                return (true, factorial);
+                var freezeTime = GetFreezeTime(tag, true);
+                UnFreezeTimeDic[tag] = DateTime.Now.AddSeconds(freezeTime);
+                return (true, freezeTime);
             }
 
             // Without a lockout the unfreeze time is still set to now plus the current freeze
@@ -260,7 +259,7 @@ namespace BraroNia.Services.Accounts.Utils
             return unixLongData.Select(a => a.ToDateTime())
                 .ToList()
                 .Throttle(millisecond)
-                .Select((List<DateTime> a) => a.Select(x => x.Unix()).ToList())
+                .Select(a => a.Select(x => x.Unix()).ToList())
                 .ToList();
         }
 

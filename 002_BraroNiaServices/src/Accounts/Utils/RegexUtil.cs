@@ -36,7 +36,6 @@ namespace BraroNia.Services.Accounts.Utils
                 return false;
             }
 
-            Regex.IsMatch(phoneNumber, PhoneNumberRegexCN);
             return Regex.IsMatch(phoneNumber, PhoneNumberRegexCN);
         }
 
@@ -144,14 +143,14 @@ namespace BraroNia.Services.Accounts.Utils
         public static string EmailToLowerCase(string email)
         {
             var index = email.LastIndexOf('@');
-            var e = email;
+            var lowered = email;
             if (index > 0)
             {
                 var atSymbol = email.Substring(index);
-                e = email.Substring(0, index) + atSymbol.ToLower();
+                lowered = email.Substring(0, index) + atSymbol.ToLower();
             }
 
-            return e;
+            return lowered;
         }
 
         /// <summary>
