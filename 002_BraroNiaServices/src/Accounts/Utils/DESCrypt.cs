@@ -50,11 +50,11 @@ namespace BraroNia.Services.Accounts.Utils
             provider.IV = Encoding.ASCII.GetBytes(vector);
 
             var stream = new MemoryStream();
-            var stream2 = new CryptoStream(stream, provider.CreateEncryptor(), CryptoStreamMode.Write);
-            var writer = new StreamWriter(stream2);
+            var cryptoStream = new CryptoStream(stream, provider.CreateEncryptor(), CryptoStreamMode.Write);
+            var writer = new StreamWriter(cryptoStream);
             writer.Write(cleartext);
             writer.Dispose();
-            stream2.Dispose();
+            cryptoStream.Dispose();
             var buffer = stream.ToArray();
             stream.Dispose();
             provider.Clear();
@@ -96,11 +96,11 @@ namespace BraroNia.Services.Accounts.Utils
                 provider.IV = Encoding.ASCII.GetBytes(vector);
                 var buffer = Convert.FromBase64String(ciphertext);
                 var stream = new MemoryStream(buffer);
-                var stream2 = new CryptoStream(stream, provider.CreateDecryptor(), CryptoStreamMode.Read);
-                var reader = new StreamReader(stream2);
+                var cryptoStream = new CryptoStream(stream, provider.CreateDecryptor(), CryptoStreamMode.Read);
+                var reader = new StreamReader(cryptoStream);
                 cleartext = reader.ReadToEnd();
                 reader.Dispose();
-                stream2.Dispose();
+                cryptoStream.Dispose();
                 stream.Dispose();
                 provider.Clear();
             }

@@ -23,8 +23,7 @@ namespace BraroNia.Services.Accounts.Utils
                 bytedtext[i] = (byte)(bytedtext[i] ^ (i % 5 * (i % 15) % (92)) ^ password[(int)i % password.Length]);
             }
 
-            var encryptedString = Encoding.UTF8.GetString(bytedtext);
-            return encryptedString;
+            return Encoding.UTF8.GetString(bytedtext);
         }
 
         public string Decrypt(string cypherText, string password, string password2="")
@@ -36,8 +35,7 @@ namespace BraroNia.Services.Accounts.Utils
                 bytedtext[i] = (byte)(bytedtext[i] ^ (i % 5 * (i % 15) % 92) ^ password[(int)i % password.Length]);
             }
 
-            var cleartext = Encoding.UTF8.GetString(bytedtext);
-            return cleartext;
+            return Encoding.UTF8.GetString(bytedtext);
         }
     }
 }
