@@ -34,7 +34,6 @@ namespace BraroNia.Services.Accounts.Utils.UI
         public void ShowMsg(string msg, float seconds)
         {
             text.text = msg;
-            var rect = GetComponent<RectTransform>();
             StartCoroutine(ShowUI(seconds));
         }
 

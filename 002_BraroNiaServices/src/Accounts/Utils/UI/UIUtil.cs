@@ -1,4 +1,5 @@
 using System;
+using BraroNia.Services.Core.Libs;
 using TMPro;
 using UnityEngine;
 
@@ -14,10 +15,10 @@ namespace BraroNia.Services.Accounts.Utils.UI
         /// </summary>
         public static void ShowLoadingWindow(Transform parent, float destroyTime = 3)
         {
-            Transform _ga = parent.Find("ui_loading");
-            if (!_ga)
+            Transform existingWindow = parent.Find("ui_loading");
+            if (!existingWindow)
             {
-                var loadingWindow = UnityEngine.Object.Instantiate(BraroNia.Services.Core.Libs.Singleton<ResourcesHelper>.Instance.Load<GameObject>(uiLoadingPath),
+                var loadingWindow = UnityEngine.Object.Instantiate(Singleton<ResourcesHelper>.Instance.Load<GameObject>(uiLoadingPath),
                                                 parent);
                 var autoDestroy = loadingWindow.transform.GetOrAddComponent<AccountServiceAutoDestroy>();
             
@@ -58,7 +59,7 @@ namespace BraroNia.Services.Accounts.Utils.UI
             {
                 // Existing window: only the timeout and the animation are set again; name and
                 // sibling order stay as they are.
-                var autoDestroy = _ga.transform.GetOrAddComponent<AccountServiceAutoDestroy>();
+                var autoDestroy = existingWindow.transform.GetOrAddComponent<AccountServiceAutoDestroy>();
                 autoDestroy.CancelDestroy();
                 autoDestroy.d_time = destroyTime;
                 autoDestroy.OnTaken();
@@ -89,11 +90,11 @@ namespace BraroNia.Services.Accounts.Utils.UI
         {
             // Only a direct child named "ui_loading" is removed; with none it does nothing. It is
             // renamed first, so a show in the same frame makes a new one instead of reusing it.
-            Transform _ga = parent.Find("ui_loading");
-            if (_ga)
+            Transform existingWindow = parent.Find("ui_loading");
+            if (existingWindow)
             {
-                _ga.name += "(destroyed)";
-                GameObject.Destroy(_ga.gameObject);
+                existingWindow.name += "(destroyed)";
+                GameObject.Destroy(existingWindow.gameObject);
                 
             }
         }
@@ -139,7 +140,7 @@ namespace BraroNia.Services.Accounts.Utils.UI
             T component = transform.GetComponent<T>();
             // Casting to UnityEngine.Object uses Unity's equality, which also treats a destroyed
             // component as null. A plain comparison on T would not.
-            if ((UnityEngine.Object) (object) component == (UnityEngine.Object) null)
+            if ((UnityEngine.Object)component == null)
                 component = transform.gameObject.AddComponent<T>();
             return component;
         }

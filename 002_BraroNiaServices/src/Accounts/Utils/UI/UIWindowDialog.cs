@@ -1,4 +1,5 @@
 using System;
+using BraroNia.Services.Accounts.Localize;
 using BraroNia.Services.Core.Libs;
 using UnityEngine;
 using TMPro;
@@ -61,12 +62,12 @@ namespace BraroNia.Services.Accounts.Utils.UI
             // Fields are bound by fixed child paths. The prefab must keep DialogContent,
             // Title/Image, Content and Btns/AgreeBtn and Btns/DisAgreeBtn, or Find returns null
             // and Awake throws.
-            Background = base.transform.Find("DialogContent").GetComponent<Image>();
-            titleText = base.transform.Find("DialogContent/Title").GetComponent<TMP_Text>();
+            Background = transform.Find("DialogContent").GetComponent<Image>();
+            titleText = transform.Find("DialogContent/Title").GetComponent<TMP_Text>();
             titleImage = titleText.transform.Find("Image").GetComponent<Image>();
-            contentText = base.transform.Find("DialogContent/Content").GetComponent<TMP_Text>();
-            AgreeBtn = transform.Find("DialogContent/Btns/AgreeBtn").GetComponent<UnityEngine.UI.Button>();
-            DisAgreeBtn = transform.Find("DialogContent/Btns/DisAgreeBtn").GetComponent<UnityEngine.UI.Button>();
+            contentText = transform.Find("DialogContent/Content").GetComponent<TMP_Text>();
+            AgreeBtn = transform.Find("DialogContent/Btns/AgreeBtn").GetComponent<Button>();
+            DisAgreeBtn = transform.Find("DialogContent/Btns/DisAgreeBtn").GetComponent<Button>();
             AgreeBtn.onClick.AddListener(OnClickConfirm);
             DisAgreeBtn.onClick.AddListener(OnClickCancel);
         }
@@ -178,7 +179,7 @@ namespace BraroNia.Services.Accounts.Utils.UI
             Action onCancel, CommonUiUtil.DialogOption hideConfirmOrCancel = CommonUiUtil.DialogOption.Both)
         {
             var dialogWindow = UnityEngine.Object.Instantiate(
-                BraroNia.Services.Core.Libs.Singleton<Accounts.Utils.ResourcesHelper>.Instance.Load<UnityEngine.GameObject>("AccountSdkPrefabs/window_dialog"),
+                Singleton<ResourcesHelper>.Instance.Load<GameObject>("AccountSdkPrefabs/window_dialog"),
                 parent);
             // Only this variant moves the dialog to the last sibling, drawing it above earlier
             // siblings.
@@ -197,15 +198,15 @@ namespace BraroNia.Services.Accounts.Utils.UI
         
             uiWindowDialog.onConfirm = onConfirm;
             uiWindowDialog.onCancel = onCancel;
-            dialogWindow.transform.localPosition = UnityEngine.Vector3.zero;
-            dialogWindow.transform.localScale = UnityEngine.Vector3.one;
+            dialogWindow.transform.localPosition = Vector3.zero;
+            dialogWindow.transform.localScale = Vector3.one;
         
             // Button labels come from the localization keys cloudsave/confirm and
             // cloudsave/cancel.
-            string Confirm = BraroNia.Services.Core.Libs.Singleton<BraroNia.Services.Accounts.Localize.Localization>.Instance.GetNetLocalization("cloudsave/confirm", "确定");
-            uiWindowDialog.AgreeBtn.GetComponentInChildren<TMPro.TMP_Text>().text = Confirm;
-            string cancel = BraroNia.Services.Core.Libs.Singleton<BraroNia.Services.Accounts.Localize.Localization>.Instance.GetNetLocalization("cloudsave/cancel", "取消");
-            uiWindowDialog.DisAgreeBtn.GetComponentInChildren<TMPro.TMP_Text>().text = cancel;
+            string confirm = Singleton<Localization>.Instance.GetNetLocalization("cloudsave/confirm", "确定");
+            uiWindowDialog.AgreeBtn.GetComponentInChildren<TMP_Text>().text = confirm;
+            string cancel = Singleton<Localization>.Instance.GetNetLocalization("cloudsave/cancel", "取消");
+            uiWindowDialog.DisAgreeBtn.GetComponentInChildren<TMP_Text>().text = cancel;
             // Both, the default, leaves both buttons visible; each other option hides one.
             if (hideConfirmOrCancel == CommonUiUtil.DialogOption.OnlyDisAgreeBtn)
             {
