@@ -137,7 +137,7 @@ namespace BraroNia.Services.Accounts.Features
 
                 // Publish().RefCount() shares one server request among all callers that arrive
                 // while it is pending. They receive it through the early return on waitObservable.
-                var o = Observable.Create<IResult<List<SKU>, Failure<ListSkuErrorKind>>>(observer =>
+                var sharedRequest = Observable.Create<IResult<List<SKU>, Failure<ListSkuErrorKind>>>(observer =>
                     {
                         var disposable = Client
                             .ListSKUAsync(new ListSKURequest())
@@ -163,7 +163,7 @@ namespace BraroNia.Services.Accounts.Features
                                 // Reads the field as it stands now, after EnsurePaymentModuleReady
                                 // has pointed it at the agent's product-info request. A not-ok
                                 // result fails the listing with PaymentModuleNotReady.
-                                return Observable.Select(_WaitForGetMetaProductsInfoObservable, products =>
+                                return _WaitForGetMetaProductsInfoObservable.Select(products =>
                                 {
                                     if (!products.isOk)
                                     {
@@ -283,8 +283,8 @@ namespace BraroNia.Services.Accounts.Features
                     .Publish()
                     .RefCount();
 
-                waitObservable = o;
-                return o;
+                waitObservable = sharedRequest;
+                return sharedRequest;
             }
         }
 
@@ -1660,17 +1660,17 @@ namespace BraroNia.Services.Accounts.Features
                     try
                     {
                         var productId = JsonConvert.DeserializeObject<GenericItemConfig>(sku.Item_config)?.ProductId;
-                        CoreKit.Agent.BasePayAgent.ConsumeType type;
+                        ConsumeType type;
                         switch (sku.Type)
                         {
                             case SKUType.Consumable:
-                                type = CoreKit.Agent.BasePayAgent.ConsumeType.Consumable;
+                                type = ConsumeType.Consumable;
                                 break;
                             case SKUType.Subscription:
-                                type = CoreKit.Agent.BasePayAgent.ConsumeType.Subscrib;
+                                type = ConsumeType.Subscrib;
                                 break;
                             default:
-                                type = CoreKit.Agent.BasePayAgent.ConsumeType.NonConsumable;
+                                type = ConsumeType.NonConsumable;
                                 break;
                         }
 
