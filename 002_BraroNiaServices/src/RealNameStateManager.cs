@@ -22,11 +22,11 @@ public class CanPurchaseError
 
 public class RealNameStateManager
 {
-    public static RealNameStateManager Instance => _realNameConfigManager.Value;
+    public static RealNameStateManager Instance => _instance.Value;
     /// <summary>
     /// The true flag makes creation thread-safe, so only one instance is ever built.
     /// </summary>
-    private static Lazy<RealNameStateManager> _realNameConfigManager = new Lazy<RealNameStateManager>(() => new RealNameStateManager(), true);
+    private static Lazy<RealNameStateManager> _instance = new Lazy<RealNameStateManager>(() => new RealNameStateManager(), true);
     
     private Func<double, IObservable<IResult<CanPurchaseResult, CanPurchaseError>>> _canPurchaseFunc;
     
