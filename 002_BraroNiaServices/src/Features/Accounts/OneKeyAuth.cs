@@ -158,7 +158,7 @@ namespace BraroNia.Services.Features.Accounts
                 {
                     if (!ret.IsSuccess)
                     {
-                        return Observable.Return<bool>(false);
+                        return Observable.Return(false);
                     }
 
                     return Observable.Return(true);
@@ -166,9 +166,9 @@ namespace BraroNia.Services.Features.Accounts
             }
 
             // A false from setup short-circuits here and skips the environment check.
-            return initObservale.SelectMany(a =>
+            return initObservale.SelectMany(keyRegistered =>
             {
-                if (a)
+                if (keyRegistered)
                 {
                     return OneKeyBridge.CheckEnvAvailableWithAuthType(2).ToObservable().SelectMany(
                         checkEnvAvailableWithAuthTypeRet =>
