@@ -144,13 +144,13 @@ namespace BraroNia.Services.UserAuthService
                         }
                         if (e is HttpRequestException)
                         {
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, (IReadOnlyDictionary<string, IEnumerable<string>>)null, e);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, null, e);
                         }else if (e is WebException)
                         {
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, (IReadOnlyDictionary<string, IEnumerable<string>>)null, e);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, null, e);
                         }else if (e is TaskCanceledException)
                         {
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, (IReadOnlyDictionary<string, IEnumerable<string>>)null, e);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, null, e);
                         }
                         throw e;
                     }
@@ -171,7 +171,7 @@ namespace BraroNia.Services.UserAuthService
                             var objectResponse_ = await ReadObjectResponseAsync<LoginReply>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
-                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
                             }
                             return objectResponse_.Object;
                         }
@@ -181,9 +181,9 @@ namespace BraroNia.Services.UserAuthService
                             var objectResponse_ = await ReadObjectResponseAsync<BraroNia.Services.Core.Errors.ErrorResponse>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
-                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
                             }
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Bad Request", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, objectResponse_.Object, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Bad Request", status_, objectResponse_.Text, headers_, objectResponse_.Object, null);
                         }
                         else
                         if (status_ == 401)
@@ -191,20 +191,20 @@ namespace BraroNia.Services.UserAuthService
                             var objectResponse_ = await ReadObjectResponseAsync<BraroNia.Services.Core.Errors.ErrorResponse>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
-                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
                             }
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Unauthorized", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, objectResponse_.Object, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Unauthorized", status_, objectResponse_.Text, headers_, objectResponse_.Object, null);
                         }
                         else
                         if (status_ == 500)
                         {
                             var responseText_ = ( response_.Content == null ) ? System.String.Empty :  await response_.Content.ReadAsStringAsync().ConfigureAwait(false);
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Server Error", status_, responseText_, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Server Error", status_, responseText_, headers_, null);
                         }
                         else
                         {
                             var responseText_ = ( response_.Content == null ) ? null :  await response_.Content.ReadAsStringAsync().ConfigureAwait(false);
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("The HTTP status code of the response was not expected (" + status_ + ").", status_, responseText_, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("The HTTP status code of the response was not expected (" + status_ + ").", status_, responseText_, headers_, null);
                         }
                     }
                     catch (ApiException<BraroNia.Services.Core.Errors.ErrorResponse>)
@@ -284,13 +284,13 @@ namespace BraroNia.Services.UserAuthService
                         }
                         if (e is HttpRequestException)
                         {
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, (IReadOnlyDictionary<string, IEnumerable<string>>)null, e);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, null, e);
                         }else if (e is WebException)
                         {
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, (IReadOnlyDictionary<string, IEnumerable<string>>)null, e);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, null, e);
                         }else if (e is TaskCanceledException)
                         {
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, (IReadOnlyDictionary<string, IEnumerable<string>>)null, e);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, null, e);
                         }
                         throw e;
                     }
@@ -311,7 +311,7 @@ namespace BraroNia.Services.UserAuthService
                             var objectResponse_ = await ReadObjectResponseAsync<LoginReply>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
-                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
                             }
                             return objectResponse_.Object;
                         }
@@ -321,9 +321,9 @@ namespace BraroNia.Services.UserAuthService
                             var objectResponse_ = await ReadObjectResponseAsync<BraroNia.Services.Core.Errors.ErrorResponse>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
-                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
                             }
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Bad Request", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, objectResponse_.Object, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Bad Request", status_, objectResponse_.Text, headers_, objectResponse_.Object, null);
                         }
                         else
                         if (status_ == 401)
@@ -331,20 +331,20 @@ namespace BraroNia.Services.UserAuthService
                             var objectResponse_ = await ReadObjectResponseAsync<BraroNia.Services.Core.Errors.ErrorResponse>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
-                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
                             }
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Unauthorized", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, objectResponse_.Object, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Unauthorized", status_, objectResponse_.Text, headers_, objectResponse_.Object, null);
                         }
                         else
                         if (status_ == 500)
                         {
                             var responseText_ = ( response_.Content == null ) ? System.String.Empty :  await response_.Content.ReadAsStringAsync().ConfigureAwait(false);
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Server Error", status_, responseText_, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Server Error", status_, responseText_, headers_, null);
                         }
                         else
                         {
                             var responseText_ = ( response_.Content == null ) ? null :  await response_.Content.ReadAsStringAsync().ConfigureAwait(false);
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("The HTTP status code of the response was not expected (" + status_ + ").", status_, responseText_, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("The HTTP status code of the response was not expected (" + status_ + ").", status_, responseText_, headers_, null);
                         }
                     }
                     catch (ApiException<BraroNia.Services.Core.Errors.ErrorResponse>)
@@ -423,13 +423,13 @@ namespace BraroNia.Services.UserAuthService
                         }
                         if (e is HttpRequestException)
                         {
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, (IReadOnlyDictionary<string, IEnumerable<string>>)null, e);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, null, e);
                         }else if (e is WebException)
                         {
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, (IReadOnlyDictionary<string, IEnumerable<string>>)null, e);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, null, e);
                         }else if (e is TaskCanceledException)
                         {
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, (IReadOnlyDictionary<string, IEnumerable<string>>)null, e);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, null, e);
                         }
                         throw e;
                     }
@@ -455,9 +455,9 @@ namespace BraroNia.Services.UserAuthService
                             var objectResponse_ = await ReadObjectResponseAsync<BraroNia.Services.Core.Errors.ErrorResponse>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
-                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
                             }
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Bad Request", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, objectResponse_.Object, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Bad Request", status_, objectResponse_.Text, headers_, objectResponse_.Object, null);
                         }
                         else
                         if (status_ == 401)
@@ -465,20 +465,20 @@ namespace BraroNia.Services.UserAuthService
                             var objectResponse_ = await ReadObjectResponseAsync<BraroNia.Services.Core.Errors.ErrorResponse>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
-                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
                             }
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Unauthorized", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, objectResponse_.Object, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Unauthorized", status_, objectResponse_.Text, headers_, objectResponse_.Object, null);
                         }
                         else
                         if (status_ == 500)
                         {
                             var responseText_ = ( response_.Content == null ) ? System.String.Empty :  await response_.Content.ReadAsStringAsync().ConfigureAwait(false);
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Server Error", status_, responseText_, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Server Error", status_, responseText_, headers_, null);
                         }
                         else
                         {
                             var responseText_ = ( response_.Content == null ) ? null :  await response_.Content.ReadAsStringAsync().ConfigureAwait(false);
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("The HTTP status code of the response was not expected (" + status_ + ").", status_, responseText_, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("The HTTP status code of the response was not expected (" + status_ + ").", status_, responseText_, headers_, null);
                         }
                     }
                     catch (ApiException<BraroNia.Services.Core.Errors.ErrorResponse>)
@@ -557,13 +557,13 @@ namespace BraroNia.Services.UserAuthService
                         }
                         if (e is HttpRequestException)
                         {
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, (IReadOnlyDictionary<string, IEnumerable<string>>)null, e);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, null, e);
                         }else if (e is WebException)
                         {
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, (IReadOnlyDictionary<string, IEnumerable<string>>)null, e);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, null, e);
                         }else if (e is TaskCanceledException)
                         {
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, (IReadOnlyDictionary<string, IEnumerable<string>>)null, e);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, null, e);
                         }
                         throw e;
                     }
@@ -589,9 +589,9 @@ namespace BraroNia.Services.UserAuthService
                             var objectResponse_ = await ReadObjectResponseAsync<BraroNia.Services.Core.Errors.ErrorResponse>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
-                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
                             }
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Bad Request", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, objectResponse_.Object, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Bad Request", status_, objectResponse_.Text, headers_, objectResponse_.Object, null);
                         }
                         else
                         if (status_ == 401)
@@ -599,20 +599,20 @@ namespace BraroNia.Services.UserAuthService
                             var objectResponse_ = await ReadObjectResponseAsync<BraroNia.Services.Core.Errors.ErrorResponse>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
-                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
                             }
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Unauthorized", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, objectResponse_.Object, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Unauthorized", status_, objectResponse_.Text, headers_, objectResponse_.Object, null);
                         }
                         else
                         if (status_ == 500)
                         {
                             var responseText_ = ( response_.Content == null ) ? System.String.Empty :  await response_.Content.ReadAsStringAsync().ConfigureAwait(false);
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Server Error", status_, responseText_, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Server Error", status_, responseText_, headers_, null);
                         }
                         else
                         {
                             var responseText_ = ( response_.Content == null ) ? null :  await response_.Content.ReadAsStringAsync().ConfigureAwait(false);
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("The HTTP status code of the response was not expected (" + status_ + ").", status_, responseText_, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("The HTTP status code of the response was not expected (" + status_ + ").", status_, responseText_, headers_, null);
                         }
                     }
                     catch (ApiException<BraroNia.Services.Core.Errors.ErrorResponse>)
@@ -691,13 +691,13 @@ namespace BraroNia.Services.UserAuthService
                         }
                         if (e is HttpRequestException)
                         {
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, (IReadOnlyDictionary<string, IEnumerable<string>>)null, e);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, null, e);
                         }else if (e is WebException)
                         {
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, (IReadOnlyDictionary<string, IEnumerable<string>>)null, e);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, null, e);
                         }else if (e is TaskCanceledException)
                         {
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, (IReadOnlyDictionary<string, IEnumerable<string>>)null, e);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, null, e);
                         }
                         throw e;
                     }
@@ -723,9 +723,9 @@ namespace BraroNia.Services.UserAuthService
                             var objectResponse_ = await ReadObjectResponseAsync<BraroNia.Services.Core.Errors.ErrorResponse>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
-                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
                             }
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Bad Request", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, objectResponse_.Object, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Bad Request", status_, objectResponse_.Text, headers_, objectResponse_.Object, null);
                         }
                         else
                         if (status_ == 401)
@@ -733,20 +733,20 @@ namespace BraroNia.Services.UserAuthService
                             var objectResponse_ = await ReadObjectResponseAsync<BraroNia.Services.Core.Errors.ErrorResponse>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
-                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
                             }
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Unauthorized", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, objectResponse_.Object, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Unauthorized", status_, objectResponse_.Text, headers_, objectResponse_.Object, null);
                         }
                         else
                         if (status_ == 500)
                         {
                             var responseText_ = ( response_.Content == null ) ? System.String.Empty :  await response_.Content.ReadAsStringAsync().ConfigureAwait(false);
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Server Error", status_, responseText_, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Server Error", status_, responseText_, headers_, null);
                         }
                         else
                         {
                             var responseText_ = ( response_.Content == null ) ? null :  await response_.Content.ReadAsStringAsync().ConfigureAwait(false);
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("The HTTP status code of the response was not expected (" + status_ + ").", status_, responseText_, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("The HTTP status code of the response was not expected (" + status_ + ").", status_, responseText_, headers_, null);
                         }
                     }
                     catch (ApiException<BraroNia.Services.Core.Errors.ErrorResponse>)
@@ -825,13 +825,13 @@ namespace BraroNia.Services.UserAuthService
                         }
                         if (e is HttpRequestException)
                         {
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, (IReadOnlyDictionary<string, IEnumerable<string>>)null, e);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, null, e);
                         }else if (e is WebException)
                         {
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, (IReadOnlyDictionary<string, IEnumerable<string>>)null, e);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, null, e);
                         }else if (e is TaskCanceledException)
                         {
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, (IReadOnlyDictionary<string, IEnumerable<string>>)null, e);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, null, e);
                         }
                         throw e;
                     }
@@ -857,9 +857,9 @@ namespace BraroNia.Services.UserAuthService
                             var objectResponse_ = await ReadObjectResponseAsync<BraroNia.Services.Core.Errors.ErrorResponse>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
-                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
                             }
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Bad Request", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, objectResponse_.Object, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Bad Request", status_, objectResponse_.Text, headers_, objectResponse_.Object, null);
                         }
                         else
                         if (status_ == 401)
@@ -867,20 +867,20 @@ namespace BraroNia.Services.UserAuthService
                             var objectResponse_ = await ReadObjectResponseAsync<BraroNia.Services.Core.Errors.ErrorResponse>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
-                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
                             }
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Unauthorized", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, objectResponse_.Object, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Unauthorized", status_, objectResponse_.Text, headers_, objectResponse_.Object, null);
                         }
                         else
                         if (status_ == 500)
                         {
                             var responseText_ = ( response_.Content == null ) ? System.String.Empty :  await response_.Content.ReadAsStringAsync().ConfigureAwait(false);
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Server Error", status_, responseText_, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Server Error", status_, responseText_, headers_, null);
                         }
                         else
                         {
                             var responseText_ = ( response_.Content == null ) ? null :  await response_.Content.ReadAsStringAsync().ConfigureAwait(false);
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("The HTTP status code of the response was not expected (" + status_ + ").", status_, responseText_, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("The HTTP status code of the response was not expected (" + status_ + ").", status_, responseText_, headers_, null);
                         }
                     }
                     catch (ApiException<BraroNia.Services.Core.Errors.ErrorResponse>)
@@ -959,13 +959,13 @@ namespace BraroNia.Services.UserAuthService
                         }
                         if (e is HttpRequestException)
                         {
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, (IReadOnlyDictionary<string, IEnumerable<string>>)null, e);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, null, e);
                         }else if (e is WebException)
                         {
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, (IReadOnlyDictionary<string, IEnumerable<string>>)null, e);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, null, e);
                         }else if (e is TaskCanceledException)
                         {
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, (IReadOnlyDictionary<string, IEnumerable<string>>)null, e);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, null, e);
                         }
                         throw e;
                     }
@@ -991,9 +991,9 @@ namespace BraroNia.Services.UserAuthService
                             var objectResponse_ = await ReadObjectResponseAsync<BraroNia.Services.Core.Errors.ErrorResponse>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
-                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
                             }
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Bad Request", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, objectResponse_.Object, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Bad Request", status_, objectResponse_.Text, headers_, objectResponse_.Object, null);
                         }
                         else
                         if (status_ == 401)
@@ -1001,20 +1001,20 @@ namespace BraroNia.Services.UserAuthService
                             var objectResponse_ = await ReadObjectResponseAsync<BraroNia.Services.Core.Errors.ErrorResponse>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
-                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
                             }
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Unauthorized", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, objectResponse_.Object, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Unauthorized", status_, objectResponse_.Text, headers_, objectResponse_.Object, null);
                         }
                         else
                         if (status_ == 500)
                         {
                             var responseText_ = ( response_.Content == null ) ? System.String.Empty :  await response_.Content.ReadAsStringAsync().ConfigureAwait(false);
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Server Error", status_, responseText_, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Server Error", status_, responseText_, headers_, null);
                         }
                         else
                         {
                             var responseText_ = ( response_.Content == null ) ? null :  await response_.Content.ReadAsStringAsync().ConfigureAwait(false);
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("The HTTP status code of the response was not expected (" + status_ + ").", status_, responseText_, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("The HTTP status code of the response was not expected (" + status_ + ").", status_, responseText_, headers_, null);
                         }
                     }
                     catch (ApiException<BraroNia.Services.Core.Errors.ErrorResponse>)
@@ -1094,13 +1094,13 @@ namespace BraroNia.Services.UserAuthService
                         }
                         if (e is HttpRequestException)
                         {
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, (IReadOnlyDictionary<string, IEnumerable<string>>)null, e);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, null, e);
                         }else if (e is WebException)
                         {
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, (IReadOnlyDictionary<string, IEnumerable<string>>)null, e);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, null, e);
                         }else if (e is TaskCanceledException)
                         {
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, (IReadOnlyDictionary<string, IEnumerable<string>>)null, e);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, null, e);
                         }
                         throw e;
                     }
@@ -1121,7 +1121,7 @@ namespace BraroNia.Services.UserAuthService
                             var objectResponse_ = await ReadObjectResponseAsync<LoginReply>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
-                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
                             }
                             return objectResponse_.Object;
                         }
@@ -1131,9 +1131,9 @@ namespace BraroNia.Services.UserAuthService
                             var objectResponse_ = await ReadObjectResponseAsync<BraroNia.Services.Core.Errors.ErrorResponse>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
-                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
                             }
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Bad Request", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, objectResponse_.Object, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Bad Request", status_, objectResponse_.Text, headers_, objectResponse_.Object, null);
                         }
                         else
                         if (status_ == 401)
@@ -1141,20 +1141,20 @@ namespace BraroNia.Services.UserAuthService
                             var objectResponse_ = await ReadObjectResponseAsync<BraroNia.Services.Core.Errors.ErrorResponse>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
-                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
                             }
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Unauthorized", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, objectResponse_.Object, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Unauthorized", status_, objectResponse_.Text, headers_, objectResponse_.Object, null);
                         }
                         else
                         if (status_ == 500)
                         {
                             var responseText_ = ( response_.Content == null ) ? System.String.Empty :  await response_.Content.ReadAsStringAsync().ConfigureAwait(false);
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Server Error", status_, responseText_, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Server Error", status_, responseText_, headers_, null);
                         }
                         else
                         {
                             var responseText_ = ( response_.Content == null ) ? null :  await response_.Content.ReadAsStringAsync().ConfigureAwait(false);
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("The HTTP status code of the response was not expected (" + status_ + ").", status_, responseText_, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("The HTTP status code of the response was not expected (" + status_ + ").", status_, responseText_, headers_, null);
                         }
                     }
                     catch (ApiException<BraroNia.Services.Core.Errors.ErrorResponse>)
@@ -1234,13 +1234,13 @@ namespace BraroNia.Services.UserAuthService
                         }
                         if (e is HttpRequestException)
                         {
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, (IReadOnlyDictionary<string, IEnumerable<string>>)null, e);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, null, e);
                         }else if (e is WebException)
                         {
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, (IReadOnlyDictionary<string, IEnumerable<string>>)null, e);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, null, e);
                         }else if (e is TaskCanceledException)
                         {
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, (IReadOnlyDictionary<string, IEnumerable<string>>)null, e);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, null, e);
                         }
                         throw e;
                     }
@@ -1261,7 +1261,7 @@ namespace BraroNia.Services.UserAuthService
                             var objectResponse_ = await ReadObjectResponseAsync<LoginReply>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
-                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
                             }
                             return objectResponse_.Object;
                         }
@@ -1271,9 +1271,9 @@ namespace BraroNia.Services.UserAuthService
                             var objectResponse_ = await ReadObjectResponseAsync<BraroNia.Services.Core.Errors.ErrorResponse>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
-                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
                             }
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Bad Request", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, objectResponse_.Object, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Bad Request", status_, objectResponse_.Text, headers_, objectResponse_.Object, null);
                         }
                         else
                         if (status_ == 401)
@@ -1281,20 +1281,20 @@ namespace BraroNia.Services.UserAuthService
                             var objectResponse_ = await ReadObjectResponseAsync<BraroNia.Services.Core.Errors.ErrorResponse>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
-                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
                             }
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Unauthorized", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, objectResponse_.Object, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Unauthorized", status_, objectResponse_.Text, headers_, objectResponse_.Object, null);
                         }
                         else
                         if (status_ == 500)
                         {
                             var responseText_ = ( response_.Content == null ) ? System.String.Empty :  await response_.Content.ReadAsStringAsync().ConfigureAwait(false);
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Server Error", status_, responseText_, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Server Error", status_, responseText_, headers_, null);
                         }
                         else
                         {
                             var responseText_ = ( response_.Content == null ) ? null :  await response_.Content.ReadAsStringAsync().ConfigureAwait(false);
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("The HTTP status code of the response was not expected (" + status_ + ").", status_, responseText_, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("The HTTP status code of the response was not expected (" + status_ + ").", status_, responseText_, headers_, null);
                         }
                     }
                     catch (ApiException<BraroNia.Services.Core.Errors.ErrorResponse>)
@@ -1374,13 +1374,13 @@ namespace BraroNia.Services.UserAuthService
                         }
                         if (e is HttpRequestException)
                         {
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, (IReadOnlyDictionary<string, IEnumerable<string>>)null, e);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, null, e);
                         }else if (e is WebException)
                         {
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, (IReadOnlyDictionary<string, IEnumerable<string>>)null, e);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, null, e);
                         }else if (e is TaskCanceledException)
                         {
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, (IReadOnlyDictionary<string, IEnumerable<string>>)null, e);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, null, e);
                         }
                         throw e;
                     }
@@ -1401,7 +1401,7 @@ namespace BraroNia.Services.UserAuthService
                             var objectResponse_ = await ReadObjectResponseAsync<LoginReply>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
-                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
                             }
                             return objectResponse_.Object;
                         }
@@ -1411,9 +1411,9 @@ namespace BraroNia.Services.UserAuthService
                             var objectResponse_ = await ReadObjectResponseAsync<BraroNia.Services.Core.Errors.ErrorResponse>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
-                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
                             }
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Bad Request", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, objectResponse_.Object, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Bad Request", status_, objectResponse_.Text, headers_, objectResponse_.Object, null);
                         }
                         else
                         if (status_ == 401)
@@ -1421,20 +1421,20 @@ namespace BraroNia.Services.UserAuthService
                             var objectResponse_ = await ReadObjectResponseAsync<BraroNia.Services.Core.Errors.ErrorResponse>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
-                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
                             }
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Unauthorized", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, objectResponse_.Object, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Unauthorized", status_, objectResponse_.Text, headers_, objectResponse_.Object, null);
                         }
                         else
                         if (status_ == 500)
                         {
                             var responseText_ = ( response_.Content == null ) ? System.String.Empty :  await response_.Content.ReadAsStringAsync().ConfigureAwait(false);
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Server Error", status_, responseText_, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Server Error", status_, responseText_, headers_, null);
                         }
                         else
                         {
                             var responseText_ = ( response_.Content == null ) ? null :  await response_.Content.ReadAsStringAsync().ConfigureAwait(false);
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("The HTTP status code of the response was not expected (" + status_ + ").", status_, responseText_, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("The HTTP status code of the response was not expected (" + status_ + ").", status_, responseText_, headers_, null);
                         }
                     }
                     catch (ApiException<BraroNia.Services.Core.Errors.ErrorResponse>)
@@ -1513,13 +1513,13 @@ namespace BraroNia.Services.UserAuthService
                         }
                         if (e is HttpRequestException)
                         {
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, (IReadOnlyDictionary<string, IEnumerable<string>>)null, e);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, null, e);
                         }else if (e is WebException)
                         {
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, (IReadOnlyDictionary<string, IEnumerable<string>>)null, e);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, null, e);
                         }else if (e is TaskCanceledException)
                         {
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, (IReadOnlyDictionary<string, IEnumerable<string>>)null, e);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, null, e);
                         }
                         throw e;
                     }
@@ -1545,9 +1545,9 @@ namespace BraroNia.Services.UserAuthService
                             var objectResponse_ = await ReadObjectResponseAsync<BraroNia.Services.Core.Errors.ErrorResponse>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
-                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
                             }
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Bad Request", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, objectResponse_.Object, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Bad Request", status_, objectResponse_.Text, headers_, objectResponse_.Object, null);
                         }
                         else
                         if (status_ == 401)
@@ -1555,20 +1555,20 @@ namespace BraroNia.Services.UserAuthService
                             var objectResponse_ = await ReadObjectResponseAsync<BraroNia.Services.Core.Errors.ErrorResponse>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
-                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
                             }
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Unauthorized", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, objectResponse_.Object, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Unauthorized", status_, objectResponse_.Text, headers_, objectResponse_.Object, null);
                         }
                         else
                         if (status_ == 500)
                         {
                             var responseText_ = ( response_.Content == null ) ? System.String.Empty :  await response_.Content.ReadAsStringAsync().ConfigureAwait(false);
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Server Error", status_, responseText_, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Server Error", status_, responseText_, headers_, null);
                         }
                         else
                         {
                             var responseText_ = ( response_.Content == null ) ? null :  await response_.Content.ReadAsStringAsync().ConfigureAwait(false);
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("The HTTP status code of the response was not expected (" + status_ + ").", status_, responseText_, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("The HTTP status code of the response was not expected (" + status_ + ").", status_, responseText_, headers_, null);
                         }
                     }
                     catch (ApiException<BraroNia.Services.Core.Errors.ErrorResponse>)
@@ -1648,13 +1648,13 @@ namespace BraroNia.Services.UserAuthService
                         }
                         if (e is HttpRequestException)
                         {
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, (IReadOnlyDictionary<string, IEnumerable<string>>)null, e);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, null, e);
                         }else if (e is WebException)
                         {
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, (IReadOnlyDictionary<string, IEnumerable<string>>)null, e);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, null, e);
                         }else if (e is TaskCanceledException)
                         {
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, (IReadOnlyDictionary<string, IEnumerable<string>>)null, e);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, null, e);
                         }
                         throw e;
                     }
@@ -1676,7 +1676,7 @@ namespace BraroNia.Services.UserAuthService
                             var objectResponse_ = await ReadObjectResponseAsync<LoginReply>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
-                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
                             }
                             return objectResponse_.Object;
                         }
@@ -1686,9 +1686,9 @@ namespace BraroNia.Services.UserAuthService
                             var objectResponse_ = await ReadObjectResponseAsync<BraroNia.Services.Core.Errors.ErrorResponse>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
-                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
                             }
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Bad Request", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, objectResponse_.Object, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Bad Request", status_, objectResponse_.Text, headers_, objectResponse_.Object, null);
                         }
                         else
                         if (status_ == 401)
@@ -1696,20 +1696,20 @@ namespace BraroNia.Services.UserAuthService
                             var objectResponse_ = await ReadObjectResponseAsync<BraroNia.Services.Core.Errors.ErrorResponse>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
-                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
                             }
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Unauthorized", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, objectResponse_.Object, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Unauthorized", status_, objectResponse_.Text, headers_, objectResponse_.Object, null);
                         }
                         else
                         if (status_ == 500)
                         {
                             var responseText_ = ( response_.Content == null ) ? System.String.Empty :  await response_.Content.ReadAsStringAsync().ConfigureAwait(false);
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Server Error", status_, responseText_, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Server Error", status_, responseText_, headers_, null);
                         }
                         else
                         {
                             var responseText_ = ( response_.Content == null ) ? null :  await response_.Content.ReadAsStringAsync().ConfigureAwait(false);
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("The HTTP status code of the response was not expected (" + status_ + ").", status_, responseText_, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("The HTTP status code of the response was not expected (" + status_ + ").", status_, responseText_, headers_, null);
                         }
                     }
                     catch (ApiException<BraroNia.Services.Core.Errors.ErrorResponse>)
@@ -1789,13 +1789,13 @@ namespace BraroNia.Services.UserAuthService
                         }
                         if (e is HttpRequestException)
                         {
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, (IReadOnlyDictionary<string, IEnumerable<string>>)null, e);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, null, e);
                         }else if (e is WebException)
                         {
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, (IReadOnlyDictionary<string, IEnumerable<string>>)null, e);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, null, e);
                         }else if (e is TaskCanceledException)
                         {
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, (IReadOnlyDictionary<string, IEnumerable<string>>)null, e);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Error making api request", -1, null, null, e);
                         }
                         throw e;
                     }
@@ -1816,7 +1816,7 @@ namespace BraroNia.Services.UserAuthService
                             var objectResponse_ = await ReadObjectResponseAsync<GetFusionAuthTokenReply>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
-                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
                             }
                             return objectResponse_.Object;
                         }
@@ -1826,9 +1826,9 @@ namespace BraroNia.Services.UserAuthService
                             var objectResponse_ = await ReadObjectResponseAsync<BraroNia.Services.Core.Errors.ErrorResponse>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
-                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
                             }
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Bad Request", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, objectResponse_.Object, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Bad Request", status_, objectResponse_.Text, headers_, objectResponse_.Object, null);
                         }
                         else
                         if (status_ == 401)
@@ -1836,20 +1836,20 @@ namespace BraroNia.Services.UserAuthService
                             var objectResponse_ = await ReadObjectResponseAsync<BraroNia.Services.Core.Errors.ErrorResponse>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
-                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                                throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
                             }
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Unauthorized", status_, objectResponse_.Text, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, objectResponse_.Object, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Unauthorized", status_, objectResponse_.Text, headers_, objectResponse_.Object, null);
                         }
                         else
                         if (status_ == 500)
                         {
                             var responseText_ = ( response_.Content == null ) ? System.String.Empty :  await response_.Content.ReadAsStringAsync().ConfigureAwait(false);
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Server Error", status_, responseText_, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("Server Error", status_, responseText_, headers_, null);
                         }
                         else
                         {
                             var responseText_ = ( response_.Content == null ) ? null :  await response_.Content.ReadAsStringAsync().ConfigureAwait(false);
-                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("The HTTP status code of the response was not expected (" + status_ + ").", status_, responseText_, (IReadOnlyDictionary<string, IEnumerable<string>>)headers_, null);
+                            throw new ApiException<BraroNia.Services.Core.Errors.ErrorResponse>("The HTTP status code of the response was not expected (" + status_ + ").", status_, responseText_, headers_, null);
                         }
                     }
                     catch (ApiException<BraroNia.Services.Core.Errors.ErrorResponse>)
@@ -1979,9 +1979,9 @@ namespace BraroNia.Services.UserAuthService
             IEnumerable<string> contentEncodingHeader;
             if (headers.TryGetValue("Content-Encoding", out contentEncodingHeader) || headers.TryGetValue("content-encoding", out contentEncodingHeader))
             {
-                foreach (var column in contentEncodingHeader)
+                foreach (var encoding in contentEncodingHeader)
                 {
-                    isGzip = column == "gzip";
+                    isGzip = encoding == "gzip";
                 }
             }
             return isGzip;
