@@ -309,7 +309,7 @@ namespace BraroNia.Privacy
         /// <summary>
         /// 主动拉起弹窗
         /// </summary>
-        public void ShowPopWindow(int sortingOrder = 32767, Action cb = null)
+        public void ShowPopWindow(int sortingOrder = Int16.MaxValue, Action cb = null)
         {
             if (HasReady == false)
             {
@@ -327,7 +327,7 @@ namespace BraroNia.Privacy
         /// <summary>
         /// 主动拉起隐私政策界面
         /// </summary>
-        public void ShowPrivacyPage(int sortingOrder = 32767, Action cb = null)
+        public void ShowPrivacyPage(int sortingOrder = Int16.MaxValue, Action cb = null)
         {
             if (HasReady == false)
             {
