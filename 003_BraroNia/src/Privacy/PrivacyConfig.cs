@@ -18,7 +18,7 @@ namespace BraroNia.Privacy
         /// </summary>
         public static PrivacyConfig GetConfig()
         {
-            return Resources.Load<PrivacyConfig>(CONFIG_PATH) as PrivacyConfig;
+            return Resources.Load<PrivacyConfig>(CONFIG_PATH);
         }
     }
 }

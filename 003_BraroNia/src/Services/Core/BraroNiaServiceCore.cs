@@ -98,8 +98,7 @@ namespace BraroNia.Services.Core
                 platform += " CRGameId/" + config.Id;
             }
 
-            var version = Application.version;
-            platform += " CRAppVersion/" + version;
+            platform += " CRAppVersion/" + Application.version;
             var webViewClient = new WebViewClient(new WebviewSetting {
                 OpenPdns = config.Distro.BuildConfig.usePDns,
                 IsShowToolBar = true,
@@ -316,8 +315,7 @@ namespace BraroNia.Services.Core
                     return new DistroSetting();
                 }
                 Debug.Log($"SyncDistroSetting completed: {res.StatusCode}");
-                var result = JsonConvert.DeserializeObject<DistroSetting>(await res.Content.ReadAsStringAsync());
-                return result;
+                return JsonConvert.DeserializeObject<DistroSetting>(await res.Content.ReadAsStringAsync());
             }
             catch (Exception e)
             {

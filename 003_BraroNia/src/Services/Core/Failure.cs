@@ -29,8 +29,7 @@ namespace BraroNia.Services.Core
         {
             try
             {
-                var r = await request;
-                return Result<T, TE>.Ok(r);
+                return Result<T, TE>.Ok(await request);
             }
             catch (Exception e)
             {

@@ -177,7 +177,7 @@ namespace BraroNia.Services.Core
                 version = version.Substring(0, version.Length - 7);
             }
 
-            var infoHolder = new SdkContext
+            return new SdkContext
             {
                 GameLang = gameLang,
                 _locale = $"{CultureInfo.CurrentCulture.TwoLetterISOLanguageName}-{RegionInfo.CurrentRegion.Name}",
@@ -188,8 +188,6 @@ namespace BraroNia.Services.Core
                 GameId = gameId,
                 DeliveryPlatform = deliveryPlatform
             };
-
-            return infoHolder;
         }
 
         public HttpClient PrepareHttpClient(HttpClient httpClient)

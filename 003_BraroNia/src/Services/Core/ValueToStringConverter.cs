@@ -20,8 +20,7 @@ namespace BraroNia.Services.Core
 
         public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
         {
-            var numValue = value?.ToString();
-            writer.WriteValue(numValue);
+            writer.WriteValue(value?.ToString());
         }
     }
 }
