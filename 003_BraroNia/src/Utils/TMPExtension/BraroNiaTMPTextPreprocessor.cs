@@ -22,14 +22,14 @@ namespace BraroNia.Utils.TMPExtension
         {
             // Ids with this prefix can collide with the generated ones and resolve to the wrong
             // target on click.
-            if (IsStartWithPex(text))
+            if (IsStartWithPrefix(text))
             {
                 Debug.LogError("[中台] TMP拓展，linkid不可以crlink_开头，如<link=crlink_xx>！可能会造成超链接异常！");
             }
             return RemoveTagsAndReturnContent(text);
         }
 
-        private bool IsStartWithPex(string text)
+        private bool IsStartWithPrefix(string text)
         {
             string pattern = "<link\\s*=\\s*(.*?)\\s*>(.*?)(?=<link|</link|$)";
             foreach(Match matchItem in Regex.Matches(text, pattern, RegexOptions.Singleline))
@@ -72,9 +72,9 @@ namespace BraroNia.Utils.TMPExtension
             {
                 // The pattern always holds the "=" group, so the crlink target and text sit in
                 // groups 4 and 5 whatever isIgnoreEqualSign says.
-                var additionIndex = 4;
-                var additionIndex2 = 5;
-                var linkUrl = match.Groups[1].Value != "" ? match.Groups[1].Value : match.Groups[additionIndex].Value;
+                var crlinkTargetGroup = 4;
+                var crlinkTextGroup = 5;
+                var linkUrl = match.Groups[1].Value != "" ? match.Groups[1].Value : match.Groups[crlinkTargetGroup].Value;
                 
                 if (!string.IsNullOrEmpty(linkUrl))
                 {
@@ -82,7 +82,7 @@ namespace BraroNia.Utils.TMPExtension
                     Debug.Log("移除双引号的:" + linkUrl);
                 }
               
-                var linkText = match.Groups[2].Value != "" ? match.Groups[2].Value : match.Groups[additionIndex2].Value;
+                var linkText = match.Groups[2].Value != "" ? match.Groups[2].Value : match.Groups[crlinkTextGroup].Value;
                 string linkId = PreFix + count;
                 linkDict.Add(linkId, linkUrl);
                 // E.g. <a href="x">Go</a> becomes
