@@ -695,7 +695,7 @@ namespace BraroNia.Privacy
             FetchFailNoUseCache();
         }
 
-        private string GetLastTwoDigitsOfIP(List<string> pdnsIP)
+        private string GetLastOctetOfIP(List<string> pdnsIP)
         {
             try
             {
@@ -727,7 +727,7 @@ namespace BraroNia.Privacy
             {
                 if (pdnsIP.Result?.Count > 0)
                 {
-                    message = message + " " + GetLastTwoDigitsOfIP(pdnsIP.Result);
+                    message = message + " " + GetLastOctetOfIP(pdnsIP.Result);
                 }
             }
             
