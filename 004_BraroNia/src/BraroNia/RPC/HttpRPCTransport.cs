@@ -126,13 +126,13 @@ namespace BraroNia.RPC {
                 handler.ConnectCallback = SocketConnectCallback;
             }
             
-            HttpMessageHandler innerHandler2 = handler;
+            HttpMessageHandler socketsInnerHandler = handler;
             // Wrap with retry handler if enabled
             if (retryOptions?.MaxRetries > 0) {
-                innerHandler2 = new HttpRetryHandler(handler, retryOptions);
+                socketsInnerHandler = new HttpRetryHandler(handler, retryOptions);
             }
             
-            InternalClient = new HttpClient(innerHandler2);
+            InternalClient = new HttpClient(socketsInnerHandler);
             InternalClient.BaseAddress = new Uri(serverURL);
         }
 
@@ -261,32 +261,30 @@ namespace BraroNia.RPC {
                     throw new SocketException((int)args.SocketError);
                 }
 
-                var s = args.ConnectSocket!;
+                var socket = args.ConnectSocket!;
                 // Disables Nagle so small request writes are sent without waiting to coalesce.
-                s.NoDelay = true;
+                socket.NoDelay = true;
                 
                 int customReceiveBufferSize = 2097152; // 2 MB in bytes 
                 int customSendBufferSize = 524288; // 512 KB in bytes 
                 
-                UnityEngine.Debug.Log($"socket.ReceiveBufferSize: {s.ReceiveBufferSize}");
-                UnityEngine.Debug.Log($"socket.SendBufferSize: {s.SendBufferSize}");
+                UnityEngine.Debug.Log($"socket.ReceiveBufferSize: {socket.ReceiveBufferSize}");
+                UnityEngine.Debug.Log($"socket.SendBufferSize: {socket.SendBufferSize}");
                     
                 // Buffers are only raised, never shrunk below a larger OS default; 2097152 = 2 *
                 // 1024 * 1024.
-                if (s.ReceiveBufferSize < customReceiveBufferSize)
+                if (socket.ReceiveBufferSize < customReceiveBufferSize)
                 {
-                    s.ReceiveBufferSize = customReceiveBufferSize;
+                    socket.ReceiveBufferSize = customReceiveBufferSize;
                 }
-                if (s.SendBufferSize < customSendBufferSize)
+                if (socket.SendBufferSize < customSendBufferSize)
                 {
-                    s.SendBufferSize = customSendBufferSize;
+                    socket.SendBufferSize = customSendBufferSize;
                 }
 
                 // The stream owns the socket, so closing the connection's stream closes the
                 // socket.
-                var stream = new NetworkStream(s, ownsSocket: true);
-                
-                return stream;
+                return new NetworkStream(socket, ownsSocket: true);
             }
             catch (Exception ex) {
                 // Cancellation-caused failures become OperationCanceledException; all others
