@@ -121,20 +121,20 @@ namespace BraroNia.RPC
                 {
                     clientCertificates = new X509Certificate2Collection();
                 }
-                var binDate = Convert.FromBase64String(certDataBase64);
+                var binData = Convert.FromBase64String(certDataBase64);
 
-                using (var newStream = new MemoryStream(binDate))
+                using (var newStream = new MemoryStream(binData))
                 {
                     using (var outputStream = new MemoryStream())
                     {
                         using (var decompresStream = new GZipStream(newStream, CompressionMode.Decompress))
                             decompresStream.CopyTo(outputStream);
 
-                        binDate = outputStream.ToArray();
+                        binData = outputStream.ToArray();
                     }
                 }
 
-                clientCertificates.Add(new X509Certificate2(binDate, password));
+                clientCertificates.Add(new X509Certificate2(binData, password));
 
                 return this;
             }
@@ -292,7 +292,7 @@ namespace BraroNia.RPC
 
         protected RPCClient(RPCTransport t)
         {
-            this.transport = Task<RPCTransport>.FromResult<RPCTransport>(t);
+            this.transport = Task.FromResult(t);
         }
 
         /// <summary>
@@ -550,8 +550,7 @@ namespace BraroNia.RPC
         {
             try
             {
-                NetPack pack = await CallRpc(rid, func);
-                return pack;
+                return await CallRpc(rid, func);
             }
             catch (Exception ex)
             {
@@ -600,15 +599,12 @@ namespace BraroNia.RPC
             var payload = JsonConvert.SerializeObject(requestObject);
 
             //call the rpc
-            var result = transport.Call(api, payload, (int)timeout.TotalMilliseconds - 1).ConfigureAwait(false);
-            var stream = await result;
+            var stream = await transport.Call(api, payload, (int)timeout.TotalMilliseconds - 1).ConfigureAwait(false);
             var serializer = new JsonSerializer();
             using (var jsonStream = new StreamReader(stream))
             using (var jsonReader = new JsonTextReader(jsonStream))
             {
-                var response = serializer.Deserialize<U>(jsonReader);
-
-                return response;
+                return serializer.Deserialize<U>(jsonReader);
             }
         }
 
@@ -644,8 +640,7 @@ namespace BraroNia.RPC
         {
             using (MemoryStream memStream = new MemoryStream(payload.Buffer, 0, (int)payload.Size))
             {
-                var callTask = this.Call("client_rpc", memStream).ConfigureAwait(false);
-                var outStream = await callTask;
+                var outStream = await this.Call("client_rpc", memStream).ConfigureAwait(false);
                 using (MemoryStream ms = new MemoryStream())
                 {
                     await outStream.CopyToAsync(ms).ConfigureAwait(false);
@@ -666,8 +661,7 @@ namespace BraroNia.RPC
         {
             using (MemoryStream memStream = new MemoryStream(payload.Buffer, 0, (int)payload.Size))
             {
-                var callTask = this.Call("client_rpc", memStream, timeOutMs).ConfigureAwait(false);
-                Stream outStream = await callTask;
+                Stream outStream = await this.Call("client_rpc", memStream, timeOutMs).ConfigureAwait(false);
                 using (MemoryStream ms = new MemoryStream())
                 {
                     await outStream.CopyToAsync(ms).ConfigureAwait(false);
