@@ -7,7 +7,7 @@ using System.Collections.Generic;
 
 namespace BraroNia.Backend
 {
-    /// <summary>The gateway's UInt16 result codes, as 001's Err enum reads them.</summary>
+    /// <summary>The gateway's UInt16 result codes, as the client's Err enum reads them.</summary>
     public static class CloudSaveErrors
     {
         public const ushort Success = 0;

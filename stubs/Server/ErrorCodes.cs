@@ -1,6 +1,6 @@
 // Stand-in for the game backend's error numbers: the "error" of the ErrorResponse bodies that the
 // accounts, mail and pay endpoints answer with, and the mail batch "errCode"s. Each table is read the
-// way 002's client code reads that endpoint's errors, so the numbers must equal the client's.
+// way the client code reads that endpoint's errors, so the numbers must equal the client's.
 using System;
 using System.Collections.Generic;
 
@@ -8,7 +8,7 @@ namespace BraroNia.Backend
 {
     /// <summary>
     /// /UserAuth/Login, /UserAuth/PNVSLogin and the session check of every authorised endpoint.
-    /// 002's UserAuthExtensions.ToLoginFailure turns these into AccountSdk.LoginErrorCode.
+    /// the client's UserAuthExtensions.ToLoginFailure turns these into AccountSdk.LoginErrorCode.
     /// </summary>
     public static class LoginErrors
     {
@@ -25,7 +25,7 @@ namespace BraroNia.Backend
         public const int AccountDeactivating = 10018;
     }
 
-    /// <summary>/UserAuth/RegisterByPhone and /UserAuth/RegisterByEmail: 002's RegisterErrorCode (cast by number).</summary>
+    /// <summary>/UserAuth/RegisterByPhone and /UserAuth/RegisterByEmail: the client's RegisterErrorCode (cast by number).</summary>
     public static class RegisterErrors
     {
         public const int UserAlreadyExists = 0;
@@ -34,7 +34,7 @@ namespace BraroNia.Backend
         public const int InvalidArgument = 2;
     }
 
-    /// <summary>/UserAuth/ResetPasswordByPhone and /UserAuth/ResetPasswordByEmail: 002's ResetPasswordErrCode (cast by number).</summary>
+    /// <summary>/UserAuth/ResetPasswordByPhone and /UserAuth/ResetPasswordByEmail: the client's ResetPasswordErrCode (cast by number).</summary>
     public static class ResetPasswordErrors
     {
         public const int UserNotExists = 0;
@@ -43,7 +43,7 @@ namespace BraroNia.Backend
         public const int Unauthenticated = 2;
     }
 
-    /// <summary>/UserProfile/UpdatePasswordAuthInfo: 002's UpdatePasswordAuthInfoErrorKind (cast by number).</summary>
+    /// <summary>/UserProfile/UpdatePasswordAuthInfo: the client's UpdatePasswordAuthInfoErrorKind (cast by number).</summary>
     public static class UpdatePasswordAuthInfoErrors
     {
         /// <summary>The new phone or e-mail belongs to another account.</summary>
@@ -58,7 +58,7 @@ namespace BraroNia.Backend
         public const int ValidateFailedAlreadySet = 7;
     }
 
-    /// <summary>/UserProfile/BindingWith*: 002's AccountSdk.BindErrorKind (cast by number).</summary>
+    /// <summary>/UserProfile/BindingWith*: the client's AccountSdk.BindErrorKind (cast by number).</summary>
     public static class BindErrors
     {
         /// <summary>The identity is bound to another account.</summary>
@@ -69,7 +69,7 @@ namespace BraroNia.Backend
     }
 
     /// <summary>
-    /// The mail batch answers' "errCode" and the per-mail "errorCode" (002's MailErrCode, a number
+    /// The mail batch answers' "errCode" and the per-mail "errorCode" (the client's MailErrCode, a number
     /// on the wire): 0 when every mail of the batch succeeded, else the first failure's number.
     /// </summary>
     public static class MailErrors
@@ -86,7 +86,7 @@ namespace BraroNia.Backend
     }
 
     /// <summary>
-    /// The Pay endpoints' and the paid notice's "error", as 002's Payment maps them: /Pay/Purchase
+    /// The Pay endpoints' and the paid notice's "error", as the client's Payment maps them: /Pay/Purchase
     /// 1 → InvalidArguments, 2 → SkuNotFound; /Pay/Claim 1 → InvalidArguments, 2 → OrderNotFound,
     /// 3 and 20003 → OrderAlreadyClaimed, 20001 → OrderClosed, 20002 → OrderNotClaimable.
     /// </summary>

@@ -1,4 +1,4 @@
-// Prefabs as data: Resources.Load<GameObject> builds the tree from one JSON file of a part's Resources/.
+// Prefabs as data: Resources.Load<GameObject> builds the tree from one JSON file under Resources/.
 // A node is {"name", "active" (default true), "components": [...], "children": [...]}, and every node gets a
 // RectTransform. A component is {"type": a type name (short for UnityEngine, UnityEngine.UI and TMPro, else the full
 // name), then member: value}. A value for a member that holds an object is a node path: relative to the component's

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Resources, TextAsset and PlayerPrefs.
-// Resources read the build output's Resources/ folder, where the build merges every part's Resources/.
+// Resources read the build output's Resources/ folder, where the build copies BraroNia.Services/Resources/.
 // Assets are data there: a prefab is a JSON tree (Prefab.cs), a ScriptableObject is its fields as JSON, a sprite is a
 // blank placeholder named after its file, and a sprite sheet is a JSON list of its sprites' names.
 using System;

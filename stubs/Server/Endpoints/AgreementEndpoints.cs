@@ -1,4 +1,4 @@
-// Stand-in for the backend's Agreement service, as 003's privacy part calls it: the agreements in force, and each
+// Stand-in for the backend's Agreement service, as the client's privacy part calls it: the agreements in force, and each
 // agreement's page (HTML) at the url that the answer names on this server.
 using System.Linq;
 using System.Net;

@@ -1,4 +1,4 @@
-// Stand-in for the game backend's Arena service, as 001's ArenaClient calls it: rooms that the
+// Stand-in for the game backend's Arena service, as ArenaClient calls it: rooms that the
 // signed-in player creates, finds or is matched into (BackendState.Arena), the host's updates,
 // round starts and ends, and reports on a round's members. The caller's game version is the
 // x-game-version header. Every call needs the bearer token of a live session (401).

@@ -1,5 +1,5 @@
 // Stand-in for the legacy cloud-save gateway that the login reply names (legacyGateway): POST /client_rpc,
-// a NetPack (004's ByteBuffer) with opcode Rpc_game_base, then a UInt16 sub-op and its fields; the bearer
+// a NetPack (ByteBuffer's, from the RPC assembly) with opcode Rpc_game_base, then a UInt16 sub-op and its fields; the bearer
 // token is the login's session token. The answer is a NetPack; a missing session, or a uid that is not
 // the session's player, gets the offline marker 0xFFFFFFFF (the client logs in again).
 using System;
@@ -14,7 +14,7 @@ namespace BraroNia.Backend.Endpoints
 {
     public static class CloudSaveEndpoints
     {
-        // 001's RpcEnum.
+        // the client's RpcEnum.
         const ushort GameBase = 1000, CheckForbid = 1001, CheckMac = 1002, UnbindMac2 = 1003, Upload = 1004, Download = 1005;
         const string Binary = "application/octet-stream";
         static readonly byte[] Offline = { 0xFF, 0xFF, 0xFF, 0xFF };

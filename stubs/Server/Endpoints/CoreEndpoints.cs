@@ -1,4 +1,4 @@
-// Stand-in for the game backend's core services, as 003's BraroNiaServiceCore calls them: distro
+// Stand-in for the game backend's core services, as BraroNiaServiceCore calls them: distro
 // setting, announcements, remote configuration, gift codes, questionnaires and server time.
 using System;
 using System.Threading.Tasks;

@@ -1,4 +1,4 @@
-// Stand-in for the game's own backend services, as 001's GameSaveClient, ActivityClient and
+// Stand-in for the game's own backend services, as GameSaveClient, ActivityClient and
 // DailyChallengeClient call them (BackendState.Game): the signed-in player's save summary and the
 // feature toggles, the lamp activity and invite-code assists, and the daily challenge (today's
 // settings, runs and results, the player's status, the week's summary). Every call needs the

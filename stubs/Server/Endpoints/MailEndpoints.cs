@@ -1,4 +1,4 @@
-// Stand-in for the game backend's Mail service, as 002's MailClient calls it: the signed-in
+// Stand-in for the game backend's Mail service, as MailClient calls it: the signed-in
 // player's mailbox (BackendState.Mail, by account id), read, accept attachments (once per mail),
 // delete, tag and untag. Every call needs the bearer token of a live session (401 with
 // LoginErrors.Unauthenticated). Batch answers carry errCode 0 when every mail succeeded, else the

@@ -1,4 +1,4 @@
-// Stand-in for the game backend's Pay service, as 002's PayClient calls it: the SKUs on sale
+// Stand-in for the game backend's Pay service, as PayClient calls it: the SKUs on sale
 // (BackendState.Pay), and the signed-in player's orders: place, query, claim, list, list and claim the
 // paid but unclaimed ones. Every order call needs the bearer token of a live session (401 with
 // LoginErrors.Unauthenticated); errors are PayErrors. Also the store's paid notice

@@ -1,4 +1,4 @@
-// Stand-in for the game backend's UserAuth service, as 002's UserAuthClient calls it: password,
+// Stand-in for the game backend's UserAuth service, as UserAuthClient calls it: password,
 // guest, channel sign-in (Google, Apple credentials) and one-key login, registration by phone (with
 // an SMS code) and by e-mail (confirmed by a mailed code), verification codes, password reset, and
 // cancelling a deactivation. Codes that it "sends" are kept in BackendState.Accounts.SentCodes and
@@ -173,7 +173,7 @@ namespace BraroNia.Backend.Endpoints
         }
     }
 
-    /// <summary>The LoginReply shape (user, nativeUser, player, session, isNewUser) as 002's models read it.</summary>
+    /// <summary>The LoginReply shape (user, nativeUser, player, session, isNewUser) as the client's models read it.</summary>
     internal static class AccountReplies
     {
         public static object Login(SignIn signIn) => Reply(signIn.Account, signIn.Session, signIn.IsNewUser);

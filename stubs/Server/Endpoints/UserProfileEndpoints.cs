@@ -1,4 +1,4 @@
-// Stand-in for the game backend's UserProfile service, as 002's UserProfileClient calls it: the
+// Stand-in for the game backend's UserProfile service, as UserProfileClient calls it: the
 // signed-in profile (how a saved session is renewed), Google Play / Apple binding and inspection,
 // the password account's phone, e-mail and password, and revoking the session; plus the log-off
 // page's side (deactivation), whose cancellation is /UserAuth/CancelDeactivationRequest. Every

@@ -4,7 +4,7 @@
 
 // The error types that every generated client of the game backend throws and reads: the same
 // shape as the NSwag-generated BraroNia.Arena.V2.ApiException and ErrorResponse, in the namespace
-// that 002's clients and 003's core name.
+// that the accounts, payment and mail clients and the core name.
 namespace BraroNia.Services.Core.Errors
 {
     using System = global::System;
